@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BroadcastMessage : MonoBehaviour
+{
+	//---------
+	
+	public void DestroyMessage()
+	{
+		Destroy(gameObject);
+	}
+	//---------
+}

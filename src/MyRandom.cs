@@ -1,0 +1,56 @@
+using UnityEngine;
+using PathologicalGames;
+
+public class MyRandom : MonoBehaviour 
+{
+	public static Vector3 BetweenTwoCubesRandomPoint2D(float minHalfOfCubeSide, float maxHalfOfCubeSide)
+	{
+		Vector3 randomPoint = Vector3.zero;
+		randomPoint.y = 0;
+		int random=Random.Range (0, 2);
+		int value=0;
+		if(random==0)
+		{
+			value=Random.Range (0, 2);
+			// Integer Range excludes its upper end, so the +1 and -1 make ±max reachable. Example:
+			// min 10, max 20 gives x in 10..20 or -20..-10.
+			randomPoint.x+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide+1):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide-1);
+			// One axis is pushed into the band between the two squares and the other spans the
+			// whole outer square, so the point lands in the ring between them.
+			randomPoint.z+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide+1);
+		}else
+		{
+			randomPoint.x+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide+1);
+			value=Random.Range (0, 2);
+			randomPoint.z+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide+1):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide-1);
+		}
+
+		return randomPoint;
+	}
+
+	public static Vector3 BetweenTwoSpheresRandomPoint2D(float minSphereRadius, float maxSphereRadius)
+	{
+		// The float range -1 to 1.1 leans slightly positive, and a (0,0) pick normalizes to zero,
+		// which returns the origin.
+		Vector3 direction =new Vector3(Random.Range(-1, 1.1f), 0, Random.Range(-1, 1.1f));
+
+		// Float Range includes its upper end, so the +1 lets the distance reach max+1.
+		Vector3 randomPoint=direction.normalized*Random.Range(minSphereRadius, maxSphereRadius+1);
+
+		return randomPoint;
+	}
+
+	/// <summary>
+	/// 球体的侧面的距离为半径的随机的一个点
+	/// </summary>
+	/// <returns>The side random point2 d.</returns>
+	/// <param name="radius">Radius.</param>
+	public static Vector3 SpheresSideRandomPoint2D(float radius)
+	{
+		Vector3 direction =new Vector3(Random.Range(-1, 1.1f), 0, Random.Range(-1, 1.1f));
+
+		Vector3 randomPoint=direction.normalized*radius;
+		
+		return randomPoint;
+	}
+}

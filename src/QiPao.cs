@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class QiPao : MonoBehaviour
+{
+	[SerializeField]
+	private ParticleSystem particleSystem;
+
+	void OnTriggerEnter( Collider other )
+	{
+		// Only the car with id 0 triggers the effect; a collider without a rigidbody throws.
+		if ( other.attachedRigidbody.GetComponent<Car>().id == 0 ) 
+		{
+			particleSystem.Play();
+		}
+	}
+
+	void OnTriggerExit( Collider other )
+	{
+		if ( other.attachedRigidbody.GetComponent<Car>().id == 0 ) 
+		{
+			particleSystem.Stop();
+		}
+	}
+}

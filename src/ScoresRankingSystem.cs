@@ -1,0 +1,227 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public struct RankingInfo
+{
+    public int id;
+    public string name;
+    public int score;
+    public int usingPlaneIndex;
+    
+    public RankingInfo(int _id, string _name, int _score, int _usingPlaneIndex)
+    {
+        id = _id;
+        name = _name;
+        score = _score;
+        usingPlaneIndex = _usingPlaneIndex;
+    }
+}
+
+/// <summary>
+/// Keeps rankingInfos sorted by score, highest first, and moves the crown whenever the leader's id
+/// changes.
+/// </summary>
+public class ScoresRankingSystem : MonoBehaviour
+{
+    public static RankingInfo[] rankingInfos;
+
+    private static int lastFristID;
+
+    public static void Initialized(List<PlayerInfo> playerInfos)
+    {
+        rankingInfos = new RankingInfo[playerInfos.Count];
+        for(int i = 0 ; i < rankingInfos.Length ; i ++)
+        {
+            rankingInfos[i] = new RankingInfo(playerInfos[i].id, playerInfos[i].name, playerInfos[i].score, playerInfos[i].usingPlaneIndex);
+        }
+
+        // Each entry is resubmitted so the crown logic runs and the array gets reordered from its
+        // unsorted starting state.
+        for (int i = 0; i < rankingInfos.Length; i++)
+        {
+            SubmitScore(rankingInfos[i].id, rankingInfos[i].name, rankingInfos[i].score, rankingInfos[i].usingPlaneIndex);
+        }
+    }
+
+    public static void SubmitScore(int id, string name, int score, int usingPlaneIndex)
+    {
+        Sorting(id, name, score, usingPlaneIndex);
+        WhoIsFrist();
+    }
+
+    private static void WhoIsFrist()
+    {
+        // lastFristID starts at 0, so a leader with id 0 is never crowned on the first call.
+        if (rankingInfos[0].id != lastFristID)
+        {
+            PutOnCrown(rankingInfos[0].id);
+            // The crown is put on before the old one is taken off; when lastFristID matches no
+            // car, TakeOffCrown finds nothing and returns.
+            TakeOffCrown(lastFristID);
+            lastFristID = rankingInfos[0].id;
+        }
+
+    }
+
+    private static void PutOnCrown(int id)
+    {
+        for (int i = 0; i < GameResetSystem.cars.Count; i++)
+        {
+            if (GameResetSystem.cars[i].id == id)
+            {
+                GameResetSystem.cars[i].GetComponent<CarUIs>().PutOnCrown();
+                if (!PlayerManageSystem.IsMyID(GameResetSystem.cars[i].id))
+                {
+                    GameResetSystem.cars[i].GetComponent<Flag>().flagUI.ShowCrownFlag();
+                }
+                return;
+            }
+        }
+    }
+
+    private static void TakeOffCrown(int id)
+    {
+        for (int i = 0; i < GameResetSystem.cars.Count; i++)
+        {
+            if (GameResetSystem.cars[i].id == id)
+            {
+                GameResetSystem.cars[i].GetComponent<CarUIs>().TakeOffCrown();
+                if (!PlayerManageSystem.IsMyID(GameResetSystem.cars[i].id))
+                {
+                    GameResetSystem.cars[i].GetComponent<Flag>().flagUI.ShowRealFlag();
+                }
+                return;
+            }
+        }
+    }
+
+
+    /// <summary>
+    /// Finds the player's current slot (tempRank) and the first slot whose score is lower
+    /// (newRank), then shifts entries to reinsert. Example: scores [50,30,10], id at slot 2 submits
+    /// 40, giving newRank 1 and [50,40,30].
+    /// </summary>
+    private static void Sorting(int id, string name, int score, int usingPlaneIndex)
+    {
+        bool isSame = false;
+        bool isNewIn = false;
+
+        int i = 0;
+        int tempRank = 0;
+        int newRank = 0;
+        // A score of 0 sends the player to the last slot instead of being inserted by rank.
+        bool scoreIsZero = false;
+
+        if(score == 0)
+            scoreIsZero = true;
+
+        for (i = 0; i < rankingInfos.Length; i++)
+        {
+            if(!isNewIn)
+                if (rankingInfos[i].id == id)
+                {
+                    isNewIn = true;
+                    tempRank = i;
+                }
+
+            if (!isSame)
+                if (score > rankingInfos[i].score)
+                {
+                    newRank = i;
+                    isSame = true;
+                }
+
+
+            if (isNewIn && isSame)
+                break;
+        }
+
+        //In
+        if (isNewIn)
+        {
+            //Change scores
+            if (!scoreIsZero)
+            {
+                // Shifts the entries between newRank and tempRank down by one. This assumes
+                // newRank <= tempRank, so the score only goes up. When no lower score exists,
+                // newRank stays 0.
+                for (i = tempRank; i >= newRank; i--)
+                {
+                    if (i == newRank)
+                        rankingInfos[i]= new RankingInfo(id, name, score, usingPlaneIndex);
+                    else
+                        rankingInfos[i] = rankingInfos[i - 1];
+                }
+            }
+            else
+            {
+                for (i = tempRank; i < rankingInfos.Length; i++)
+                {
+                    if (i != rankingInfos.Length - 1)
+                    {
+                        rankingInfos[i] = rankingInfos[i + 1];
+                    }
+                    else
+                    {
+                        rankingInfos[i] = new RankingInfo(id, name, score, usingPlaneIndex);
+                    }
+                }
+            }
+        }
+        //New
+        else if (!isNewIn)
+        {
+            
+            Debug.Log("no same");
+            // An id not yet listed is inserted at newRank and the last entry is pushed out.
+            for (i = (rankingInfos.Length -  2); i >= newRank; i--)
+            {
+
+                if (i == newRank)
+                {
+                    rankingInfos[i]= new RankingInfo(id, name, score, usingPlaneIndex);
+                }
+                else
+                {
+                    rankingInfos[i + 1] = rankingInfos[i];
+                }
+            }
+        }
+    }
+
+    public static int GetRanking(int id)
+    {
+        for (int i = 0; i < rankingInfos.Length; i++)
+        {
+            if (rankingInfos[i].id == id)
+            {
+                return i + 1;
+            }
+        }
+        // 99 means the id is not ranked.
+        return 99;
+    }
+
+    public static int GetScore(int id)
+    {
+        for (int i = 0; i < rankingInfos.Length; i++)
+        {
+            if (rankingInfos[i].id == id)
+            {
+                Debug.Log(rankingInfos[i].score);
+                return rankingInfos[i].score;
+            }
+        }
+        return 0;
+    }
+
+    private static void PrintMessage()
+    {
+        Debug.Log("---");
+        for (int i = 0; i < rankingInfos.Length; i++)
+        {
+            Debug.Log(rankingInfos[i].id + "   " + rankingInfos[i].name + "   " + rankingInfos[i].score);
+        }
+        Debug.Log("---");
+    }
+}

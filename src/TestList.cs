@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Ticking send in the inspector appends message to the UITextList once, because send is cleared
+/// before the add.
+/// </summary>
+public class TestList : MonoBehaviour {
+
+    public bool send;
+    public string message;
+
+	void Send () {
+        GetComponent<UITextList>().Add(message);        
+	}
+
+	// Update is called once per frame
+	void Update () {
+        if(send)
+        {
+            send = false;
+            Send();
+        }
+	}
+}

@@ -134,7 +134,7 @@ public class AIBrain : MonoBehaviour
 		//根据不同的任务类型做出不同的动作
 		switch(nowTask.taskType)
 		{
-			case TaskType.CollecteMoney:Collect();break;
+			case TaskType.Collect:Collect();break;
 		}
 	}
 

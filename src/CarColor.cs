@@ -8,6 +8,7 @@ using UnityEngine;
 		Black,
 		White,
 		Green,
+		Normal,
 	}
 
 	/// <summary>

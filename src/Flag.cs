@@ -1,7 +1,20 @@
 using UnityEngine;
 
+/// <summary>
+/// Heart is 0 and the default; Plane01 to Plane07 are 1 to 7, Crown is 8, and Random to UnknownPoint
+/// are 9 to 48.
+/// </summary>
 public enum FlagType
 {
+    Heart,
+    Plane01,
+    Plane02,
+    Plane03,
+    Plane04,
+    Plane05,
+    Plane06,
+    Plane07,
+    Crown,
     Random,
     ItemPoint,
     ButtonPoint,

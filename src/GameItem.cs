@@ -29,7 +29,7 @@ public class GameItem : MonoBehaviour
 	{
 		// Heart signs are announced to AI, flagged, registered for reset and expire after 60
 		// seconds.
-		if(gameItemType == GameItemType.HeartSign){
+		if(gameItemType == GameItemType.Heart){
 			
 			//通知AI玩家可以吃到這樣道具
 			GameObject.FindWithTag("AITaskSystem").GetComponent<AITaskSystem>().CreateTask(TaskType.Collect, transform);
@@ -67,7 +67,7 @@ public class GameItem : MonoBehaviour
 					// Destroyed cars cannot collect, and the item is consumed only on a live
 					// pickup.
 					if(!car.beDestroy){
-						if(gameItemType == GameItemType.HeartSign){
+						if(gameItemType == GameItemType.Heart){
 							other.attachedRigidbody.GetComponent<Car>().GetHeart();
 						}
 						else if(gameItemType == GameItemType.Weapon){
@@ -115,7 +115,7 @@ public class GameItem : MonoBehaviour
 			Destroy(moveToTarget);
 		}
 		
-		if(gameItemType == GameItemType.HeartSign){
+		if(gameItemType == GameItemType.Heart){
 			GetComponent<Flag>().RecycleFlagUI();
 			Destroy(gameObject);
 		}
@@ -133,7 +133,7 @@ public class GameItem : MonoBehaviour
 	{
 		// Guards against running after the object was already destroyed by a pickup.
 		if(gameObject){
-			if(gameItemType == GameItemType.HeartSign){
+			if(gameItemType == GameItemType.Heart){
 				GetComponent<Flag>().RecycleFlagUI();
 			}
 			Destroy(gameObject);

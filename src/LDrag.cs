@@ -373,7 +373,7 @@ public class LDrag : MonoBehaviour
 
 		switch(dragEffect)
 		{
-			case DragEffect.None:
+			case DragEffect.Inertia:
 				// With no effect, touching or passing an edge clamps hard and kills inertia
 				// instead of springing back.
 				if (movementTarget.localPosition.x <= min || movementTarget.localPosition.x >= max)
@@ -592,7 +592,7 @@ public class LDrag : MonoBehaviour
 
 		switch(dragEffect)
 		{
-			case DragEffect.None:
+			case DragEffect.Inertia:
 				if (movementTarget.localPosition.y <= min || movementTarget.localPosition.y >= max)
 				{
 					slideTensionL = 0;

@@ -136,6 +136,10 @@ public class ScoresRankingSystem : MonoBehaviour
                 break;
         }
 
+        // With no lower score, a listed player keeps its slot and a new id stays off the board.
+        if (!isSame)
+            newRank = isNewIn ? tempRank : rankingInfos.Length;
+
         //In
         if (isNewIn)
         {
@@ -143,8 +147,7 @@ public class ScoresRankingSystem : MonoBehaviour
             if (!scoreIsZero)
             {
                 // Shifts the entries between newRank and tempRank down by one. This assumes
-                // newRank <= tempRank, so the score only goes up. When no lower score exists,
-                // newRank stays 0.
+                // newRank <= tempRank, so the score only goes up.
                 for (i = tempRank; i >= newRank; i--)
                 {
                     if (i == newRank)
@@ -174,7 +177,7 @@ public class ScoresRankingSystem : MonoBehaviour
             
             Debug.Log("no same");
             // An id not yet listed is inserted at newRank and the last entry is pushed out.
-            for (i = (rankingInfos.Length -  2); i >= newRank; i--)
+            for (i = (rankingInfos.Length -  1); i >= newRank; i--)
             {
 
                 if (i == newRank)
@@ -183,7 +186,7 @@ public class ScoresRankingSystem : MonoBehaviour
                 }
                 else
                 {
-                    rankingInfos[i + 1] = rankingInfos[i];
+                    rankingInfos[i] = rankingInfos[i - 1];
                 }
             }
         }

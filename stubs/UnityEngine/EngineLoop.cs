@@ -82,6 +82,9 @@ namespace UnityEngine
             Time.fixedDeltaTime = 0.02f;
             Time.frameCount = 0;
             fixedAccumulator = 0f;
+            Screen.SetResolution(1280, 720, true);
+            QualitySettings.SetQualityLevel(0, true);
+            RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f);
         }
 
         static void Step()

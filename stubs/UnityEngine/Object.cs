@@ -138,6 +138,13 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>() where T : class
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in components) if (!c.destroyed && c is T t) found.Add(t);
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>() where T : class
         {
             T[] all = GetComponentsInChildren<T>();
@@ -199,6 +206,7 @@ namespace UnityEngine
         public bool CompareTag(string t) { return owner.tag == t; }
         public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
+        public T[] GetComponents<T>() where T : class { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : class { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }

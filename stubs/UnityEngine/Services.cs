@@ -214,6 +214,18 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+
+        /// <summary>Every live object of the type, active or not.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in EngineLoop.LiveObjects())
+            {
+                if (go is T t) found.Add(t);
+                foreach (Component c in go.components) if (c is T tc && !c.destroyed) found.Add(tc);
+            }
+            return found.ToArray();
+        }
     }
 }
 

@@ -31,6 +31,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(source.name);
             go.active = false;
+            go.inHierarchy = false;
             go.tag = source.tag;
             go.layer = source.layer;
             map[source] = go;

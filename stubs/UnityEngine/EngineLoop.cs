@@ -31,11 +31,15 @@ namespace UnityEngine
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static readonly List<MonoBehaviour>[] phaseLists = { new List<MonoBehaviour>(), new List<MonoBehaviour>(), new List<MonoBehaviour>() };
+        static readonly List<MonoBehaviour> unstarted = new List<MonoBehaviour>();
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), Action<MonoBehaviour>> calls = new Dictionary<(Type, string), Action<MonoBehaviour>>();
         static readonly List<WWW> requests = new List<WWW>();
+        static readonly List<Collider> colliders = new List<Collider>();
+        static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static float fixedAccumulator;
 
         class Invocation
@@ -43,6 +47,7 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float due, repeat;
+            public bool cancelled;
         }
 
         /// <summary>Runs frames until that much unscaled time has passed.</summary>
@@ -71,6 +76,10 @@ namespace UnityEngine
         {
             objects.Clear();
             behaviours.Clear();
+            foreach (List<MonoBehaviour> list in phaseLists) list.Clear();
+            unstarted.Clear();
+            colliders.Clear();
+            bodies.Clear();
             invokes.Clear();
             coroutines.Clear();
             destroys.Clear();
@@ -107,7 +116,7 @@ namespace UnityEngine
                 Time.time = Time.fixedTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 RunStarts();
-                CallAll("FixedUpdate");
+                CallAll(0);
                 Physics.Step(Time.fixedDeltaTime);
                 Time.time = frameClock;
             }
@@ -115,14 +124,18 @@ namespace UnityEngine
             Time.time += scaled;
             Time.deltaTime = scaled;
             RunStarts();
-            CallAll("Update");
+            CallAll(1);
             RunInvokes();
             RunCoroutines();
             RunStarts();
-            CallAll("LateUpdate");
+            CallAll(2);
             RunDestroys();
             objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
+            foreach (List<MonoBehaviour> list in phaseLists) list.RemoveAll(b => b.destroyed);
+            unstarted.RemoveAll(b => b.destroyed || b.started);
+            colliders.RemoveAll(c => c.destroyed);
+            bodies.RemoveAll(b => b.destroyed);
         }
 
         // ---- registry and lifecycle
@@ -134,29 +147,37 @@ namespace UnityEngine
             for (int i = 0; i < objects.Count; i++) if (!objects[i].destroyed) yield return objects[i];
         }
 
-        internal static IEnumerable<Collider> ActiveColliders()
+        internal static List<Collider> ActiveColliders()
         {
-            foreach (GameObject go in LiveObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components) if (c is Collider col && col.enabled && !col.destroyed) yield return col;
-            }
+            List<Collider> active = new List<Collider>();
+            foreach (Collider c in colliders) if (!c.destroyed && c.enabled && c.gameObject.activeInHierarchy) active.Add(c);
+            return active;
         }
 
-        internal static IEnumerable<Rigidbody> ActiveBodies()
+        internal static List<Rigidbody> ActiveBodies()
         {
-            foreach (GameObject go in LiveObjects().ToArrayList())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components.ToArray()) if (c is Rigidbody rb && !rb.destroyed) yield return rb;
-            }
+            List<Rigidbody> active = new List<Rigidbody>();
+            foreach (Rigidbody rb in bodies) if (!rb.destroyed && rb.gameObject.activeInHierarchy) active.Add(rb);
+            return active;
         }
 
-        static List<T> ToArrayList<T>(this IEnumerable<T> items) { return new List<T>(items); }
+        /// <summary>Counts changes of parents and of bodies, so colliders know when to look up their rigidbody again.</summary>
+        internal static int HierarchyVersion;
 
-        internal static void Added(MonoBehaviour mb)
+        internal static void Added(Component c)
         {
+            if (c is Rigidbody) HierarchyVersion++;
+            if (c is Collider col) colliders.Add(col);
+            else if (c is Rigidbody rb) bodies.Add(rb);
+            else if (c is MonoBehaviour mb) Added(mb);
+        }
+
+        static void Added(MonoBehaviour mb)
+        {
+            mb.calls = Calls.For(mb.GetType());
             behaviours.Add(mb);
+            unstarted.Add(mb);
+            for (int i = 0; i < phaseLists.Length; i++) if (mb.calls.phases[i] != null) phaseLists[i].Add(mb);
             if (!mb.gameObject.activeInHierarchy) return;
             mb.awoken = true;
             Send(mb, "Awake");
@@ -167,6 +188,7 @@ namespace UnityEngine
         {
             List<GameObject> subtree = new List<GameObject>();
             CollectActive(go.transform, subtree);
+            foreach (GameObject g in subtree) g.inHierarchy = active;
             foreach (GameObject g in subtree)
             {
                 foreach (Component c in g.components.ToArray())
@@ -195,7 +217,7 @@ namespace UnityEngine
 
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
+            foreach (MonoBehaviour mb in unstarted.ToArray())
             {
                 if (mb.started || !mb.awoken || mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
                 mb.started = true;
@@ -206,12 +228,29 @@ namespace UnityEngine
             }
         }
 
-        static void CallAll(string message)
+        static void CallAll(int phase)
         {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
+            foreach (MonoBehaviour mb in phaseLists[phase].ToArray())
             {
+                Action<MonoBehaviour> call = mb.calls.phases[phase];
                 if (mb.destroyed || !mb.started || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
-                Send(mb, message);
+                try { call(mb); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+
+        /// <summary>A class's FixedUpdate, Update and LateUpdate, looked up once.</summary>
+        internal sealed class Calls
+        {
+            static readonly Dictionary<Type, Calls> byType = new Dictionary<Type, Calls>();
+            internal readonly Action<MonoBehaviour>[] phases;
+
+            Calls(Type type) { phases = new[] { Compile(type, "FixedUpdate"), Compile(type, "Update"), Compile(type, "LateUpdate") }; }
+
+            internal static Calls For(Type type)
+            {
+                if (!byType.TryGetValue(type, out Calls calls)) byType[type] = calls = new Calls(type);
+                return calls;
             }
         }
 
@@ -268,7 +307,12 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
-            invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
+            invokes.RemoveAll(i =>
+            {
+                bool match = i.target == (object)target && (method == null || i.method == method);
+                if (match) i.cancelled = true;
+                return match;
+            });
         }
 
         internal static bool IsInvoking(MonoBehaviour target, string method)
@@ -278,20 +322,22 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            foreach (Invocation inv in invokes.ToArray())
+            List<Invocation> due = invokes.FindAll(i => i.due <= Time.time);
+            foreach (Invocation inv in due)
             {
-                if (!invokes.Contains(inv) || inv.due > Time.time) continue;
-                if (inv.target.destroyed) { invokes.Remove(inv); continue; }
+                if (inv.cancelled) continue;
+                if (inv.target.destroyed) { inv.cancelled = true; invokes.Remove(inv); continue; }
                 MethodInfo m = Messages.Find(inv.target.GetType(), inv.method, 0);
                 if (m == null)
                 {
                     Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
+                    inv.cancelled = true;
                     invokes.Remove(inv);
                     continue;
                 }
                 if (inv.repeat > 0f) { while (inv.due <= Time.time) inv.due += inv.repeat; }
                 else if (inv.repeat == 0f) inv.due = Time.time + FrameTime * Time.timeScale;
-                else invokes.Remove(inv);
+                else { inv.cancelled = true; invokes.Remove(inv); }
                 Messages.Call(inv.target, m, null);
             }
         }
@@ -406,6 +452,7 @@ namespace UnityEngine
                 }
                 comp.destroyed = true;
                 comp.gameObject.components.Remove(comp);
+                HierarchyVersion++;
             }
         }
 

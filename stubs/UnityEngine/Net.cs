@@ -29,11 +29,14 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return request.IsCompleted; } }
+        internal bool arrived;
+
+        /// <summary>True from the frame after the request was sent: the frame loop waits for the reply then.</summary>
+        public bool isDone { get { return arrived; } }
         public string error { get { Wait(); return request.Result.error; } }
         public string text { get { Wait(); return request.Result.text ?? string.Empty; } }
 
-        internal void Wait() { request.Wait(); }
+        internal void Wait() { request.Wait(); arrived = true; }
 
         static async Task<(string, string)> Send(string url, WWWForm form)
         {

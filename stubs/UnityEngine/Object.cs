@@ -95,21 +95,19 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
 
-        public bool activeInHierarchy
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent) if (!t.gameObject.active) return false;
-                return !destroyed;
-            }
-        }
+        /// <summary>Whether this object and all above it are active; kept up to date as objects are switched or moved.</summary>
+        internal bool inHierarchy = true;
+
+        public bool activeInHierarchy { get { return inHierarchy && !destroyed; } }
+
+        internal bool ActiveUnder(Transform parent) { return active && (parent == null || parent.gameObject.inHierarchy); }
 
         public void SetActive(bool value)
         {
             if (active == value) return;
-            bool before = activeInHierarchy;
+            bool before = inHierarchy;
             active = value;
-            bool after = activeInHierarchy;
+            bool after = ActiveUnder(transform.parent);
             if (before != after) EngineLoop.Activate(this, after);
         }
 
@@ -122,7 +120,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
-            if (c is MonoBehaviour mb) EngineLoop.Added(mb);
+            EngineLoop.Added(c);
             return c;
         }
 
@@ -252,6 +250,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
+        internal EngineLoop.Calls calls;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }

@@ -32,7 +32,37 @@ namespace UnityEngine
         public bool isTrigger;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+        Rigidbody body;
+        int bodyVersion = -1;
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                if (bodyVersion != EngineLoop.HierarchyVersion) { body = GetComponentInParent<Rigidbody>(); bodyVersion = EngineLoop.HierarchyVersion; }
+                return body;
+            }
+        }
+
+        int boundsVersion = -1;
+        Vector3 boundsMin, boundsMax, shape;
+
+        /// <summary>The bounds, worked out again only when the collider or something above it has moved or changed size.</summary>
+        internal void CachedBounds(out Vector3 min, out Vector3 max)
+        {
+            Vector3 now = Shape();
+            if (boundsVersion != transform.changes || now != shape)
+            {
+                GetBounds(out boundsMin, out boundsMax);
+                boundsVersion = transform.changes;
+                shape = now;
+            }
+            min = boundsMin;
+            max = boundsMax;
+        }
+
+        internal virtual Vector3 Shape() { return Vector3.zero; }
 
         /// <summary>World-space bounding box.</summary>
         internal virtual void GetBounds(out Vector3 min, out Vector3 max)
@@ -43,15 +73,17 @@ namespace UnityEngine
         internal void Box(Vector3 center, Vector3 size, out Vector3 min, out Vector3 max)
         {
             Transform t = transform;
-            min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-            max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 corner = center + new Vector3((i & 1) == 0 ? -size.x : size.x, (i & 2) == 0 ? -size.y : size.y, (i & 4) == 0 ? -size.z : size.z) * 0.5f;
-                Vector3 w = t.TransformPoint(corner);
-                min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
-                max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
-            }
+            Vector3 scale = t.lossyScale;
+            Vector3 c = t.TransformPoint(center);
+            Quaternion r = t.rotation;
+            Vector3 ax = r * Vector3.right, ay = r * Vector3.up, az = r * Vector3.forward;
+            float hx = Math.Abs(size.x * scale.x) * 0.5f, hy = Math.Abs(size.y * scale.y) * 0.5f, hz = Math.Abs(size.z * scale.z) * 0.5f;
+            Vector3 half = new Vector3(
+                Math.Abs(ax.x) * hx + Math.Abs(ay.x) * hy + Math.Abs(az.x) * hz,
+                Math.Abs(ax.y) * hx + Math.Abs(ay.y) * hy + Math.Abs(az.y) * hz,
+                Math.Abs(ax.z) * hx + Math.Abs(ay.z) * hy + Math.Abs(az.z) * hz);
+            min = c - half;
+            max = c + half;
         }
     }
 
@@ -60,12 +92,15 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
         internal override void GetBounds(out Vector3 min, out Vector3 max) { Box(center, size, out min, out max); }
+        internal override Vector3 Shape() { return center * 7f + size; }
     }
 
     public class SphereCollider : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
+
+        internal override Vector3 Shape() { return center + new Vector3(radius, radius * 3f, radius * 5f); }
 
         internal override void GetBounds(out Vector3 min, out Vector3 max)
         {
@@ -153,18 +188,14 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~4;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
+        static readonly bool[,] ignoredLayerPairs = new bool[32, 32];
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
-            int a = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-            if (ignore) ignoredLayerPairs.Add(a); else ignoredLayerPairs.Remove(a);
+            ignoredLayerPairs[layer1, layer2] = ignoredLayerPairs[layer2, layer1] = ignore;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
-        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayerPairs[layer1, layer2]; }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
@@ -189,7 +220,7 @@ namespace UnityEngine
             foreach (Collider c in EngineLoop.ActiveColliders())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                c.GetBounds(out Vector3 min, out Vector3 max);
+                c.CachedBounds(out Vector3 min, out Vector3 max);
                 if (RayBox(ray, min, max, out float d) && d <= best)
                 {
                     best = d;
@@ -233,54 +264,56 @@ namespace UnityEngine
             public Vector3 min, max;
         }
 
-        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static Dictionary<long, (Collider, Collider)> touching = new Dictionary<long, (Collider, Collider)>();
 
         /// <summary>One fixed step: move bodies, then send trigger messages for pairs that began or ended overlapping.</summary>
         internal static void Step(float dt)
         {
             foreach (Rigidbody rb in EngineLoop.ActiveBodies()) rb.Step(dt);
 
-            List<Box> boxes = new List<Box>();
-            foreach (Collider c in EngineLoop.ActiveColliders())
+            List<Collider> active = EngineLoop.ActiveColliders();
+            Box[] boxes = new Box[active.Count];
+            float[] keys = new float[active.Count];
+            int[] order = new int[active.Count];
+            for (int i = 0; i < boxes.Length; i++)
             {
-                Box b = new Box { collider = c, body = c.attachedRigidbody };
-                c.GetBounds(out b.min, out b.max);
-                boxes.Add(b);
+                boxes[i].collider = active[i];
+                boxes[i].body = active[i].attachedRigidbody;
+                active[i].CachedBounds(out boxes[i].min, out boxes[i].max);
+                keys[i] = boxes[i].min.x;
+                order[i] = i;
             }
-            boxes.Sort((a, b) => a.min.x.CompareTo(b.min.x));
+            Array.Sort(keys, order);
 
-            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < boxes.Count; i++)
+            // Sweep along x; only pairs with a rigidbody send trigger messages.
+            Dictionary<long, (Collider, Collider)> now = new Dictionary<long, (Collider, Collider)>();
+            for (int oi = 0; oi < order.Length; oi++)
             {
-                Box a = boxes[i];
-                for (int j = i + 1; j < boxes.Count && boxes[j].min.x <= a.max.x; j++)
+                int i = order[oi];
+                for (int oj = oi + 1; oj < order.Length && keys[oj] <= boxes[i].max.x; oj++)
                 {
-                    Box b = boxes[j];
-                    if (!a.collider.isTrigger && !b.collider.isTrigger) continue;
-                    if (a.body == null && b.body == null) continue;
-                    if (a.body != null && a.body == b.body) continue;
-                    if (GetIgnoreLayerCollision(a.collider.gameObject.layer, b.collider.gameObject.layer)) continue;
-                    if (a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) continue;
-                    now.Add(Order(a.collider, b.collider));
+                    int j = order[oj];
+                    if (boxes[i].body == boxes[j].body) continue;
+                    if (boxes[i].min.z > boxes[j].max.z || boxes[j].min.z > boxes[i].max.z || boxes[i].min.y > boxes[j].max.y || boxes[j].min.y > boxes[i].max.y) continue;
+                    Collider a = boxes[i].collider, b = boxes[j].collider;
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (a.GetInstanceID() > b.GetInstanceID()) { Collider t = a; a = b; b = t; }
+                    now[((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID()] = (a, b);
                 }
             }
 
             List<(Collider, Collider)> entered = new List<(Collider, Collider)>(), exited = new List<(Collider, Collider)>();
-            foreach (var pair in now) if (!touching.Contains(pair)) entered.Add(pair);
+            foreach (var pair in now) if (!touching.ContainsKey(pair.Key)) entered.Add(pair.Value);
             foreach (var pair in touching)
             {
-                if (now.Contains(pair)) continue;
-                if (pair.Item1 && pair.Item2 && pair.Item1.enabled && pair.Item2.enabled
-                    && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy) exited.Add(pair);
+                if (now.ContainsKey(pair.Key)) continue;
+                var (a, b) = pair.Value;
+                if (a && b && a.enabled && b.enabled && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy) exited.Add(pair.Value);
             }
             touching = now;
             foreach (var pair in entered) SendPair(pair, "OnTriggerEnter");
             foreach (var pair in exited) SendPair(pair, "OnTriggerExit");
-        }
-
-        static (Collider, Collider) Order(Collider a, Collider b)
-        {
-            return a.GetInstanceID() <= b.GetInstanceID() ? (a, b) : (b, a);
         }
 
         static void SendPair((Collider, Collider) pair, string message)
@@ -297,6 +330,6 @@ namespace UnityEngine
             if (body != null && body.gameObject != self.gameObject) EngineLoop.SendTrigger(body.gameObject, message, other);
         }
 
-        internal static void Clear() { touching.Clear(); ignoredLayerPairs.Clear(); }
+        internal static void Clear() { touching.Clear(); Array.Clear(ignoredLayerPairs, 0, ignoredLayerPairs.Length); }
     }
 }

@@ -8,39 +8,67 @@ namespace UnityEngine
 
     public sealed class Transform : Component
     {
-        internal Vector3 localPos;
-        internal Quaternion localRot = Quaternion.identity;
-        internal Vector3 localScl = Vector3.one;
+        Vector3 localPos;
+        Quaternion localRot = Quaternion.identity;
+        Vector3 localScl = Vector3.one;
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
-        public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+        // World values, computed from the parent's on demand and kept until something above or here moves.
+        bool dirty = true;
+        Vector3 worldPos, worldScale;
+        Quaternion worldRot;
+
+        /// <summary>Counts the times this transform's world values were made stale.</summary>
+        internal int changes;
+
+        void Invalidate()
+        {
+            if (dirty) return;
+            dirty = true;
+            changes++;
+            for (int i = 0; i < children.Count; i++) children[i].Invalidate();
+        }
+
+        void Refresh()
+        {
+            if (!dirty) return;
+            if (parentTransform == null)
+            {
+                worldPos = localPos;
+                worldRot = localRot;
+                worldScale = localScl;
+            }
+            else
+            {
+                parentTransform.Refresh();
+                worldPos = parentTransform.worldPos + parentTransform.worldRot * Vector3.Scale(parentTransform.worldScale, localPos);
+                worldRot = parentTransform.worldRot * localRot;
+                worldScale = Vector3.Scale(parentTransform.worldScale, localScl);
+            }
+            dirty = false;
+        }
+
+        public Vector3 localPosition { get { return localPos; } set { localPos = value; Invalidate(); } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = value; Invalidate(); } }
+        public Vector3 localScale { get { return localScl; } set { localScl = value; Invalidate(); } }
+        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
-            set { localPos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            get { Refresh(); return worldPos; }
+            set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
-            set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { Refresh(); return worldRot; }
+            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 s = parentTransform == null ? Vector3.one : parentTransform.lossyScale;
-                return new Vector3(s.x * localScl.x, s.y * localScl.y, s.z * localScl.z);
-            }
-        }
+        public Vector3 lossyScale { get { Refresh(); return worldScale; } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
@@ -57,27 +85,30 @@ namespace UnityEngine
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform) return;
-            bool wasActive = gameObject.activeInHierarchy;
+            bool wasActive = gameObject.inHierarchy;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             if (parentTransform != null) parentTransform.children.Remove(this);
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this);
+            EngineLoop.HierarchyVersion++;
+            dirty = false;
+            Invalidate();
             if (worldPositionStays)
             {
                 position = pos;
                 rotation = rot;
                 Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
-                localScl = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            bool nowActive = gameObject.activeInHierarchy;
+            bool nowActive = gameObject.ActiveUnder(newParent);
             if (wasActive != nowActive) EngineLoop.Activate(gameObject, nowActive);
         }
 
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
         internal void DetachChild(Transform child) { children.Remove(child); }
-        internal void ClearParent() { parentTransform = null; }
+        internal void ClearParent() { parentTransform = null; dirty = false; Invalidate(); }
 
         public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
         public int childCount { get { return children.Count; } }
@@ -91,15 +122,15 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 local = localPos + localRot * Vector3.Scale(localScl, p);
-            return parentTransform == null ? local : parentTransform.TransformPoint(local);
+            Refresh();
+            return worldPos + worldRot * Vector3.Scale(worldScale, p);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 inParent = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
-            Vector3 v = Quaternion.Inverse(localRot) * (inParent - localPos);
-            return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
+            Refresh();
+            Vector3 v = Quaternion.Inverse(worldRot) * (p - worldPos);
+            return new Vector3(Div(v.x, worldScale.x), Div(v.y, worldScale.y), Div(v.z, worldScale.z));
         }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
@@ -119,13 +150,13 @@ namespace UnityEngine
         public void Rotate(Vector3 eulerAngles, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self) localRot = localRot * q;
+            if (relativeTo == Space.Self) localRotation = localRot * q;
             else rotation = q * rotation;
         }
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
-            if (relativeTo == Space.Self) localRot = localRot * Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = localRot * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
 

@@ -12,6 +12,7 @@ namespace Game.Tests
             using (new Server())
             {
                 Run run = new Run();
+                run.Do("wait 0.1");
                 string screen = run.Screen;
                 Assert.Matches(@"Name = Player\d+", screen);
                 Assert.Contains("Country/Name = United States of America", screen);

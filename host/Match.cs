@@ -43,6 +43,7 @@ namespace Host
             Set(Get<PlayerCreater>(), "car_Prefabs", carPrefabs);
             Set(Get<CarCreater>(), "cars", carPrefabs);
             leftEmpty.Add("PlayerCreater.nowCar");
+            leftEmpty.Add("HpUI.hpValue_UISlider");
 
             // The pools in the order GamePool reads them.
             GameObject[] pooled =

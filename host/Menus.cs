@@ -32,11 +32,19 @@ namespace Host
             BuildSmallMenus();
         }
 
-        /// <summary>An object with a tween group: the fields name the tweens, the label sits below it.</summary>
+        /// <summary>An object with a tween group: the fields name the tweens, the label sits below it. A fade shows it
+        /// for two seconds, then fades it out.</summary>
         static GameObject Tweened(GameObject parent, string path, params System.Type[] tweens)
         {
             GameObject go = Obj(parent, path);
             foreach (System.Type t in tweens) go.AddComponent(t);
+            TweenAlpha fade = go.GetComponent<TweenAlpha>();
+            if (fade != null)
+            {
+                if (go.GetComponent<UIRect>() == null) go.AddComponent<UIWidget>();
+                fade.to = 0f;
+                fade.delay = 2f;
+            }
             return go;
         }
 

@@ -280,6 +280,10 @@ namespace Host
             GameObject w = win.gameObject;
             GameObject title = Tweened(w, "Win", typeof(UISprite), typeof(TweenAlpha), typeof(TweenScale));
             title.GetComponent<UISprite>().spriteName = "Win";
+            TweenAlpha appear = title.GetComponent<TweenAlpha>();
+            appear.from = 0f;
+            appear.to = 1f;
+            appear.delay = 0f;
             Set(win, "win", title);
             Set(win, "win_cn_UILabel", Sprite(title, "Title_cn", "Win_cn").gameObject);
             Set(win, "win_en_UILabel", Sprite(title, "Title_en", "Win_en").gameObject);

@@ -95,6 +95,15 @@ namespace Host
                 GameManager.gameState, Time.timeScale, QualitySettings.GetQualityLevel(), RenderSettings.ambientLight, scene.UICamera.enabled ? "on" : "off"));
             foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
                 if (source.isPlaying && source.clip != null) text.AppendLine((source == scene.Music ? "music  " : "sound  ") + source.clip.name);
+            foreach (Car car in GameResetSystem.cars)
+            {
+                if (!car) continue;
+                Vector3 p = car.transform.position;
+                Rigidbody body = car.GetComponent<Rigidbody>();
+                text.AppendLine(string.Format(CultureInfo.InvariantCulture, "car    {0}{1} at ({2:0}, {3:0}) heading {4:0}, speed {5:0}, hp {6}/{7}, level {8}",
+                    PlayerManageSystem.GetPlayerInfo(car.id)?.name, car.isAI ? "" : " (you)", p.x, p.z, car.transform.eulerAngles.y,
+                    body.velocity.magnitude, car.nowHp, car.maxHp, car.nowLv));
+            }
             List<string> lines = new List<string>();
             foreach (GameObject root in Resources.FindObjectsOfTypeAll<GameObject>())
                 if (root.transform.parent == null) Widgets(root.transform, root.name, lines);
@@ -108,15 +117,30 @@ namespace Host
             return text.ToString();
         }
 
+        /// <summary>As NGUI draws it: a widget's alpha times that of every widget or panel above it.</summary>
+        static float FinalAlpha(Transform t)
+        {
+            float alpha = 1f;
+            for (; t != null; t = t.parent)
+            {
+                UIRect rect = t.GetComponent<UIRect>();
+                if (rect != null) alpha *= rect.alpha;
+            }
+            return alpha;
+        }
+
         void Widgets(Transform t, string path, List<string> lines)
         {
             GameObject go = t.gameObject;
             if (!go.activeSelf || go.transform == scene.UICamera.transform.parent && !scene.UICamera.enabled) return;
             foreach (Component c in go.GetComponents<Component>())
             {
-                if (c is UILabel label && label.alpha > 0.01f && label.text.Length > 0) lines.Add("label  " + path + " = " + label.text);
-                else if (c is UISprite sprite && sprite.alpha > 0.01f && sprite.spriteName.Length > 0)
-                    lines.Add("sprite " + path + " = " + sprite.spriteName + (sprite.fillAmount < 1f ? string.Format(CultureInfo.InvariantCulture, " ({0:0.00} filled)", sprite.fillAmount) : ""));
+                float alpha = c is UIRect ? FinalAlpha(t) : 1f;
+                if (c is UILabel label && alpha > 0.01f && label.text.Length > 0) lines.Add("label  " + path + " = " + label.text);
+                else if (c is UISprite sprite && alpha > 0.01f && sprite.spriteName.Length > 0)
+                    lines.Add("sprite " + path + " = " + sprite.spriteName
+                        + (sprite.fillAmount < 1f ? string.Format(CultureInfo.InvariantCulture, " ({0:0.00} filled)", sprite.fillAmount) : "")
+                        + (alpha < 1f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.00})", alpha) : ""));
                 else if (c is UISlider slider) lines.Add(string.Format(CultureInfo.InvariantCulture, "slider {0} = {1:0.00}", path, slider.value));
             }
             for (int i = 0; i < t.childCount; i++) Widgets(t.GetChild(i), path + "/" + t.GetChild(i).name, lines);

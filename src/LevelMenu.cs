@@ -219,8 +219,7 @@ public class LevelMenu : MonoBehaviour
             AudioSource.PlayClipAtPoint(starIn_Sound, Vector3.zero);
         }
 
-        // Unlike Animation2 this call does not go through StartCoroutine.
-        playerAverageMessage.Play();
+        StartCoroutine(playerAverageMessage.Play());
     }
 
     /// <summary>

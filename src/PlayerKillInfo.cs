@@ -24,6 +24,7 @@ public class PlayerKillInfo  {
 		// Combo 1 scores 5.5 and combo 3 scores 6.5.
 		killComboScore += (1 + killCombo * 0.1f) * 5;
 
+		killCount++;
 		lastTime = Time.time;
 	}
 }

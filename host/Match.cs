@@ -69,7 +69,7 @@ namespace Host
         static LvAndExpUI LevelBar(GameObject parent, string name)
         {
             LvAndExpUI level = Add<LvAndExpUI>(parent, name);
-            Set(level, "lv_UILabel", Label(level.gameObject, "Level", "1"));
+            Set(level, "lv_UILabel", Label(level.gameObject, "Level", ""));
             UISlider_Mask bar = Add<UISlider_Mask>(level.gameObject, "Exp");
             Set(bar, "uiPanel", bar.gameObject.AddComponent<UIPanel>());
             bar.originOffsetX = 100f;
@@ -169,7 +169,7 @@ namespace Host
             Weapon weapon = go.AddComponent<Weapon>();
             go.AddComponent<WeaponAudio>();
             Set(weapon, "weaponType", (WeaponType)(lv - 1));
-            Set(weapon, "damage", 1 + lv / 5);
+            Set(weapon, "damage", 2 + lv / 3);
             Set(weapon, "reloadingTime", 3f);
             Set(weapon, "maxBandolier", 10);
             weapon.range = 60 + 5 * lv;

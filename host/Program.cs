@@ -2,6 +2,9 @@
 using System;
 using Host;
 
+// HOST_SEED makes a run repeatable: the game's random numbers start from that seed.
+string seed = Environment.GetEnvironmentVariable("HOST_SEED");
+if (!string.IsNullOrEmpty(seed)) UnityEngine.Random.seed = int.Parse(seed);
 Scene scene = Scene.Build();
 if (Environment.GetEnvironmentVariable("HOST_UNWIRED") != null) Console.Error.WriteLine("unwired: " + string.Join(", ", scene.Unwired));
 Session session = new Session(scene, Console.Out);

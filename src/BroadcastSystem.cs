@@ -223,7 +223,6 @@ public class BroadcastSystem : MonoBehaviour
 
 	string CombineContent(GameBroadcastEventType gameBroadcastEventType, string whoOrWhere)
 	{
-		// Always returns an empty string, so the event-type overload posts an empty label.
-		return string.Empty;
+		return whoOrWhere + Localization.Get(gameBroadcastEventType.ToString());
 	}
 }

@@ -371,6 +371,10 @@ public class Car : MonoBehaviour
 			carAudio.PlayGetExp();	
 		}
 		PlayerManageSystem.PlayerGetExp(id,2);
+		nowExp += 2;
+		bool isLevelUp = CalculateLv();
+		if(isLevelUp) LevelUp();
+		carUIs.SetLevelAndExp(nowLv, CalculateExpRate(), isLevelUp);
     }
 	
 	private void InitializeLv()

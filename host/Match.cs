@@ -23,6 +23,10 @@ namespace Host
             WeaponsAndItemsDepot depot = Get<WeaponsAndItemsDepot>();
             for (int lv = 1; lv <= 15; lv++) Set(depot, "lv" + lv + "Weapon", Weapon(lv));
             depot.heartItem = Item("Heart", GameItemType.Heart, 3f);
+            GameObject heartModel = Obj(depot.heartItem, "Model");
+            GameItemEffect bob = heartModel.AddComponent<GameItemEffect>();
+            Set(bob, "tweenPosition", heartModel.AddComponent<TweenPosition>());
+            Set(bob, "effect", System.Enum.ToObject(FindField(typeof(GameItemEffect), "effect").FieldType, 2));
             depot.expLightPointSign = Item("ExpLightPointSign", GameItemType.ExpLightPointSign, 3f);
             depot.threeShotWeapon_01_Item = Item("ThreeShotWeaponItem", GameItemType.Weapon, 3f);
             Set(depot.threeShotWeapon_01_Item.GetComponent<GameItem>(), "weaponType", WeaponType.Lv7);
@@ -90,6 +94,16 @@ namespace Host
             car.AddComponent<CarUIs>();
             Turbo turbo = car.AddComponent<Turbo>();
             Set(turbo, "gasolineConsumeSpeed", 0.5f);
+            GameObject crash = Obj(car, "CrashAudioTrigger");
+            crash.layer = SensorLayer;
+            Box(crash, new Vector3(7, 5, 9), true);
+            crash.AddComponent<CrashAudioTrigger>();
+            GameObject spray = Obj(car, "SprayOfWaterTrigger");
+            spray.layer = SprayLayer;
+            Box(spray, new Vector3(4, 4, 6), true);
+            GameObject splash = Prefab("CarSprayOfWater");
+            if (splash.GetComponent<SprayOfWater>() == null) splash.AddComponent<SprayOfWater>();
+            Set(spray.AddComponent<CarSprayOfWaterTrigger>(), "sprayOfWater_Prefab", splash);
 
             FireControlSystem fire = FireControl(car, "FireControlSystem", false);
             FireControlSystem props = FireControl(car, "FireControlSystem_Props", true);
@@ -162,14 +176,14 @@ namespace Host
             return fire;
         }
 
-        /// <summary>Weapon of a level: more fire points every three levels, more damage and range with the level.</summary>
+        /// <summary>Weapon of a level: a fire point more every three levels, more range with the level.</summary>
         GameObject Weapon(int lv)
         {
             GameObject go = Prefab("Weapon_Lv" + lv);
             Weapon weapon = go.AddComponent<Weapon>();
             go.AddComponent<WeaponAudio>();
             Set(weapon, "weaponType", (WeaponType)(lv - 1));
-            Set(weapon, "damage", 2 + lv / 3);
+            Set(weapon, "damage", 1);
             Set(weapon, "reloadingTime", 3f);
             Set(weapon, "maxBandolier", 10);
             weapon.range = 60 + 5 * lv;

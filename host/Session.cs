@@ -95,6 +95,7 @@ namespace Host
                 GameManager.gameState, Time.timeScale, QualitySettings.GetQualityLevel(), RenderSettings.ambientLight, scene.UICamera.enabled ? "on" : "off"));
             foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
                 if (source.isPlaying && source.clip != null) text.AppendLine((source == scene.Music ? "music  " : "sound  ") + source.clip.name);
+            if (GameManager.gameState != GameState.StandBy) text.Append(World());
             foreach (Car car in GameResetSystem.cars)
             {
                 if (!car) continue;
@@ -115,6 +116,27 @@ namespace Host
                 i += same - 1;
             }
             return text.ToString();
+        }
+
+        /// <summary>The world around the match in one line: map sections, plants, clouds, the helicopter.</summary>
+        static string World()
+        {
+            int shown = 0, built = 0, plants = 0, broken = 0;
+            foreach (Map map in Resources.FindObjectsOfTypeAll<Map>())
+            {
+                if (map.gameObject.activeInHierarchy) shown++;
+                if (map.wasInstantiated) built++;
+            }
+            foreach (Plant plant in UnityEngine.Object.FindObjectsOfType<Plant>())
+            {
+                plants++;
+                if (!plant.transform.GetChild(0).gameObject.activeSelf) broken++;
+            }
+            Helicopter helicopter = UnityEngine.Object.FindObjectOfType<Helicopter>();
+            string near = helicopter == null ? "" : string.Format(CultureInfo.InvariantCulture, ", helicopter {0:0} from the camera",
+                Vector3.Distance(helicopter.transform.position, helicopter.target.position));
+            return string.Format("world  {0} map sections shown, {1} built; {2} plants, stones and buildings ({3} broken); {4} clouds{5}\n",
+                shown, built, plants, broken, UnityEngine.Object.FindObjectsOfType<Cloud>().Length, near);
         }
 
         /// <summary>As NGUI draws it: a widget's alpha times that of every widget or panel above it.</summary>

@@ -59,7 +59,7 @@ namespace Host
                     map.prefabInstantiaInfos = new[]
                     {
                         new PrefabInstantiaInfo(Vector3.zero, Vector3.zero, new Vector3(1000, 1, 1000), ground, map.gameObject),
-                        new PrefabInstantiaInfo(new Vector3(0, 0, z == 3 && (x == 1 || x == 2) ? 300 : -5000), Vector3.zero, Vector3.one, water, map.gameObject),
+                        new PrefabInstantiaInfo(new Vector3(0, 0, z == 3 && (x == 1 || x == 2) ? -200 : -5000), Vector3.zero, Vector3.one, water, map.gameObject),
                         new PrefabInstantiaInfo(new Vector3(-300, 0, 300), Vector3.zero, Vector3.one, bubbles, map.gameObject),
                         new PrefabInstantiaInfo(new Vector3(-200, 0, -200), Vector3.zero, Vector3.one, windmill, map.gameObject),
                         new PrefabInstantiaInfo(new Vector3(200, 0, 200), Vector3.zero, Vector3.one, buoy, map.gameObject),

@@ -29,11 +29,10 @@ namespace Host
             Set(store, "lockButton", Sprite(s, "LockButton", "Lock").gameObject);
             Set(store, "gotNewCarSound", Clip("gotNewCar"));
             Set(store, "notEnoughMoneySound", Clip("notEnoughMoney"));
-            GameObject video = Sprite(s, "WatchVideo", "WatchVideo").gameObject;
-            Set(store, "waterVideo", video);
-            Set(store, "watchVideoMoney_UILabel", Label(video, "Coins", ""));
-            Set(store, "hasAD_GO", Sprite(video, "HasVideo", "VideoReady").gameObject);
-            Set(store, "hasNotAD_GO", Sprite(video, "NoVideo", "NoVideo").gameObject);
+            Set(store, "waterVideo", Sprite(s, "WatchVideo", "WatchVideo").gameObject);
+            Set(store, "watchVideoMoney_UILabel", Label(s, "VideoCoins", ""));
+            Set(store, "hasAD_GO", Sprite(s, "HasVideo", "VideoReady").gameObject);
+            Set(store, "hasNotAD_GO", Sprite(s, "NoVideo", "NoVideo").gameObject);
             Add<AD>("Game/AD");
 
             GameObject showcase = Obj("MenuScene/CarsShowcase");
@@ -268,11 +267,10 @@ namespace Host
             Set(over, "hasGift_GO", gift);
             Set(over, "hasNotGift_GO", waiting);
             Set(over, "getNextFreeGiftLeftTime_UILabel", AddLocalized(waiting, "Countdown", ""));
-            GameObject video = Sprite(o, "WatchVideo", "WatchVideo").gameObject;
-            Set(over, "waterVideo", video);
-            Set(over, "watchVideoMoney_UILabel", Label(video, "Coins", ""));
-            Set(over, "hasAD_GO", Sprite(video, "HasVideo", "VideoReady").gameObject);
-            Set(over, "hasNotAD_GO", Sprite(video, "NoVideo", "NoVideo").gameObject);
+            Set(over, "waterVideo", Sprite(o, "WatchVideo", "WatchVideo").gameObject);
+            Set(over, "watchVideoMoney_UILabel", Label(o, "VideoCoins", ""));
+            Set(over, "hasAD_GO", Sprite(o, "HasVideo", "VideoReady").gameObject);
+            Set(over, "hasNotAD_GO", Sprite(o, "NoVideo", "NoVideo").gameObject);
             Set(over, "share_UILocalize", AddLocalized(o, "Share", "Share").GetComponent<UILocalize>());
             Inactive(o);
 

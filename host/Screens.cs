@@ -290,7 +290,7 @@ namespace Host
             UILabel total = Label(w, "PlayerMoney", "");
             total.gameObject.AddComponent<TweenScale>().enabled = false;
             Set(win, "playerMoney_UILabel", total);
-            UILabel reward = Label(w, "AddMoney", "");
+            UILabel reward = Label(w, "AddMoney", "Coins");
             reward.gameObject.AddComponent<TweenScale>().enabled = false;
             Set(win, "add_playerMoney_UILabel", reward);
             Set(win, "buttons", Sprite(w, "Buttons", "Buttons").gameObject);

@@ -162,7 +162,9 @@ namespace Host
                 else if (c is UISprite sprite && alpha > 0.01f && sprite.spriteName.Length > 0)
                     lines.Add("sprite " + path + " = " + sprite.spriteName
                         + (sprite.fillAmount < 1f ? string.Format(CultureInfo.InvariantCulture, " ({0:0.00} filled)", sprite.fillAmount) : "")
-                        + (alpha < 1f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.00})", alpha) : ""));
+                        + (alpha < 1f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.00})", alpha) : "")
+                        + (sprite.color.r < 1f || sprite.color.g < 1f || sprite.color.b < 1f
+                            ? string.Format(CultureInfo.InvariantCulture, " (tint {0:0.00} {1:0.00} {2:0.00})", sprite.color.r, sprite.color.g, sprite.color.b) : ""));
                 else if (c is UISlider slider) lines.Add(string.Format(CultureInfo.InvariantCulture, "slider {0} = {1:0.00}", path, slider.value));
             }
             for (int i = 0; i < t.childCount; i++) Widgets(t.GetChild(i), path + "/" + t.GetChild(i).name, lines);

@@ -100,11 +100,23 @@ namespace Game.Tests
     {
         readonly Microsoft.AspNetCore.Builder.WebApplication app;
 
+        readonly string url;
+
         public Server()
         {
             int port = FreePort();
+            url = "http://127.0.0.1:" + port + "/planesbattle.php";
             app = GameServer.ScoreServer.Start("http://127.0.0.1:" + port);
             HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+        }
+
+        /// <summary>Another player's submission, as their game would send it.</summary>
+        public string Post(params string[] fields)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+            using (HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }))
+                return client.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
         }
 
         /// <summary>Points the game at a loopback port where nothing answers.</summary>

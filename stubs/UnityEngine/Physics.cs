@@ -265,6 +265,10 @@ namespace UnityEngine
         }
 
         static Dictionary<long, (Collider, Collider)> touching = new Dictionary<long, (Collider, Collider)>();
+        static Dictionary<long, (Collider, Collider)> previous = new Dictionary<long, (Collider, Collider)>();
+        static Box[] boxes = new Box[0];
+        static float[] keys = new float[0];
+        static int[] order = new int[0];
 
         /// <summary>One fixed step: move bodies, then send trigger messages for pairs that began or ended overlapping.</summary>
         internal static void Step(float dt)
@@ -272,10 +276,14 @@ namespace UnityEngine
             foreach (Rigidbody rb in EngineLoop.ActiveBodies()) rb.Step(dt);
 
             List<Collider> active = EngineLoop.ActiveColliders();
-            Box[] boxes = new Box[active.Count];
-            float[] keys = new float[active.Count];
-            int[] order = new int[active.Count];
-            for (int i = 0; i < boxes.Length; i++)
+            int count = active.Count;
+            if (boxes.Length < count)
+            {
+                boxes = new Box[count * 2];
+                keys = new float[count * 2];
+                order = new int[count * 2];
+            }
+            for (int i = 0; i < count; i++)
             {
                 boxes[i].collider = active[i];
                 boxes[i].body = active[i].attachedRigidbody;
@@ -283,14 +291,15 @@ namespace UnityEngine
                 keys[i] = boxes[i].min.x;
                 order[i] = i;
             }
-            Array.Sort(keys, order);
+            Array.Sort(keys, order, 0, count);
 
             // Sweep along x; only pairs with a rigidbody send trigger messages.
-            Dictionary<long, (Collider, Collider)> now = new Dictionary<long, (Collider, Collider)>();
-            for (int oi = 0; oi < order.Length; oi++)
+            Dictionary<long, (Collider, Collider)> now = previous;
+            now.Clear();
+            for (int oi = 0; oi < count; oi++)
             {
                 int i = order[oi];
-                for (int oj = oi + 1; oj < order.Length && keys[oj] <= boxes[i].max.x; oj++)
+                for (int oj = oi + 1; oj < count && keys[oj] <= boxes[i].max.x; oj++)
                 {
                     int j = order[oj];
                     if (boxes[i].body == boxes[j].body) continue;
@@ -311,6 +320,7 @@ namespace UnityEngine
                 var (a, b) = pair.Value;
                 if (a && b && a.enabled && b.enabled && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy) exited.Add(pair.Value);
             }
+            previous = touching;
             touching = now;
             foreach (var pair in entered) SendPair(pair, "OnTriggerEnter");
             foreach (var pair in exited) SendPair(pair, "OnTriggerExit");

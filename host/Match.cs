@@ -183,7 +183,7 @@ namespace Host
             Weapon weapon = go.AddComponent<Weapon>();
             go.AddComponent<WeaponAudio>();
             Set(weapon, "weaponType", (WeaponType)(lv - 1));
-            Set(weapon, "damage", 1);
+            Set(weapon, "damage", 3);
             Set(weapon, "reloadingTime", 3f);
             Set(weapon, "maxBandolier", 10);
             weapon.range = 60 + 5 * lv;

@@ -6,7 +6,6 @@ using Host;
 string seed = Environment.GetEnvironmentVariable("HOST_SEED");
 if (!string.IsNullOrEmpty(seed)) UnityEngine.Random.seed = int.Parse(seed);
 Scene scene = Scene.Build();
-if (Environment.GetEnvironmentVariable("HOST_UNWIRED") != null) Console.Error.WriteLine("unwired: " + string.Join(", ", scene.Unwired));
 Session session = new Session(scene, Console.Out);
 string line;
 while ((line = Console.ReadLine()) != null) session.Execute(line);

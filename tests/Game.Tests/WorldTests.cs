@@ -83,7 +83,8 @@ namespace Game.Tests
             Car me = Me();
             Stop(me);
             me.transform.position = new Vector3(1500, 200, 3300);
-            for (int i = 0; i < 80 && !me.beDestroy; i++) run.Do("wait 0.1");
+            Resources.FindObjectsOfTypeAll<Map>()[0].transform.parent.Find("Map_1_3").GetComponent<Map>().ResetCheckDistanceTime(false, true, true);
+            run.Do("wait 0.1");
             Assert.True(me.beDestroy);
             Assert.Equal(GameState.End, GameManager.gameState);
             Assert.Contains(Object.FindObjectsOfType<ParticleControl>(), p => p.name.StartsWith("SprayOfWater"));

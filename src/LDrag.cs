@@ -374,7 +374,7 @@ public class LDrag : MonoBehaviour
 		switch(dragEffect)
 		{
 			case DragEffect.Inertia:
-				// With no effect, touching or passing an edge clamps hard and kills inertia
+				// With plain inertia, touching or passing an edge clamps hard and kills inertia
 				// instead of springing back.
 				if (movementTarget.localPosition.x <= min || movementTarget.localPosition.x >= max)
 				{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -47,8 +48,8 @@ namespace Game.Tests
             run.Do("touch 1 began 1036 144", "wait 1");
             Assert.InRange(target.nowHp, 1, hp - 2);
             Assert.Equal(myHp, Me().nowHp);
-            int combo = (int)Run.Field(run.Get<HitsComboSystem>(), "hitsComboCount");
-            Assert.True(combo * (int)Run.Field(Me().fireControlSystem.weapon, "damage") >= hp - target.nowHp);
+            int combo = (int)Scene.GetField(run.Get<HitsComboSystem>(), "hitsComboCount");
+            Assert.True(combo * (int)Scene.GetField(Me().fireControlSystem.weapon, "damage") >= hp - target.nowHp);
             Assert.Contains("HitsCombo/comboCount_UILabel = " + combo, run.Screen);
             Assert.Contains(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Hp/Bar = {0:0.00}", (float)target.nowHp / target.maxHp), run.Screen);
 
@@ -145,7 +146,7 @@ namespace Game.Tests
             Assert.Contains("PlaneUIs(Clone)/LevelUp = LevelUp", run.Screen);
             for (int i = 0; i < 5; i++) me.GetExp();
             Assert.Equal(3, me.nowLv);
-            Assert.Equal(2, ((List<Funnel>)Run.Field(me.GetComponent<FunnelSystem>(), "funnels")).Count);
+            Assert.Equal(2, ((List<Funnel>)Scene.GetField(me.GetComponent<FunnelSystem>(), "funnels")).Count);
 
             for (int i = 0; i < 50; i++) me.GetExp();
             Assert.Equal(1, PlayerInformation.MyStars);
@@ -190,9 +191,9 @@ namespace Game.Tests
 
                 PlayerManageSystem.PlayerGetExp(opponent.id, 9000);
                 Assert.Equal(opponent.id, ScoresRankingSystem.rankingInfos[0].id);
-                Assert.True(((GameObject)Run.Field(Run.Field(opponent.GetComponent<CarUIs>(), "carUIs"), "crownUI")).activeSelf);
-                Assert.False(((GameObject)Run.Field(Run.Field(Me().GetComponent<CarUIs>(), "carUIs"), "crownUI")).activeSelf);
-                Assert.Equal("Crown_UI", ((UISprite)Run.Field(opponent.GetComponent<Flag>().flagUI, "uiSprite")).spriteName);
+                Assert.True(((GameObject)Scene.GetField(Scene.GetField(opponent.GetComponent<CarUIs>(), "carUIs"), "crownUI")).activeSelf);
+                Assert.False(((GameObject)Scene.GetField(Scene.GetField(Me().GetComponent<CarUIs>(), "carUIs"), "crownUI")).activeSelf);
+                Assert.Equal("Crown_UI", ((UISprite)Scene.GetField(opponent.GetComponent<Flag>().flagUI, "uiSprite")).spriteName);
 
                 Run next = new Run();
                 next.Do("wait 0.2");

@@ -83,16 +83,6 @@ namespace Game.Tests
         public string Screen { get { return Session.Show(); } }
 
         public T Get<T>() where T : Component { return Scene.Get<T>(); }
-
-        public static object Field(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f.GetValue(target);
-            }
-            throw new ArgumentException(name);
-        }
     }
 
     /// <summary>The score server stand-in on a loopback port, with the game's proxy setting pointed at it.</summary>

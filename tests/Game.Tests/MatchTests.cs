@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -105,7 +106,7 @@ namespace Game.Tests
             GameObject heart = run.Get<WeaponsAndItemsDepot>().GetHeart();
             heart.transform.position = taker.transform.position + taker.transform.forward * 60f;
             run.Do("wait 1.5");
-            Assert.Same(heart.transform, ((Task)Run.Field(taker.GetComponent<AIBrain>(), "nowTask")).target);
+            Assert.Same(heart.transform, ((Task)Scene.GetField(taker.GetComponent<AIBrain>(), "nowTask")).target);
 
             run.Do("wait 15");
             List<Car> opponents = Opponents();

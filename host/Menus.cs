@@ -10,12 +10,15 @@ namespace Host
 
         void BuildMenus()
         {
+            // As NGUI's UI Root: 1000 above the world's origin, its camera on the widgets' plane,
+            // its rays starting 10 units behind them.
             ui = Obj("UI Root");
+            Position(ui, 0, 1000, 0);
             GameObject cameraObject = Obj("UI Root/Camera");
             cameraObject.tag = "NGUICamera";
             UICamera = cameraObject.AddComponent<Camera>();
             UICamera.orthographicSize = 1f;
-            Position(cameraObject, 0, 0, -10);
+            UICamera.nearClipPlane = -10f;
             Set(Get<RECTools>(), "uiCamera", UICamera);
 
             Sprite(ui, "Logo", "Logo");
@@ -85,15 +88,14 @@ namespace Host
             Set(menu, "counrtyList", countryList);
             Inactive(countryList);
 
-            UILabel warning = Label(m, "NameWarning", "Please enter a name");
-            warning.alpha = 0f;
-            TweenAlpha fade = warning.gameObject.AddComponent<TweenAlpha>();
-            fade.to = 0f;
-            fade.enabled = false;
-            TweenColor tint = warning.gameObject.AddComponent<TweenColor>();
+            // The warning fades as a whole while its text turns from red to white.
+            GameObject warning = Tweened(m, "NameWarning", typeof(TweenAlpha));
+            warning.GetComponent<UIWidget>().alpha = 0f;
+            warning.GetComponent<TweenAlpha>().enabled = false;
+            TweenColor tint = Label(warning, "Text", "Please enter a name").gameObject.AddComponent<TweenColor>();
             tint.from = Color.red;
             tint.enabled = false;
-            Set(menu, "cannotNull_TweenAlpha", fade);
+            Set(menu, "cannotNull_TweenAlpha", warning.GetComponent<TweenAlpha>());
             Set(menu, "cannotNull_TweenColor", tint);
         }
 

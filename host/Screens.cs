@@ -297,9 +297,13 @@ namespace Host
             Inactive(w);
 
             BroadcastSystem broadcast = Tagged<BroadcastSystem>("UI Root/BroadcastSystem", "BroadcastSystem");
+            // A message shows for three seconds, fades out in one, then goes.
             GameObject message = Prefab("BroadcastMessage");
-            message.AddComponent<BroadcastMessage>();
             Set(broadcast, "broadcastMessage_Prefab", message.AddComponent<UILabel>());
+            TweenAlpha fade = message.AddComponent<TweenAlpha>();
+            fade.to = 0f;
+            fade.delay = 3f;
+            fade.onFinished.Add(new EventDelegate { target = message.AddComponent<BroadcastMessage>(), methodName = "DestroyMessage" });
             GameObject kill = Obj(broadcast.gameObject, "KillMessage");
             Set(broadcast, "killUI", kill);
             Set(broadcast, "killMessage_UILocalize", AddLocalized(kill, "Kind", "Kill").GetComponent<UILocalize>());

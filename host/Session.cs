@@ -87,7 +87,7 @@ namespace Host
             return found;
         }
 
-        /// <summary>The screen as text: the game state, what is heard, then each visible label, sprite and slider.</summary>
+        /// <summary>The screen as text: the game state, what is heard, then each visible label, sprite (with its turn) and slider.</summary>
         public string Show()
         {
             StringBuilder text = new StringBuilder();
@@ -163,6 +163,7 @@ namespace Host
                     lines.Add("sprite " + path + " = " + sprite.spriteName
                         + (sprite.fillAmount < 1f ? string.Format(CultureInfo.InvariantCulture, " ({0:0.00} filled)", sprite.fillAmount) : "")
                         + (alpha < 1f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.00})", alpha) : "")
+                        + (Math.Round(t.eulerAngles.z) % 360 != 0 ? string.Format(CultureInfo.InvariantCulture, " (angle {0:0})", t.eulerAngles.z) : "")
                         + (sprite.color.r < 1f || sprite.color.g < 1f || sprite.color.b < 1f
                             ? string.Format(CultureInfo.InvariantCulture, " (tint {0:0.00} {1:0.00} {2:0.00})", sprite.color.r, sprite.color.g, sprite.color.b) : ""));
                 else if (c is UISlider slider) lines.Add(string.Format(CultureInfo.InvariantCulture, "slider {0} = {1:0.00}", path, slider.value));

@@ -1,6 +1,7 @@
 // The host's scene, part five: the world around a match. The 4000 x 4000 map is a 4 x 4 grid of map
-// sections that build their pieces (ground, water, decoration) by distance. Ground lies at height 0,
-// cars and pickups move at height 200, so the world's triggers are tall columns that reach both.
+// sections that build their pieces (ground, water, decoration) by distance. The ground's top lies at
+// height 90, under the plants' rays from 100; cars and pickups move at height 200, so the world's
+// triggers are tall columns that reach both.
 using UnityEngine;
 
 namespace Host
@@ -14,7 +15,7 @@ namespace Host
         {
             for (int layer = 0; layer < 32; layer++)
             {
-                if (layer != SprayLayer) Physics.IgnoreLayerCollision(SprayLayer, layer, true);
+                if (layer != WaterLayer) Physics.IgnoreLayerCollision(SprayLayer, layer, true);
                 if (layer != 0 && layer != SprayLayer) Physics.IgnoreLayerCollision(WaterLayer, layer, true);
             }
 
@@ -31,7 +32,9 @@ namespace Host
             Set(clouds, "maxCount", 6);
 
             // Map sections: ground first, then water, bubbles and decoration, built nearest first.
-            GameObject lawn = Ground("Lawn"), desert = Ground("Desert"), mountain = Ground("Mountain"), beach = Ground("Sandbeach");
+            // Map.Initialize builds first and keeps the ground pieces it knows by name.
+            GameObject lawn = Ground("Lawn", "Lawn"), desert = Ground("Desert", "Desert"),
+                mountain = Ground("Lawn(400X400)", "Mountain"), beach = Ground("Env_Beach_Straight", "Sandbeach");
             GameObject water = Piece("Env_Water_Tile_01", WaterLayer, new Vector3(200, Column, 200));
             water.AddComponent<Water>();
             GameObject bubbles = Piece("QiPao", ZoneLayer, new Vector3(60, Column, 60));
@@ -58,7 +61,7 @@ namespace Host
                     // A lake lies by the top edge, in reach of the cars, which keep within 670-3330 x 360-3460.
                     map.prefabInstantiaInfos = new[]
                     {
-                        new PrefabInstantiaInfo(Vector3.zero, Vector3.zero, new Vector3(1000, 1, 1000), ground, map.gameObject),
+                        new PrefabInstantiaInfo(new Vector3(0, 89.5f, 0), Vector3.zero, new Vector3(1000, 1, 1000), ground, map.gameObject),
                         new PrefabInstantiaInfo(new Vector3(0, 0, z == 3 && (x == 1 || x == 2) ? -200 : -5000), Vector3.zero, Vector3.one, water, map.gameObject),
                         new PrefabInstantiaInfo(new Vector3(-300, 0, 300), Vector3.zero, Vector3.one, bubbles, map.gameObject),
                         new PrefabInstantiaInfo(new Vector3(-200, 0, -200), Vector3.zero, Vector3.one, windmill, map.gameObject),
@@ -112,10 +115,10 @@ namespace Host
             }
         }
 
-        /// <summary>A ground piece: a flat collider at height 0, tagged with its ground kind, for the plant raycasts.</summary>
-        GameObject Ground(string kind)
+        /// <summary>A ground piece: a flat collider, tagged with its ground kind, for the plant raycasts.</summary>
+        GameObject Ground(string name, string kind)
         {
-            GameObject go = Prefab(kind);
+            GameObject go = Prefab(name);
             go.tag = kind;
             go.layer = GroundLayer;
             Box(go, new Vector3(1, 1, 1), false);

@@ -1,6 +1,21 @@
 // Stand-in for the NGUI UI library's tweens: once played, each moves its value from `from` to `to`
-// over `duration` seconds of real time in Update, then stops.
+// over `duration` seconds of real time in Update, then stops and calls its onFinished methods.
+using System.Collections.Generic;
 using UnityEngine;
+
+/// <summary>A component's method, called by name, as a tween's On Finished list names it.</summary>
+[System.Serializable]
+public class EventDelegate
+{
+    public MonoBehaviour target;
+    public string methodName;
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        foreach (EventDelegate d in list)
+            if (d.target != null) d.target.GetType().GetMethod(d.methodName).Invoke(d.target, null);
+    }
+}
 
 public abstract class UITweener : MonoBehaviour
 {
@@ -12,6 +27,7 @@ public abstract class UITweener : MonoBehaviour
     float waited;
 
     public float tweenFactor { get { return factor; } }
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     public void Play() { Play(true); }
     public void PlayForward() { Play(true); }
@@ -37,7 +53,11 @@ public abstract class UITweener : MonoBehaviour
         if (waited < delay) { waited += dt; return; }
         factor = Mathf.Clamp01(factor + direction * (duration > 0f ? dt / duration : 1f));
         Sample(factor);
-        if ((direction > 0f && factor >= 1f) || (direction < 0f && factor <= 0f)) enabled = false;
+        if ((direction > 0f && factor >= 1f) || (direction < 0f && factor <= 0f))
+        {
+            enabled = false;
+            EventDelegate.Execute(onFinished);
+        }
     }
 
     protected abstract void Sample(float t);

@@ -206,12 +206,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EventBroadcastsShowTheirText()
+        public void EventBroadcastsShowTheirTextThenGo()
         {
             Server.Stopped();
             Run run = new Run();
             run.Get<BroadcastSystem>().AddNewBroadcastMessage(GameBroadcastEventType.SurvivorDrowned, string.Empty);
             Assert.Contains("BroadcastMessage(Clone) = A survivor drowned", run.Screen);
+            run.Do("wait 4.5");
+            Assert.Null(run.Get<BroadcastSystem>().transform.Find("BroadcastMessage(Clone)"));
         }
     }
 }

@@ -73,7 +73,10 @@ namespace Game.Tests
             Server.Stopped();
             Run run = Match();
             Assert.Equal(0f, Me().transform.eulerAngles.y, 1);
-            run.Do("touch 0 began 200 150", "touch 0 moved 320 150", "wait 1", "touch 0 ended 320 150");
+            run.Do("touch 0 began 200 150");
+            Vector3 touched = run.Scene.UICamera.ScreenToWorldPoint(new Vector3(200, 150, 0));
+            Assert.True(Vector3.Distance(touched, run.Get<Joystick>().joystick_Texture1.position) < 0.01f);
+            run.Do("touch 0 moved 320 150", "wait 1", "touch 0 ended 320 150");
             Assert.InRange(Me().transform.eulerAngles.y, 80f, 100f);
 
             Weapon weapon = Me().fireControlSystem.weapon;
@@ -104,7 +107,7 @@ namespace Game.Tests
             while (Opponents().Count == 0) run.Do("wait 0.2");
             Car taker = Opponents()[0];
             GameObject heart = run.Get<WeaponsAndItemsDepot>().GetHeart();
-            heart.transform.position = taker.transform.position + taker.transform.forward * 60f;
+            heart.transform.position = taker.transform.position + taker.transform.forward * 150f;
             run.Do("wait 1.5");
             Assert.Same(heart.transform, ((Task)Scene.GetField(taker.GetComponent<AIBrain>(), "nowTask")).target);
 

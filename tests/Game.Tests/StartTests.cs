@@ -64,10 +64,12 @@ namespace Game.Tests
             Run run = new Run();
             Assert.DoesNotContain("NameWarning", run.Screen);
             run.Do("click GameMainMenu.SubmitName \"\"", "click GameManager.GameStart");
-            Assert.Contains("NameWarning = Please enter a name", run.Screen);
-            Assert.True(run.Scene.Obj("UI Root/GameMainMenu/NameWarning").GetComponent<TweenColor>().enabled);
+            Assert.Contains("NameWarning/Text = Please enter a name", run.Screen);
+            Assert.True(run.Scene.Obj("UI Root/GameMainMenu/NameWarning/Text").GetComponent<TweenColor>().enabled);
             Assert.Equal(GameState.StandBy, GameManager.gameState);
             Assert.False(run.Scene.Obj("UI Root/Matching").activeSelf);
+            run.Do("wait 4");
+            Assert.DoesNotContain("NameWarning", run.Screen);
         }
 
         [Fact]

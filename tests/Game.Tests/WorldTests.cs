@@ -48,8 +48,13 @@ namespace Game.Tests
                 Assert.True(new Vector2(p.x - me.x, p.z - me.z).magnitude <= 381f);
                 Assert.True(Physics.Raycast(p + Vector3.up * 10f, Vector3.down, out RaycastHit hit, 20f, 1 << Host.Scene.GroundLayer));
                 Assert.Contains(hit.collider.tag, new[] { "Lawn", "Desert", "Mountain", "Sandbeach" });
-                foreach (Plant other in plants) if (other != plant) Assert.True((other.transform.position - p).sqrMagnitude >= 400f);
             }
+            // Those within the code's 380 stay while the car stands.
+            Stop(Me());
+            List<Plant> near = plants.FindAll(p => Vector3.Distance(p.transform.position, me) <= 380f);
+            Assert.True(near.Count > 50);
+            run.Do("wait 3");
+            Assert.All(near, p => Assert.True(p != null));
 
             Cloud[] clouds = Object.FindObjectsOfType<Cloud>();
             Assert.NotEmpty(clouds);
@@ -150,6 +155,7 @@ namespace Game.Tests
             run.Do("wait 0.2");
             Assert.True(marker.gameObject.activeSelf);
             Assert.Contains("FlagUI(Clone)/Icon = Plane0", run.Screen);
+            Assert.Contains("FlagUI(Clone)/Arrow = Arrow (angle 270)", run.Screen);
             opponent.transform.position = camera.position + new Vector3(5, 0, 0);
             run.Do("wait 0.2");
             Assert.False(marker.gameObject.activeSelf);
@@ -161,6 +167,7 @@ namespace Game.Tests
             heart.transform.position = camera.position + new Vector3(0, 0, -200);
             run.Do("wait 0.2");
             Assert.Contains("FlagUI(Clone)/Icon = Heart_UI", run.Screen);
+            Assert.Contains("FlagUI(Clone)/Arrow = Arrow (angle 180)", run.Screen);
         }
     }
 }

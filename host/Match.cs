@@ -103,7 +103,9 @@ namespace Host
             Box(spray, new Vector3(4, 4, 6), true);
             GameObject splash = Prefab("CarSprayOfWater");
             if (splash.GetComponent<SprayOfWater>() == null) splash.AddComponent<SprayOfWater>();
-            Set(spray.AddComponent<CarSprayOfWaterTrigger>(), "sprayOfWater_Prefab", splash);
+            CarSprayOfWaterTrigger sprayTrigger = spray.AddComponent<CarSprayOfWaterTrigger>();
+            Set(sprayTrigger, "sprayOfWater_Prefab", splash);
+            Set(sprayTrigger, "audioClip2", Clip("sprayOfWater"));
 
             FireControlSystem fire = FireControl(car, "FireControlSystem", false);
             FireControlSystem props = FireControl(car, "FireControlSystem_Props", true);

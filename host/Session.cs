@@ -118,7 +118,7 @@ namespace Host
             return text.ToString();
         }
 
-        /// <summary>The world around the match in one line: map sections, plants, clouds, the helicopter.</summary>
+        /// <summary>The world around the match in one line: map sections, plants, clouds, the helicopter, sprays.</summary>
         static string World()
         {
             int shown = 0, built = 0, plants = 0, broken = 0;
@@ -135,8 +135,8 @@ namespace Host
             Helicopter helicopter = UnityEngine.Object.FindObjectOfType<Helicopter>();
             string near = helicopter == null ? "" : string.Format(CultureInfo.InvariantCulture, ", helicopter {0:0} from the camera",
                 Vector3.Distance(helicopter.transform.position, helicopter.target.position));
-            return string.Format("world  {0} map sections shown, {1} built; {2} plants, stones and buildings ({3} broken); {4} clouds{5}\n",
-                shown, built, plants, broken, UnityEngine.Object.FindObjectsOfType<Cloud>().Length, near);
+            return string.Format("world  {0} map sections shown, {1} built; {2} plants, stones and buildings ({3} broken); {4} clouds{5}; {6} sprays of water\n",
+                shown, built, plants, broken, UnityEngine.Object.FindObjectsOfType<Cloud>().Length, near, UnityEngine.Object.FindObjectsOfType<SprayOfWater>().Length);
         }
 
         /// <summary>As NGUI draws it: a widget's alpha times that of every widget or panel above it.</summary>

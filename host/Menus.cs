@@ -91,11 +91,12 @@ namespace Host
             // The warning fades as a whole while its text turns from red to white.
             GameObject warning = Tweened(m, "NameWarning", typeof(TweenAlpha));
             warning.GetComponent<UIWidget>().alpha = 0f;
-            warning.GetComponent<TweenAlpha>().enabled = false;
+            TweenAlpha fade = warning.GetComponent<TweenAlpha>();
+            fade.enabled = false;
             TweenColor tint = Label(warning, "Text", "Please enter a name").gameObject.AddComponent<TweenColor>();
             tint.from = Color.red;
             tint.enabled = false;
-            Set(menu, "cannotNull_TweenAlpha", warning.GetComponent<TweenAlpha>());
+            Set(menu, "cannotNull_TweenAlpha", fade);
             Set(menu, "cannotNull_TweenColor", tint);
         }
 

@@ -74,7 +74,8 @@ namespace Host
             Set(Get<PlayerCreater>(), "mapsManager", maps);
             Set(Get<GameResetSystem>(), "mapsManager", maps);
 
-            PlantAndStoneCreater plants = Add<PlantAndStoneCreater>(world, "PlantAndStoneCreater");
+            // The creater runs from the first match to the last, outside what ResetGame hides.
+            PlantAndStoneCreater plants = Add<PlantAndStoneCreater>("Game/PlantAndStoneCreater");
             Set(plants, "layer", (LayerMask)(1 << GroundLayer));
             Set(plants, "tree_Prefabs", new[] { Plant("Tree", true) });
             Set(plants, "cactus_Prefabs", new[] { Plant("Cactus", true) });

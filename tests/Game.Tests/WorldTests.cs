@@ -60,6 +60,10 @@ namespace Game.Tests
             Assert.NotEmpty(clouds);
             Assert.All(clouds, c => Assert.True(Vector3.Distance(c.transform.position, camera.position) <= 750f));
             Assert.True(Vector3.Distance(helicopter.transform.position, camera.position) < helicopterFar);
+
+            // The next match builds them again.
+            run.Do("click GameManager.GameOver", "click GameManager.ResetGame", "click GameManager.GameStart", "wait 8");
+            Assert.True(Object.FindObjectsOfType<Plant>().Length > 50);
         }
 
         [Fact]

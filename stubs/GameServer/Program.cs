@@ -7,6 +7,8 @@ if (string.IsNullOrEmpty(url))
     url = "http://127.0.0.1:5080";
 }
 
-WebApplication app = ScoreServer.Start(url);
+// HOST_SEED, the host's setting for a repeatable run, seeds the server's numbers too.
+int? seed = int.TryParse(Environment.GetEnvironmentVariable("HOST_SEED"), out int n) ? n : null;
+WebApplication app = ScoreServer.Start(url, seed);
 Console.WriteLine($"Score server stand-in listening on {url}");
 app.WaitForShutdown();

@@ -8,7 +8,8 @@ public static class ScoreServer
 {
     private static readonly string[] Countries = { "China", "Japan", "Germany", "France", "Brazil", "United_States_of_America" };
 
-    public static WebApplication Start(string url)
+    // With a seed, the ids and made-up players it hands out repeat from run to run.
+    public static WebApplication Start(string url, int? seed = null)
     {
         WebApplicationBuilder builder = WebApplication.CreateBuilder();
         builder.WebHost.UseUrls(url);
@@ -16,12 +17,14 @@ public static class ScoreServer
         WebApplication app = builder.Build();
 
         var players = new Dictionary<string, Player>();
+        Random ids = seed.HasValue ? new Random(seed.Value) : new Random();
+        Random names = seed.HasValue ? new Random(seed.Value) : new Random();
         app.MapPost("/planesbattle.php", async (HttpRequest request) =>
         {
             IFormCollection form = request.HasFormContentType ? await request.ReadFormAsync() : FormCollection.Empty;
             lock (players)
             {
-                string body = Handle(players, form);
+                string body = Handle(players, form, ids, names);
                 return body == null ? Results.BadRequest() : Results.Text(body, "text/plain");
             }
         });
@@ -30,13 +33,13 @@ public static class ScoreServer
         return app;
     }
 
-    private static string Handle(Dictionary<string, Player> players, IFormCollection form)
+    private static string Handle(Dictionary<string, Player> players, IFormCollection form, Random ids, Random names)
     {
         DateTime today = DateTime.Today;
         switch (form["method"].ToString())
         {
             case "GetNewID":
-                return Guid.NewGuid().ToString("N");
+                return NewId(ids);
             case "GetTime":
                 return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             case "GetTodayBest100":
@@ -46,7 +49,7 @@ public static class ScoreServer
                 Store(players, form, today, false);
                 return Board(players.Values, p => p.AllBest);
             case "GetRandomName":
-                return RandomNames(players);
+                return RandomNames(players, names);
             case "GetTodayBest1":
                 Player best = players.Values.Where(p => p.TodayDate == today).OrderByDescending(p => p.TodayBest).FirstOrDefault();
                 return best == null ? string.Empty : Row(best, best.TodayBest);
@@ -103,12 +106,12 @@ public static class ScoreServer
 
     private static string Row(Player p, int score) => $"{p.Id}|{p.Name}|{p.Level}|{p.Country}|{score}|{p.Plane}";
 
-    private static string RandomNames(Dictionary<string, Player> players)
+    private static string RandomNames(Dictionary<string, Player> players, Random random)
     {
         var text = new StringBuilder();
         var used = new HashSet<string>(players.Keys);
         int rows = 0;
-        foreach (Player p in players.Values.OrderBy(_ => Random.Shared.Next()).Take(20))
+        foreach (Player p in players.Values.OrderBy(_ => random.Next()).Take(20))
         {
             text.Append($"{p.Id}|{p.Name}|{p.Level}|{p.Country}|{p.Plane}/");
             rows++;
@@ -119,15 +122,23 @@ public static class ScoreServer
             string id;
             do
             {
-                id = Guid.NewGuid().ToString("N");
+                id = NewId(random);
             }
             while (!used.Add(id));
 
-            string country = Countries[Random.Shared.Next(Countries.Length)];
-            text.Append($"{id}|Pilot{Random.Shared.Next(1000, 10000)}|{Random.Shared.Next(45)}|{country}|{Random.Shared.Next(7)}/");
+            string country = Countries[random.Next(Countries.Length)];
+            text.Append($"{id}|Pilot{random.Next(1000, 10000)}|{random.Next(45)}|{country}|{random.Next(7)}/");
         }
 
         return text.ToString();
+    }
+
+    // 32 hex digits, as a Guid's "N" form.
+    private static string NewId(Random random)
+    {
+        byte[] bytes = new byte[16];
+        random.NextBytes(bytes);
+        return Convert.ToHexString(bytes).ToLowerInvariant();
     }
 
     // "|" and "/" separate fields and rows, so they may not appear inside a stored field.

@@ -17,14 +17,13 @@ public static class ScoreServer
         WebApplication app = builder.Build();
 
         var players = new Dictionary<string, Player>();
-        Random ids = seed.HasValue ? new Random(seed.Value) : new Random();
-        Random names = seed.HasValue ? new Random(seed.Value) : new Random();
+        Random random = seed.HasValue ? new Random(seed.Value) : new Random();
         app.MapPost("/planesbattle.php", async (HttpRequest request) =>
         {
             IFormCollection form = request.HasFormContentType ? await request.ReadFormAsync() : FormCollection.Empty;
             lock (players)
             {
-                string body = Handle(players, form, ids, names);
+                string body = Handle(players, form, random);
                 return body == null ? Results.BadRequest() : Results.Text(body, "text/plain");
             }
         });
@@ -33,13 +32,13 @@ public static class ScoreServer
         return app;
     }
 
-    private static string Handle(Dictionary<string, Player> players, IFormCollection form, Random ids, Random names)
+    private static string Handle(Dictionary<string, Player> players, IFormCollection form, Random random)
     {
         DateTime today = DateTime.Today;
         switch (form["method"].ToString())
         {
             case "GetNewID":
-                return NewId(ids);
+                return NewId(random);
             case "GetTime":
                 return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             case "GetTodayBest100":
@@ -49,7 +48,7 @@ public static class ScoreServer
                 Store(players, form, today, false);
                 return Board(players.Values, p => p.AllBest);
             case "GetRandomName":
-                return RandomNames(players, names);
+                return RandomNames(players, random);
             case "GetTodayBest1":
                 Player best = players.Values.Where(p => p.TodayDate == today).OrderByDescending(p => p.TodayBest).FirstOrDefault();
                 return best == null ? string.Empty : Row(best, best.TodayBest);

@@ -19,6 +19,8 @@ public class FreeGiftTimer : MonoBehaviour
     /// </summary>
     public DateTime lastGotDateTime;
 
+    private float lastGotRealtime;
+
     public bool getNetworkTimeCompleted;
 
 
@@ -47,7 +49,7 @@ public class FreeGiftTimer : MonoBehaviour
         {
             CancelInvoke("DestroyTimeThread");
             // This only runs while getNetworkTimeCompleted is false, so setting it is a no-op; a
-            // pause won't refetch once a time has been received.
+            // pause clears it in Update first, so a received time is fetched again.
             getNetworkTimeCompleted = false;
             startTimeBackwards = false;
             canGetGift = false;
@@ -70,6 +72,7 @@ public class FreeGiftTimer : MonoBehaviour
         {
             // Convert.ToDateTime parses with the current culture and throws on text it can't read.
             lastGotDateTime = Convert.ToDateTime(time);
+            lastGotRealtime = Time.realtimeSinceStartup;
             getNetworkTimeCompleted = true;
             CalculateLeftSecond();
         }
@@ -114,8 +117,7 @@ public class FreeGiftTimer : MonoBehaviour
             {
                 time = Time.realtimeSinceStartup;
 
-                // Decrements keep going below zero; CalculateTheLastGotFreeGiftDateTime uses the
-                // absolute value.
+                // Decrements keep going below zero.
                 leftSecond--;
 
                 if (leftSecond > 0)
@@ -135,6 +137,7 @@ public class FreeGiftTimer : MonoBehaviour
         if (needGetNewTime)
         {
             needGetNewTime = false;
+            getNetworkTimeCompleted = false;
             GetNetworkTime();
         }
 
@@ -154,7 +157,8 @@ public class FreeGiftTimer : MonoBehaviour
     /// </summary>
     public void CalculateTheLastGotFreeGiftDateTime()
     {
-        PlayerInformation.SetFreeGiftTime(lastGotDateTime.AddSeconds(Mathf.Abs(leftSecond)).ToString());
+        // The claim time is the received time plus the real time passed since it came.
+        PlayerInformation.SetFreeGiftTime(lastGotDateTime.AddSeconds(Time.realtimeSinceStartup - lastGotRealtime).ToString());
         // Restarts at 10800 s (3 h), whatever nextFreeGiftNeedSecond says.
         leftSecond = 10800;
     }

@@ -78,6 +78,17 @@ namespace Game.Tests
                 Run again = run.Restart();
                 again.Do("click GameOverLeaderboardMenu.OpenMenu", "wait 1.5");
                 Assert.Matches(@"FreeGiftWaiting/Countdown = (3:00:00|2:59:\d\d)", again.Screen);
+                Server.Stopped();
+                again.Do("background 600", "wait 0.5");
+                Assert.Contains("FreeGiftWaiting/Countdown = Connecting...", again.Screen);
+            }
+
+            using (new Server())
+            {
+                Run soon = new Run();
+                PlayerInformation.theLastGotFreeGiftDateTime = System.DateTime.Now.AddSeconds(20 - 10800).ToString();
+                soon.Do("click GameOverLeaderboardMenu.OpenMenu", "wait 25", "click GameOverLeaderboardMenu.GetFreeGift");
+                Assert.True(TimeTools.StringToDateTime(PlayerInformation.theLastGotFreeGiftDateTime) >= soon.Get<FreeGiftTimer>().lastGotDateTime.AddSeconds(24));
             }
         }
 

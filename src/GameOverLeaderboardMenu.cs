@@ -250,7 +250,7 @@ public class GameOverLeaderboardMenu : MonoBehaviour
 	/// </summary>
 	private void Reset()
 	{
-		if (ad.HasUnityAndGoogleAD())
+		if (ad.HasUnityAD() || ad.HasGoogleAD())
 		{
 			waterVideo.SetActive(true);
 		}

@@ -57,8 +57,10 @@ namespace Game.Tests
         {
             Server.Stopped();
             Run offline = new Run();
+            offline.Get<AD>().unityVideoReady = false;
             offline.Do("click GameOverLeaderboardMenu.OpenMenu", "wait 0.5");
             Assert.Contains("FreeGiftWaiting/Countdown = Connecting...", offline.Screen);
+            Assert.Contains("GameOverLeaderboardMenu/WatchVideo = WatchVideo", offline.Screen);
 
             using (new Server())
             {

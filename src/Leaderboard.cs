@@ -116,6 +116,8 @@ public class Leaderboard : MonoBehaviour
             Invoke("Wait", 30f);
 
             
+            // Rows kept from a load inside the cooldown are replaced, not built over.
+            ClearPlayerInfos();
             InstantiatePlayerInfos(playerInfos);
             
             switch (leaderboardNum)

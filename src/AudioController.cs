@@ -9,6 +9,10 @@ public class AudioController : MonoBehaviour
 
 	private bool isVolumeDowning;
 
+	private Coroutine volumeUping;
+
+	private Coroutine volumeDowning;
+
 	private void Awake()
 	{
 		myAudioSource = GetComponent<AudioSource>();
@@ -21,7 +25,7 @@ public class AudioController : MonoBehaviour
 	{
 		if (!isVolumeUping)
 		{
-			StartCoroutine(VolumeUpToMax2(maxVolume));
+			volumeUping = StartCoroutine(VolumeUpToMax2(maxVolume));
 		}
 	}
 
@@ -29,17 +33,16 @@ public class AudioController : MonoBehaviour
 	{
 		if (!isVolumeDowning)
 		{
-			StartCoroutine(VolumeDownToMin2(minVolume, finishedToDestroy));
+			volumeDowning = StartCoroutine(VolumeDownToMin2(minVolume, finishedToDestroy));
 		}
 	}
 
 	private IEnumerator VolumeUpToMax2(float maxVolume)
 	{
-		// Stopping by name only affects coroutines started by name, and these were started with an
-		// IEnumerator.
+		// Started with an IEnumerator, so each fade is stopped by the Coroutine it returned.
 		if (isVolumeDowning)
 		{
-			StopCoroutine("VolumeDownToMin2");
+			StopCoroutine(volumeDowning);
 			isVolumeDowning = false;
 		}
 
@@ -66,7 +69,7 @@ public class AudioController : MonoBehaviour
 	{
 		if (isVolumeUping)
 		{
-			StopCoroutine("VolumeUpToMax2");
+			StopCoroutine(volumeUping);
 			isVolumeUping = false;
 		}
 
@@ -74,9 +77,8 @@ public class AudioController : MonoBehaviour
 
 		isVolumeDowning = true;
 
-		// Loops until volume reaches zero; with a minVolume above zero the clamp keeps volume
-		// there and the loop never ends.
-		while (volume > 0)
+		// Loops until volume reaches minVolume, where the clamp holds it.
+		while (volume > minVolume)
 		{
 			volume -= Time.deltaTime;
 

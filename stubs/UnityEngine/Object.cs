@@ -285,6 +285,8 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.done = true;
         }
 
+        public void StopCoroutine(Coroutine routine) { if (coroutines.Contains(routine)) routine.done = true; }
+
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
 
         public static void print(object message) { Debug.Log(message); }

@@ -33,8 +33,8 @@ public class CarAudio : MonoBehaviour
 	{
 		if(!brake_AudioSource)
 		{
-			// Added straight to the car object, unlike the other loops; the same source is reused
-			// for every later brake.
+			// Added straight to the car object, unlike the other loops; PlayerBrakeStop destroys it,
+			// so the next brake adds a new one.
 			brake_AudioSource = gameObject.AddComponent<AudioSource>();
 			brake_AudioSource.clip = carBrake;
 			brake_AudioSource.loop = true;
@@ -45,11 +45,14 @@ public class CarAudio : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Stops the engine loop, not the brake source.
+	/// Stops the brake loop; the engine loop keeps playing.
 	/// </summary>
 	public void PlayerBrakeStop()
 	{
-		engine_AudioSource.Stop();
+		if(brake_AudioSource)
+		{
+			Destroy(brake_AudioSource);
+		}
 	}
 	
 	public void PlayerEngineStart()

@@ -37,6 +37,7 @@ public class FunnelSystem_Menu : MonoBehaviour
 
 	private void Awake()
 	{
+		myTransform = transform;
 	}
     public void Initialized(FireControlSystem fireControlSystem)
     {

@@ -52,8 +52,8 @@ public class WeaponAudio : MonoBehaviour {
         this.volume = volume;
 
         if (volume != 0) {
-            // The queued PlayDryFire has parameters (minDistance, volume), so Invoke by name is
-            // not expected to find a parameterless target; the same holds for PlaySlideRelease.
+            // Invoke by name calls the parameterless PlayDryFire and PlaySlideRelease, which use
+            // the shared volume.
             Invoke("PlayDryFire", 0.5f);
             Invoke("PlayClipOut", 1.5f);
             Invoke("PlayClipIn", 2.5f);
@@ -132,6 +132,10 @@ public class WeaponAudio : MonoBehaviour {
     }
 
     float lastPlayDryFireTime;
+    void PlayDryFire() {
+        PlayDryFire(1f, volume);
+    }
+
     public void PlayDryFire(float minDistance, float volume) {
         // Rate limit: repeated dry-fire calls within 0.12 s of the last sound play nothing.
         if(Time.time - lastPlayDryFireTime > 0.12f) {
@@ -153,6 +157,10 @@ public class WeaponAudio : MonoBehaviour {
 
     void PlaySlidePull() {
         AudioManager.PlayAudioClip_OneShotAsChild(slidePull, myTransform, minDistance: 1f, volume: volume);
+    }
+
+    void PlaySlideRelease() {
+        PlaySlideRelease(1f, volume);
     }
 
     public void PlaySlideRelease(float minDistance, float volume) {

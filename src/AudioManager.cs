@@ -20,7 +20,8 @@ public class AudioManager : MonoBehaviour
 
 		audioSource.Play();
 
-		Destroy(go, clip.length);
+		// A pitch below one plays the clip slower, so it lasts longer than clip.length.
+		Destroy(go, clip.length / pitch);
 
 		return audioSource;
 	}
@@ -46,7 +47,7 @@ public class AudioManager : MonoBehaviour
 
 		audioSource.Play();
 
-		Destroy(go, clip.length);
+		Destroy(go, clip.length / pitch);
 
 		return audioSource;
 	}

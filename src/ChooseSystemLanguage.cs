@@ -18,6 +18,8 @@ public class ChooseSystemLanguage : MonoBehaviour
 			switch(Application.systemLanguage)
 			{
 				case SystemLanguage.Chinese:
+				case SystemLanguage.ChineseSimplified:
+				case SystemLanguage.ChineseTraditional:
 					Localization.language = "简体中文";
 					PlayerPrefs.SetInt("SetLanguageOnce", 1);
 					return;

@@ -53,25 +53,18 @@ public class PlayerAverageMessage : MonoBehaviour {
 		}
 	}
 	
-	/// <summary>
-	/// The English text here says "Multiple" while the Chinese text says hit combo. Go by the
-	/// method name and the caller when choosing which value to pass.
-	/// </summary>
 	public void SethitsComboMessage(int count, float averageCount){
 		if(Localization.language == "English"){
-			SetMessage("Great Job! Your Multiple is " + count + ", Greater than the average " + (Mathf.RoundToInt((count / averageCount) * 100.0f) - 100).ToString() + "%");
+			SetMessage("Great Job! Your Hits is " + count + ", Greater than the average " + (Mathf.RoundToInt((count / averageCount) * 100.0f) - 100).ToString() + "%");
 		}
 		else {
 			SetMessage("干得好！你的连击数为" + count + "，比其他玩家的平均水平高出" + (Mathf.RoundToInt((count / averageCount) * 100.0f) - 100).ToString() + "%");
 		}
 	}
 
-	/// <summary>
-	/// The English text here says "Hits" while the Chinese text says kill streak.
-	/// </summary>
 	public void SetKillsComboMessage(int count, float averageCount){
 		if(Localization.language == "English"){
-			SetMessage("Great Job! Your Hits is " + count + ", Greater than the average " + (Mathf.RoundToInt((count / averageCount) * 100.0f) - 100).ToString() + "%");
+			SetMessage("Great Job! Your Multiple is " + count + ", Greater than the average " + (Mathf.RoundToInt((count / averageCount) * 100.0f) - 100).ToString() + "%");
 		}
 		else {
 			SetMessage("干得好！你的连杀数为" + count + "，比其他玩家的平均水平高出" + (Mathf.RoundToInt((count / averageCount) * 100.0f) - 100).ToString() + "%");

@@ -68,17 +68,21 @@ public class TimeTools
         request.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.1; Trident/6.0)";
         request.ContentType = "application/x-www-form-urlencoded";
         request.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
-        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-        if (response.StatusCode == HttpStatusCode.OK)
+        using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
         {
-            StreamReader stream = new StreamReader(response.GetResponseStream());
-            string html = stream.ReadToEnd();//<timestamp time=\"1395772696469995\" delay=\"1395772696469995\"/>";
-            string time = Regex.Match(html, @"(?<=\btime="")[^""]*").Value;
-            // The time attribute is in microseconds since the Unix epoch, so dividing by 1000
-            // gives milliseconds.
-            double milliseconds = Convert.ToInt64(time) / 1000.0;
-            // Taken as UTC from the epoch, then converted to the device's local zone.
-            dateTime = new DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
+            if (response.StatusCode == HttpStatusCode.OK)
+            {
+                using (StreamReader stream = new StreamReader(response.GetResponseStream()))
+                {
+                    string html = stream.ReadToEnd();//<timestamp time=\"1395772696469995\" delay=\"1395772696469995\"/>";
+                    string time = Regex.Match(html, @"(?<=\btime="")[^""]*").Value;
+                    // The time attribute is in microseconds since the Unix epoch, so dividing by 1000
+                    // gives milliseconds.
+                    double milliseconds = Convert.ToInt64(time) / 1000.0;
+                    // Taken as UTC from the epoch, then converted to the device's local zone.
+                    dateTime = new DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
+                }
+            }
         }
 
         return dateTime;

@@ -268,15 +268,15 @@ public class LDrag : MonoBehaviour
 					{
 						FastMove(startTouchIndex, nowIndex, startSlideTouchPosition, nowSlideTouchPosition);
 					}
-				}
 
-                //标记离开参数
-                fingerExit = true;
-                touchMoving = false;
-            
-                //释放缓存时的位置坐标
-                oldPosition = Vector3.zero;
-                ooldPosition = Vector3.zero;
+					//标记离开参数
+					fingerExit = true;
+					touchMoving = false;
+
+					//释放缓存时的位置坐标
+					oldPosition = Vector3.zero;
+					ooldPosition = Vector3.zero;
+				}
             }
 		}
 	}
@@ -386,17 +386,17 @@ public class LDrag : MonoBehaviour
 				else
 				{
 					//滑动的惯性滑动
-					slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0 + Mathf.Abs(slideTensionL)));
+					slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (Mathf.Epsilon + Mathf.Abs(slideTensionL)));
 				}
 				break;
 			case DragEffect.InertiaAndSpring:
 				//滑动的惯性滑动
-				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0 + Mathf.Abs(slideTensionL)));
+				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (Mathf.Epsilon + Mathf.Abs(slideTensionL)));
 
 				break;
 			case DragEffect.InertiaAndSpringAndCenter:
 				//滑动的惯性滑动
-				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0 + Mathf.Abs(slideTensionL)));
+				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (Mathf.Epsilon + Mathf.Abs(slideTensionL)));
 				// Once inertia falls below lerpToCenterMinSlideTensionL after release, the target
 				// eases to the nearest page centre.
 				if(fingerExit == true && Mathf.Abs(slideTensionL) < lerpToCenterMinSlideTensionL)
@@ -500,15 +500,15 @@ public class LDrag : MonoBehaviour
 					{
 						FastMove(startTouchIndex, nowIndex, startSlideTouchPosition, nowSlideTouchPosition);
 					}
+
+					//标记离开参数
+					fingerExit = true;
+					touchMoving = false;
+
+					//释放缓存时的位置坐标
+					oldPosition = Vector3.zero;
+					ooldPosition = Vector3.zero;
 				}
-				
-				//标记离开参数
-                fingerExit = true;
-                touchMoving = false;
-            
-                //释放缓存时的位置坐标
-                oldPosition = Vector3.zero;
-                ooldPosition = Vector3.zero;
             }
 		}
 	}
@@ -603,17 +603,17 @@ public class LDrag : MonoBehaviour
 				else
 				{
 					//滑动的惯性滑动
-					slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0 + Mathf.Abs(slideTensionL)));
+					slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (Mathf.Epsilon + Mathf.Abs(slideTensionL)));
 				}
 				break;
 			case DragEffect.InertiaAndSpring:
 				//滑动的惯性滑动
-				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0 + Mathf.Abs(slideTensionL)));
+				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (Mathf.Epsilon + Mathf.Abs(slideTensionL)));
 				
 				break;
 			case DragEffect.InertiaAndSpringAndCenter:
 				//滑动的惯性滑动
-				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0 + Mathf.Abs(slideTensionL)));
+				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (Mathf.Epsilon + Mathf.Abs(slideTensionL)));
 				if(fingerExit == true && Mathf.Abs(slideTensionL) < lerpToCenterMinSlideTensionL)
 				{
 					slideTensionL = 0;
@@ -679,7 +679,7 @@ public class LDrag : MonoBehaviour
 			}
 			else if(draggingDirection == 3)
 			{
-				nowIndex = nowIndex >= indexMin ? nowIndex : nowIndex += 1;
+				nowIndex = nowIndex >= indexMax ? nowIndex : nowIndex += 1;
 				fastMovePosition.y = -nowIndex * separationDistance;
 			}
 			else if(draggingDirection == 4)
@@ -715,11 +715,11 @@ public class LDrag : MonoBehaviour
     /// </summary>
 	public void CalculateNowIndex()
 	{
-		// Page index always comes from local x, even for vertical drags. E.g. x = -250 with
+		// Page index comes from local x, or local y for vertical drags. E.g. x = -250 with
 		// spacing 100 gives round(2.5) = 2, as Mathf.RoundToInt rounds halves to even.
-		nowIndex = Mathf.RoundToInt (movementTarget.localPosition.x / -separationDistance);
-		// Below indexMin the index becomes 0, not indexMin; above indexMax it becomes indexMax.
-		nowIndex = nowIndex < indexMin ? 0 : nowIndex > indexMax ? indexMax : nowIndex;
+		nowIndex = Mathf.RoundToInt ((dragDirection == DragDirection.Vertical ? movementTarget.localPosition.y : movementTarget.localPosition.x) / -separationDistance);
+		// The index is kept within indexMin and indexMax.
+		nowIndex = nowIndex < indexMin ? indexMin : nowIndex > indexMax ? indexMax : nowIndex;
 
 		// The click plays once per change of page, not every frame.
 		if(nowIndex != oldIndex)
@@ -739,7 +739,11 @@ public class LDrag : MonoBehaviour
 	public void LerpToCenter()
 	{
 		
-		Vector3 targetPosition = new Vector3(nowIndex * -separationDistance,
+		Vector3 targetPosition = dragDirection == DragDirection.Vertical ?
+		                         new Vector3(movementTarget.localPosition.x,
+		                                     nowIndex * -separationDistance,
+		                                     movementTarget.localPosition.z) :
+		                         new Vector3(nowIndex * -separationDistance,
 		                                     movementTarget.localPosition.y,
 		                                     movementTarget.localPosition.z);
 		

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -70,6 +71,37 @@ namespace Game.Tests
             Swipe(run, 700, 900);
             run.Do("wait 1");
             Assert.Contains("PlaneInfo1/hp_UILabel = 24", run.Screen);
+        }
+
+        [Fact]
+        public void ASecondFingerDoesNotEndTheSwipe()
+        {
+            Run run = Store();
+            run.Do("touch 0 began 900 360", "touch 0 moved 800 360", "touch 0 moved 650 360", "touch 0 moved 500 360");
+            run.Do("touch 1 began 200 600", "touch 1 ended 200 600", "wait 1");
+            Assert.Contains("PlaneInfo2/hp_UILabel = 30", run.Screen);
+            run.Do("touch 0 ended 500 360", "wait 1");
+            Assert.Contains("PlaneInfo2/hp_UILabel = 30", run.Screen);
+        }
+
+        [Fact]
+        public void VerticalPagesTurnCentreAndHoldStillWhenTimeStops()
+        {
+            Run run = Store();
+            LDrag drag = run.Get<LDrag>();
+            Transform showcase = run.Scene.Obj("MenuScene/CarsShowcase").transform;
+            typeof(LDrag).GetField("dragDirection", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(drag, DragDirection.Vertical);
+            run.Do("touch 0 began 640 400", "touch 0 moved 640 350", "touch 0 moved 640 300", "touch 0 ended 640 300", "wait 1");
+            Assert.Contains("PlaneInfo2/hp_UILabel = 30", run.Screen);
+            Assert.Equal(-1, showcase.localPosition.y, 2);
+
+            typeof(LDrag).GetField("dragEffect", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(drag, DragEffect.InertiaAndSpringAndCenter);
+            run.Do("touch 0 began 640 300", "touch 0 moved 640 330", "touch 0 moved 640 360", "touch 0 ended 640 360", "wait 3");
+            Assert.True(Vector3.Distance(new Vector3(0, -1, 0), showcase.localPosition) < 0.01f);
+
+            Time.timeScale = 0;
+            run.Do("wait 0.1");
+            Assert.True(Vector3.Distance(new Vector3(0, -1, 0), showcase.localPosition) < 0.01f);
         }
 
         [Fact]

@@ -253,8 +253,8 @@ public class Flag : MonoBehaviour
     private void LookAtTarget()
     {
         Vector3 firstPoint = WorldToUI(myTransform.position);
-        // Subtracting 1000 on y makes the vector point downward unless the object lies far above
-        // the UI origin; the angle from up then drives rotation and border placement.
+        // The UI Root and its camera sit 1000 above the world's origin, so subtracting it gives the
+        // object's offset from the screen centre; the angle from up then drives rotation and border placement.
         Vector3 secondPoint = firstPoint - (new Vector3(0, 1000, 0));
 
         Vector3 lineVector1 = Vector3.up;
@@ -293,8 +293,8 @@ public class Flag : MonoBehaviour
         }
         else if (nowAngle > 90 && nowAngle < 90 + half_rot2)
         {
-            a = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (90 + half_rot2 - (nowAngle)));
-            temVector3 = new Vector3(0, Screen.height * 0.5f - (Screen.height * 0.5f - a), 0);
+            a = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (nowAngle - 90));
+            temVector3 = new Vector3(0, Screen.height * 0.5f - (a), 0);
         }
         else if (nowAngle > 90 + half_rot2 && nowAngle < 180)
         {

@@ -279,7 +279,7 @@ public class CarsStoreMenu : MonoBehaviour
 	
 	private void Reset()
 	{
-		if(ad.HasUnityAndGoogleAD())
+		if(ad.HasUnityAD() || ad.HasGoogleAD())
 		{
 			waterVideo.SetActive(true);
 		}

@@ -129,6 +129,7 @@ namespace Game.Tests
             ad.unityVideoReady = false;
             run.Do("click CarsStoreMenu.CloseMenu", "click CarsStoreMenu.OpenMenu");
             Assert.Contains("CarsStoreMenu/VideoCoins = +150 Coins", run.Screen);
+            Assert.Contains("CarsStoreMenu/WatchVideo = WatchVideo", run.Screen);
             run.Do("click CarsStoreMenu.WatchVideo");
             Assert.Equal(1150, PlayerInformation.Money);
 

@@ -32,6 +32,8 @@ public class CarCreater : MonoBehaviour
 		// FindPlayer is not cancelled here; it cancels itself once the camera is found.
 		CancelInvoke("InstantiateCar");
 		CancelInvoke("SetInstantiatePointGOPosition");
+		// A spawn still searching for a point would schedule the next one after the reset.
+		StopAllCoroutines();
 		// Restores the one-second retry, but nothing shown sets it back to false, so retries stay
 		// at one second.
 		isFrist = true;

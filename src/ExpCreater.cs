@@ -82,6 +82,7 @@ public class ExpCreater : MonoBehaviour {
 		}
 		else
 		{
+			lastInstantiateTime = Time.time;
 			Invoke("InstantiateItem",0.05f);
 		}
 	}
@@ -109,8 +110,8 @@ public class ExpCreater : MonoBehaviour {
 				items.GetComponent<ExpLightPoint>().Initialized(instantiatePointGO, isCheckIn);
 				instantiatePoint.y = 200f;
 				items.transform.position = instantiatePoint;
-				--count;
 			}
+			--count;
 		}
 
 		Invoke("InstantiateItem",0.05f);
@@ -155,8 +156,8 @@ public class ExpCreater : MonoBehaviour {
 				items.GetComponent<ExpLightPoint>().Initialized(gameCamera.transform, isCheckIn);
 				instantiatePoint.y = 200f;
 				items.transform.position = instantiatePoint;
-				--count;
 			}
+			--count;
 		}
 	}
 	

@@ -24,10 +24,12 @@ public class HeartCreater : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Stops only the spawn timer. A FindPlayer poll still running is not cancelled.
+	/// Stops the spawn timer and any spawn still searching for a point. A FindPlayer poll still
+	/// running is not cancelled.
 	/// </summary>
 	public void Reset () {
 		CancelInvoke ("InstantiateItem");
+		StopAllCoroutines ();
 	}
 
 	void FindPlayer () {
@@ -79,8 +81,7 @@ public class HeartCreater : MonoBehaviour {
 	}
 
 	IEnumerator InstantiateItem2 (Vector3 instantiatePosition, int minRange, int maxRange, int count) {
-		// A failed point does not count. If no point in range is ever found, this loop keeps
-		// going.
+		// A failed point still counts, so the loop ends even where no point in range can be found.
 		while (count > 0) {
 			yield return StartCoroutine (FindInstantiatePoint (instantiatePosition, minRange, maxRange));
 
@@ -94,8 +95,8 @@ public class HeartCreater : MonoBehaviour {
 				Vector3 position = instantiatePoint;
 				position.y = 200;
 				items.transform.position = position;
-				count--;
 			}
+			count--;
 		}
 	}
 

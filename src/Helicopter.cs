@@ -57,7 +57,7 @@ public class Helicopter : MonoBehaviour {
 		float speed = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0);
 		
 		if (reverse)
-			speed = 1- speed;
+			speed = heightScale - speed;
 		
 		Vector3 pos = transform.position;
 		pos.y = flyHeight + speed;

@@ -313,6 +313,13 @@ public class Map : MonoBehaviour
 
 
                         }
+                        // Nothing left within reach: the build stops so the section can be hidden,
+                        // and the next distance check starts it again.
+                        if (minDistance >= 640000f)
+                        {
+                            isInstantiating = false;
+                            yield break;
+                        }
                     }
                     else
                     {
@@ -344,11 +351,12 @@ public class Map : MonoBehaviour
     }
 
     /// <summary>
-    /// Same build as above, then it runs the delegate; isInstantiating is not set at the start
-    /// here.
+    /// Same build as above, without stopping early, then it runs the delegate.
     /// </summary>
     IEnumerator InstantiateObjs2(GameResetSystem.DelegatePresetPlant delegatePresetPlant)
     {
+        isInstantiating = true;
+
         if (priorityInstantiateList != null && priorityInstantiateList.Count > 0)
         {
             for (int i = 0; i < priorityInstantiateList.Count; i++)

@@ -42,16 +42,16 @@ public class MapCreater : MonoBehaviour
 
         playerInZonePosition.y = (int)(playerPosition.y / zoneSize);
 
-        bool isChange = true;
+        bool isChange = false;
 
         if (oldPlayerInZonePosition.x != playerInZonePosition.x)
         {
-            isChange = false;
+            isChange = true;
         }
 
         if (oldPlayerInZonePosition.y != playerInZonePosition.y)
         {
-            isChange = false;
+            isChange = true;
         }
     }
 

@@ -18,9 +18,8 @@ public class PerlinNoise : MonoBehaviour
 		float height = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0.0f);
 		if(reverse)
 		{
-			// The flip uses 1, not heightScale, so with a scale other than 1 the range shifts
-			// instead of mirroring.
-			height=1-height;
+			// Mirrored within the same 0 to heightScale range.
+			height=heightScale-height;
 		}
 		Vector3 position = transform.position;
 		position.y = flyHeight + height;

@@ -115,8 +115,11 @@ public class PoisonGas : MonoBehaviour
 		if ( other.attachedRigidbody != null ) 
 		{
 			Car car = other.attachedRigidbody.GetComponent<Car>();
-			// Assumes every rigidbody touching the zone carries a Car; any other body throws here.
-			car.PoisonStop();
+			// Only a car is poisoned; any other body is let through.
+			if ( car != null ) 
+			{
+				car.PoisonStop();
+			}
 		}
 
 	}
@@ -131,7 +134,7 @@ public class PoisonGas : MonoBehaviour
 		Car car = other.attachedRigidbody.GetComponent<Car>();
 
 		// A destroyed car leaving the zone must not restart its poison damage.
-		if ( !car.beDestroy ) 
+		if ( car != null && !car.beDestroy ) 
 		{
 			car.PoisonStart();
 		}

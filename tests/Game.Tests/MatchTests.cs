@@ -72,6 +72,9 @@ namespace Game.Tests
         {
             Server.Stopped();
             Run run = Match();
+            // No exp on the way, so no level up swaps the weapon under test.
+            run.Get<ExpCreater>().Reset();
+            foreach (ExpLightPoint point in Object.FindObjectsOfType<ExpLightPoint>()) point.gameObject.SetActive(false);
             Assert.Equal(0f, Me().transform.eulerAngles.y, 1);
             run.Do("touch 0 began 200 150");
             Vector3 touched = run.Scene.UICamera.ScreenToWorldPoint(new Vector3(200, 150, 0));
@@ -140,6 +143,10 @@ namespace Game.Tests
             Assert.Equal(GameState.Start, GameManager.gameState);
             Assert.NotEqual(at, Me().transform.position);
             Assert.DoesNotContain("ResumeMenu", run.Screen);
+
+            // Time run on a recording key during a pause brings no flood of exp points after it.
+            run.Do("click GameManager.GamePause", "key Alpha5", "wait 40", "click GameManager.GameResume", "wait 0.1");
+            Assert.InRange(GameResetSystem.GetExpLightPointCheckInCount(), 1, 201);
         }
 
         [Fact]

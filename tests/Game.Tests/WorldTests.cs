@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -91,9 +92,20 @@ namespace Game.Tests
             Run run = Match();
             Car me = Me();
             Stop(me);
+            // A second build request while a section's build with a delegate is under way joins it.
+            Map far = System.Array.Find(Resources.FindObjectsOfTypeAll<Map>(), m => !m.wasInstantiated);
+            far.ResetCheckDistanceTime(() => { }, true, true);
+            far.ResetCheckDistanceTime(false, true, true);
             me.transform.position = new Vector3(1500, 200, 3300);
             Resources.FindObjectsOfTypeAll<Map>()[0].transform.parent.Find("Map_1_3").GetComponent<Map>().ResetCheckDistanceTime(false, true, true);
+            // A body that is no car falls into the water with it.
+            GameObject crate = new GameObject("Crate");
+            crate.AddComponent<Rigidbody>();
+            crate.AddComponent<BoxCollider>();
+            crate.transform.position = new Vector3(1520, 200, 3300);
             run.Do("wait 0.1");
+            Assert.Single(far.GetComponentsInChildren<Transform>(), t => t.gameObject.layer == Host.Scene.GroundLayer);
+            Assert.DoesNotContain(run.Log, l => l.Contains("at Water.") || l.Contains("at Map."));
             Assert.True(me.beDestroy);
             Assert.Equal(GameState.End, GameManager.gameState);
             Assert.Contains(Object.FindObjectsOfType<ParticleControl>(), p => p.name.StartsWith("SprayOfWater"));
@@ -105,6 +117,15 @@ namespace Game.Tests
             run.Do("wait 1.1");
             Assert.True(opponent.beDestroy);
             Assert.Contains("BroadcastMessage(Clone) = A survivor drowned", run.Screen);
+
+            // Where its own range (to 2900) has no point for a drop, the exp creater gives up on it.
+            typeof(ExpCreater).GetField("instantiateRangeZ", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(run.Get<ExpCreater>(), new Vector2(100, 2900));
+            System.Predicate<Car> scored = c => c && c.isAI && !c.beDestroy && PlayerManageSystem.GetPlayerInfo(c.id).score > 0;
+            while (GameResetSystem.cars.Find(scored) == null) run.Do("wait 0.5");
+            opponent = GameResetSystem.cars.Find(scored);
+            opponent.transform.position = new Vector3(1500, -25, 3300);
+            Assert.True(System.Threading.Tasks.Task.Run(() => run.Do("wait 1.1")).Wait(30000));
+            Assert.True(opponent.beDestroy);
         }
 
         [Fact]

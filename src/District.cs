@@ -8,7 +8,9 @@ public class District : MonoBehaviour {
 	
 	private void OnTriggerEnter(Collider other)
 	{
-		if(!other.attachedRigidbody.GetComponent<Car>().isAI)
+		// Only a car entering counts; a body without a Rigidbody or without a Car is let through.
+		Car car = other.attachedRigidbody != null ? other.attachedRigidbody.GetComponent<Car>() : null;
+		if(car != null && !car.isAI)
 		{
 			districtSystem.PlayerEnterNewDistrict(districtName);
 		}

@@ -105,7 +105,7 @@ namespace Game.Tests
             crate.transform.position = new Vector3(1520, 200, 3300);
             run.Do("wait 0.1");
             Assert.Single(far.GetComponentsInChildren<Transform>(), t => t.gameObject.layer == Host.Scene.GroundLayer);
-            Assert.DoesNotContain(run.Log, l => l.Contains("at Water.") || l.Contains("at Map."));
+            Assert.DoesNotContain(run.Log, l => l.Contains("at Water.") || l.Contains("at District.") || l.Contains("at Map."));
             Assert.True(me.beDestroy);
             Assert.Equal(GameState.End, GameManager.gameState);
             Assert.Contains(Object.FindObjectsOfType<ParticleControl>(), p => p.name.StartsWith("SprayOfWater"));

@@ -93,10 +93,9 @@ public class Bullet : MonoBehaviour
 	{
 		nowMoveDistance += moveSpeed * Time.fixedDeltaTime;
 
-		// Fixed at 300; maxDistance is not read.
-		if (nowMoveDistance >= 300)
+		if (nowMoveDistance >= maxDistance)
 		{
-			// Once past 300 units, speed and size decay toward zero each step.
+			// Once past maxDistance, speed and size decay toward zero each step.
 			moveSpeed = Mathf.Lerp(moveSpeed, 0, Time.fixedDeltaTime);
 
 			size = Mathf.Lerp(size, 0, Time.fixedDeltaTime);

@@ -116,11 +116,11 @@ public class FireControlSystem : MonoBehaviour
         discoverEnemy = false;
         wasReaction = false;
 
-        // Only non-pros cars swap in the default weapon here, and SetFireControlSystem is not
-        // called, so range and collider keep the old values.
+        // Only non-pros cars swap in the default weapon here.
         if (!isPros) // has two weapons
         {
             InstantiateWeapon(id, defaultWeapon); // only spare weapon
+            SetFireControlSystem();
         }
     }
 

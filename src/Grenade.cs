@@ -84,6 +84,9 @@ public class Grenade : MonoBehaviour {
 			beDestroy = true;
 			GameObject newAreaDamage = Instantiate (areaDamage, transform.position, areaDamage.transform.rotation) as GameObject;
 			newAreaDamage.GetComponent<AreaDamage> ().Active (damage, id);
+			// Both materials were made for this grenade and go with it.
+			Destroy (self_Illumin_Diffus_Material);
+			Destroy (originMaterial);
 			Destroy (gameObject);
 		}
 	}

@@ -177,8 +177,11 @@ public class PlayerManageSystem : MonoBehaviour
 
 	public static PlayerInfo GetRandomPlayerInfo()  //隨機取一個玩家訊息
 	{
-		// Retries by recursion until it finds an AI that is not spawned; if none exists this never
-		// returns and overflows the stack, and an empty list throws.
+		// Retries by recursion until it finds an AI that is not spawned; null when none is left.
+		if ( !playerInfos.Exists( p => p.id != myID && !p.isInstantiate ) ) 
+		{
+			return null;
+		}
 		int index = Random.Range( 0, playerInfos.Count );
 
 		//如果不是自己或則沒有活著
@@ -304,7 +307,8 @@ public class PlayerManageSystem : MonoBehaviour
 	{
 		//AI虛擬殺死一個玩家並取得經驗值
 		//遊戲經過越多 獲得的經驗值越多
-		while ( true ) 
+		// Only an AI that is not spawned can score, so with none left nobody does.
+		while ( playerInfos.Exists( p => p.id != myID && !p.isInstantiate ) ) 
 		{
 			int index = Random.Range( 0, playerInfos.Count );
 			int addScore = 0;

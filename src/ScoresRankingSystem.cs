@@ -30,6 +30,8 @@ public class ScoresRankingSystem : MonoBehaviour
     public static void Initialized(List<PlayerInfo> playerInfos)
     {
         rankingInfos = new RankingInfo[playerInfos.Count];
+        // No id is -1, so the first leader of each match is crowned.
+        lastFristID = -1;
         for(int i = 0 ; i < rankingInfos.Length ; i ++)
         {
             rankingInfos[i] = new RankingInfo(playerInfos[i].id, playerInfos[i].name, playerInfos[i].score, playerInfos[i].usingPlaneIndex);
@@ -51,7 +53,6 @@ public class ScoresRankingSystem : MonoBehaviour
 
     private static void WhoIsFrist()
     {
-        // lastFristID starts at 0, so a leader with id 0 is never crowned on the first call.
         if (rankingInfos[0].id != lastFristID)
         {
             PutOnCrown(rankingInfos[0].id);

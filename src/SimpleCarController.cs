@@ -204,16 +204,21 @@ public class SimpleCarController : MonoBehaviour {
                     }
                     else
                     {
-                        // While braking the motor torque is left as it was and only the brake is
-                        // applied.
+                        // While braking the motor is cut and only the brake is applied.
                         axleInfo.leftWheel.wheelCollider.brakeTorque = 3000;
                         axleInfo.rightWheel.wheelCollider.brakeTorque = 3000;
+
+                        axleInfo.leftWheel.wheelCollider.motorTorque = 0;
+                        axleInfo.rightWheel.wheelCollider.motorTorque = 0;
                     }
                 }
                 else
                 {
                     axleInfo.leftWheel.wheelCollider.brakeTorque = 3000;
                     axleInfo.rightWheel.wheelCollider.brakeTorque = 3000;
+
+                    axleInfo.leftWheel.wheelCollider.motorTorque = 0;
+                    axleInfo.rightWheel.wheelCollider.motorTorque = 0;
                 }
             }
             axleInfo.leftWheel.UpdateWheel(isBraking, CurrentSpeed, CurrentSteerAngle);//骨骼WHEEL動作

@@ -97,7 +97,8 @@ public class Wheel : MonoBehaviour
 		}
 		else
 		{
-			wheelModel.position = myTransform.position - new Vector3(0, (wheelCollider.radius - wheelCollider.suspensionDistance - wheelCollider.center.y), 0);
+			// Airborne: the model hangs at full suspension extension.
+			wheelModel.position = myTransform.position - new Vector3(0, (wheelCollider.suspensionDistance - wheelCollider.center.y), 0);
 		}
 	}
 	
@@ -170,12 +171,13 @@ public class Wheel : MonoBehaviour
 		}
 		else
 		{
-			// Off screen the trail is dropped; nowTrail still points at the dying object until the
-			// next surface change replaces it.
+			// Off screen the trail is dropped and the surface forgotten, so back in view a new
+			// trail starts on the same surface.
 			if(nowTrail)
 			{
 				nowTrail.transform.parent = null;
 				Destroy(nowTrail, 1);
+				OnWhat_Old = OnSky;
 			}
 		}
 	}

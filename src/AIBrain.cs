@@ -42,7 +42,8 @@ public class AIBrain : MonoBehaviour
 		fireControlSystem=GetComponentInChildren<FireControlSystem>();
 		aiTaskSystem=GameObject.FindWithTag("AITaskSystem").GetComponent<AITaskSystem>();
 
-		// Polls every second until a task is taken; RequestTask cancels this repeat itself.
+		// Polls every second until a task is taken; RequestTask cancels this repeat itself, and
+		// ending or cancelling the task starts it again.
 		InvokeRepeating("RequestTask",1,1);
 		Invoke("Think",1);
 	}
@@ -113,6 +114,10 @@ public class AIBrain : MonoBehaviour
 		aiTaskSystem.RemoveTask(nowTask);
 		isWorkingTask=false;
 		nowTask=null;
+		if(!car.beDestroy)
+		{
+			InvokeRepeating("RequestTask",1,1);
+		}
 		// Turbo is only switched off after a delay, and not at all if a new wish for turbo arrives
 		// before then.
 		StartCoroutine(WantToStopTurbo(Random.Range(1f,2.1f)));
@@ -121,6 +126,10 @@ public class AIBrain : MonoBehaviour
 	//取消任务
 	private void CancelTask()
 	{
+		if(isWorkingTask)
+		{
+			InvokeRepeating("RequestTask",1,1);
+		}
 		isWorkingTask=false;
 		nowTask=null;
 		StartCoroutine(WantToStopTurbo(Random.Range(1f,2.1f)));
@@ -280,6 +289,7 @@ public class AIBrain : MonoBehaviour
 	private void RunAwayState()
 	{
 		isWantToFire=false;
+		firing=false;
 
 		isWantToUseTurbo=true;
 		RunAway();
@@ -393,16 +403,14 @@ public class AIBrain : MonoBehaviour
 	{
 		if(enemys.Count==0)
 		{
-			// Random angles used as vector parts, not normalized, so the flee point can lie far
-			// beyond 100 units.
-			runAwayDirection=new Vector3(Random.Range(0, 360), 0, Random.Range(0, 360));
+			// A random heading on the ground plane.
+			runAwayDirection=Quaternion.Euler(0, Random.Range(0, 360), 0)*Vector3.forward;
 		}else if(enemys.Count==1)
 		{
 			runAwayDirection=-(enemys[0].transform.position-myTransform.position).normalized;
 		}else if(enemys.Count==2)
 		{
-			// With two enemies the summed direction is not negated, so it points toward them.
-			runAwayDirection=(enemys[0].transform.position-myTransform.position+(enemys[1].transform.position-myTransform.position)).normalized;
+			runAwayDirection=-(enemys[0].transform.position-myTransform.position+(enemys[1].transform.position-myTransform.position)).normalized;
 		}else
 		{
 			List<Vector3> lastDirections=new List<Vector3>();
@@ -415,8 +423,7 @@ public class AIBrain : MonoBehaviour
 			runAwayDirection=CalculateRunAwayDirection(lastDirections);
 		}
 
-		// The point is placed relative to the world origin, not to the plane.
-		runAwayPoint.position=runAwayDirection*100;//设置模拟坐标系
+		runAwayPoint.position=myTransform.position+runAwayDirection*100;//设置模拟坐标系
 	}
 
 	/// <summary>
@@ -428,9 +435,9 @@ public class AIBrain : MonoBehaviour
 	{
 		List<Vector3> newDirections=new List<Vector3>();
 		
-		// Each pass averages neighbouring pairs and negates the result on the way back up, so the
-		// final sign depends on the depth. A list with only one entry gives an empty list and
-		// endless recursion.
+		// Each pass averages neighbouring pairs until one direction is left, which is negated to
+		// point away from the enemies. A list with only one entry gives an empty list and endless
+		// recursion.
 		for(int i=0;i<lastDirections.Count-1;i++)
 		{
 			newDirections.Add((lastDirections[i]+lastDirections[i+1]).normalized);
@@ -441,7 +448,7 @@ public class AIBrain : MonoBehaviour
 			return -newDirections[0];
 		}
 
-		return -CalculateRunAwayDirection(newDirections);
+		return CalculateRunAwayDirection(newDirections);
 	}
 	#endregion
 

@@ -70,8 +70,7 @@ public class AIPlaneControl : MonoBehaviour
 
 			Vector3 newDirection=Vector3.zero;
 
-			// Rotates the direction around Y by newAngle, which Mathf.Cos and Sin take as radians
-			// although it is drawn from the degree-like angleOffset.
+			// Rotates the direction around Y by newAngle, in radians.
 			newDirection.x=direction.x*Mathf.Cos(newAngle) - direction.z*Mathf.Sin(newAngle);
 			newDirection.z=direction.x*Mathf.Sin(newAngle) + direction.z*Mathf.Cos(newAngle);
 
@@ -103,8 +102,9 @@ public class AIPlaneControl : MonoBehaviour
 
 	private void GetAngle()
 	{
-		// angleOffset is read each time, so changes from AIBrain apply on the next pick.
-		newAngle=Random.Range(-angleOffset, angleOffset+1);
+		// angleOffset is in degrees and read each time, so changes from AIBrain apply on the next
+		// pick.
+		newAngle=Random.Range(-angleOffset, angleOffset+1)*Mathf.Deg2Rad;
 		Invoke("GetAngle",Random.Range(0.5f,1.5f));
 	}
 	#endregion

@@ -79,6 +79,7 @@ public class Car : MonoBehaviour
 		isInvincible = false;
 
 		InitializeFunnel(nowLv);
+		InitializeLv();
 		// hpPercent is a percentage; maxHp 50 at 75 gives ceil(37.5) = 38, and any positive
 		// percent leaves at least 1 HP.
 		nowHp = Mathf.CeilToInt(maxHp * (hpPercent * 0.01f));

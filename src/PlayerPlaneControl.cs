@@ -90,10 +90,13 @@ public class PlayerPlaneControl : MonoBehaviour {
 
 						Vector3 offset = joystick.joystick_Texture2.position - joystick.joystick_Texture1.position;
 						// Screen Y of the knob offset maps to world Z, giving a ground-plane
-						// heading.
-						moveDirection.x = offset.x;
-						moveDirection.z = offset.y;
-						moveDirection = moveDirection.normalized;
+						// heading. A touch near the resting centre leaves base and knob together,
+						// and the heading is kept.
+						if(offset != Vector3.zero){
+							moveDirection.x = offset.x;
+							moveDirection.z = offset.y;
+							moveDirection = moveDirection.normalized;
+						}
 					}
 				} else {
 					switch (hit.collider.name) {
@@ -130,7 +133,7 @@ public class PlayerPlaneControl : MonoBehaviour {
 						moveDirection = moveDirection.normalized;
 					}
 				}
-			}else if(Input.touches[i].phase == TouchPhase.Ended){
+			}else if(Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled){
 				if(Input.touches[i].fingerId == touchingJoystickID){
 					touchingJoystickID = 99;
 					joystick.ResetPosition();

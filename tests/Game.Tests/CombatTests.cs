@@ -24,7 +24,7 @@ namespace Game.Tests
             return target;
         }
 
-        static void Hold(Car car)
+        internal static void Hold(Car car)
         {
             car.planeController.enabled = false;
             car.PoisonStop();
@@ -101,6 +101,7 @@ namespace Game.Tests
             Server.Stopped();
             Run run = new Run();
             run.Do("click GameManager.GameStart", "wait 0.2");
+            run.Get<CarCreater>().Reset();
             HitsComboSystem hits = run.Get<HitsComboSystem>();
             run.Do("wait 6");
             hits.Hit();

@@ -72,6 +72,9 @@ namespace Game.Tests
         {
             Server.Stopped();
             Run run = Match();
+            // Neither opponents nor exp points come, so only the player's controls act on the car.
+            run.Get<CarCreater>().Reset();
+            run.Get<ExpCreater>().Reset();
             Assert.Equal(0f, Me().transform.eulerAngles.y, 1);
             run.Do("touch 0 began 200 150");
             Vector3 touched = run.Scene.UICamera.ScreenToWorldPoint(new Vector3(200, 150, 0));
@@ -97,6 +100,11 @@ namespace Game.Tests
             run.Do("touch 2 ended 1180 270", "wait 5");
             Assert.Contains("TurboButton = Turbo\n", run.Screen.Replace("\r", ""));
             Assert.True(Me().GetComponent<Rigidbody>().velocity.magnitude <= 41f);
+
+            run.Do("touch 0 began 200 150", "touch 0 moved 200 30", "touch 0 canceled 200 30", "touch 3 began 200 150", "wait 1");
+            Assert.InRange(Me().transform.eulerAngles.y, 170f, 190f);
+            run.Do("touch 3 moved 320 150", "wait 1", "touch 3 ended 320 150");
+            Assert.InRange(Me().transform.eulerAngles.y, 80f, 100f);
         }
 
         [Fact]
@@ -106,7 +114,14 @@ namespace Game.Tests
             Run run = Match();
             while (Opponents().Count == 0) run.Do("wait 0.2");
             Car taker = Opponents()[0];
+            Assert.True((int)Scene.GetField(taker, "nowExp") < 10 << (taker.nowLv - 1));
             GameObject heart = run.Get<WeaponsAndItemsDepot>().GetHeart();
+            heart.transform.position = taker.transform.position + taker.transform.forward * 150f;
+            run.Do("wait 1.5");
+            Assert.Same(heart.transform, ((Task)Scene.GetField(taker.GetComponent<AIBrain>(), "nowTask")).target);
+            Object.Destroy(heart);
+            run.Do("wait 0.5");
+            heart = run.Get<WeaponsAndItemsDepot>().GetHeart();
             heart.transform.position = taker.transform.position + taker.transform.forward * 150f;
             run.Do("wait 1.5");
             Assert.Same(heart.transform, ((Task)Scene.GetField(taker.GetComponent<AIBrain>(), "nowTask")).target);
@@ -122,6 +137,60 @@ namespace Game.Tests
             far.transform.position = camera.position + new Vector3(800, 0, 0);
             run.Do("wait 1.2");
             Assert.DoesNotContain(far, GameResetSystem.cars);
+        }
+
+        [Fact]
+        public void OpponentsSteerAtTheirTargetAndFleeFromTheirEnemies()
+        {
+            Server.Stopped();
+            Run run = Match();
+            CombatTests.Hold(Me());
+            while (Opponents().Count < 4)
+            {
+                run.Do("wait 0.5");
+                for (int i = 0; i < Opponents().Count; i++)
+                {
+                    CombatTests.Hold(Opponents()[i]);
+                    Opponents()[i].transform.position = Me().transform.position + new Vector3(450, 0, 60 * i);
+                }
+            }
+            Car runner = Opponents().Find(c => Scene.GetField(c.GetComponent<AIBrain>(), "nowTask") == null);
+            AIBrain brain = runner.GetComponent<AIBrain>();
+            brain.CancelInvoke("RequestTask");
+            List<Car> others = GameResetSystem.cars.FindAll(c => c != runner);
+            Vector3 at = runner.transform.position = Me().transform.position + new Vector3(0, 0, 200);
+            foreach (int near in new[] { 0, 2, 4, 1 })
+            {
+                for (int i = 0; i < others.Count; i++)
+                    others[i].transform.position = at + (i >= near ? new Vector3(0, 0, (near == 1 ? -520 : -380) - 10 * i) : near == 1 ? runner.transform.forward * 50f : new Vector3(60, 0, 30 * i));
+                run.Do("wait 2.1");
+                Assert.Equal(5, GameResetSystem.cars.Count);
+                if (near == 1) break;
+                while ((AIState)Scene.GetField(brain, "aiState") != AIState.RunAway) brain.BeHit();
+                Vector3 away = ((Transform)Scene.GetField(brain, "runAwayPoint")).position - at;
+                Assert.Equal(100f, away.magnitude, 0);
+                Assert.True(near == 0 || away.x < 0);
+            }
+
+            // Firing at the one enemy ahead, then running away: the turbo comes on.
+            brain.enabled = true;
+            while ((AIState)Scene.GetField(brain, "aiState") != AIState.Attack || (Car)Scene.GetField(brain, "targetEnemy") != others[0]) brain.BeHit();
+            run.Do("wait 0.1");
+            while ((AIState)Scene.GetField(brain, "aiState") != AIState.RunAway) brain.BeHit();
+            run.Do("wait 0.1");
+            Assert.True(runner.GetComponent<Turbo>().isUsing);
+
+            // Held 45 degrees off a target 300 away, the plane still comes nearer.
+            brain.CancelInvoke();
+            brain.enabled = false;
+            AIPlaneControl steering = runner.GetComponent<AIPlaneControl>();
+            steering.enabled = runner.planeController.enabled = true;
+            steering.angleOffset = 45;
+            Transform goal = new GameObject("goal").transform;
+            goal.position = runner.transform.position + runner.transform.right * 300f;
+            steering.SetTarget(goal);
+            run.Do("wait 5");
+            Assert.True(Vector3.Distance(goal.position, runner.transform.position) < 150f);
         }
 
         [Fact]

@@ -115,18 +115,22 @@ public class CarCreater : MonoBehaviour
 					
 					PlayerInfo playerInfo;
 					playerInfo = PlayerManageSystem.GetRandomPlayerInfo();
-					GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
+					// Null once every opponent is in play: no car this time.
+					if(playerInfo != null)
+					{
+						GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
 					
-					newCar.GetComponent<Car>().Initialize(
-						true,
-						playerInfo.id,
-						playerInfo.name,
-						playerInfo.score,
-						100,
-						playerInfo.aiFeature
-					);
+						newCar.GetComponent<Car>().Initialize(
+							true,
+							playerInfo.id,
+							playerInfo.name,
+							playerInfo.score,
+							100,
+							playerInfo.aiFeature
+						);
 					
-					newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
+						newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
+					}
 				}
 			}
 			// This branch always reschedules; the other uses a shorter retry when the point is out
@@ -146,17 +150,21 @@ public class CarCreater : MonoBehaviour
 					
 					PlayerInfo playerInfo;
 					playerInfo = PlayerManageSystem.GetRandomPlayerInfo();
-					GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
+					// Null once every opponent is in play: no car this time.
+					if(playerInfo != null)
+					{
+						GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
 					
-					newCar.GetComponent<Car>().Initialize(
-						true,
-						playerInfo.id,
-						playerInfo.name,
-						playerInfo.score,
-						100,
-						playerInfo.aiFeature
-					);
-					newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
+						newCar.GetComponent<Car>().Initialize(
+							true,
+							playerInfo.id,
+							playerInfo.name,
+							playerInfo.score,
+							100,
+							playerInfo.aiFeature
+						);
+						newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
+					}
 				}
 				
 				Invoke("InstantiateCar", Random.Range(2.5f, 5));

@@ -12,17 +12,17 @@ public class MyRandom : MonoBehaviour
 		if(random==0)
 		{
 			value=Random.Range (0, 2);
-			// Integer Range excludes its upper end, so the +1 and -1 make ±max reachable. Example:
-			// min 10, max 20 gives x in 10..20 or -20..-10.
-			randomPoint.x+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide+1):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide-1);
+			// The float Range includes its upper end, so ±max is reachable. Example: min 10, max 20
+			// gives x in 10..20 or -20..-10.
+			randomPoint.x+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide);
 			// One axis is pushed into the band between the two squares and the other spans the
 			// whole outer square, so the point lands in the ring between them.
-			randomPoint.z+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide+1);
+			randomPoint.z+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide);
 		}else
 		{
-			randomPoint.x+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide+1);
+			randomPoint.x+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide);
 			value=Random.Range (0, 2);
-			randomPoint.z+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide+1):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide-1);
+			randomPoint.z+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide);
 		}
 
 		return randomPoint;
@@ -34,8 +34,8 @@ public class MyRandom : MonoBehaviour
 		// which returns the origin.
 		Vector3 direction =new Vector3(Random.Range(-1, 1.1f), 0, Random.Range(-1, 1.1f));
 
-		// Float Range includes its upper end, so the +1 lets the distance reach max+1.
-		Vector3 randomPoint=direction.normalized*Random.Range(minSphereRadius, maxSphereRadius+1);
+		// Float Range includes its upper end, so the distance runs from min to max.
+		Vector3 randomPoint=direction.normalized*Random.Range(minSphereRadius, maxSphereRadius);
 
 		return randomPoint;
 	}

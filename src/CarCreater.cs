@@ -62,8 +62,9 @@ public class CarCreater : MonoBehaviour
 	
 	private void InstantiateCar()
 	{
-		// No spawn beyond 5 cars or when 2 others are already near the player.
-		if(GameManager.gameState == GameState.Start && player && GameResetSystem.cars.Count < 5 && !CheckPlanesInTheRange())
+		// No spawn beyond 5 cars, when 2 others are already near the player, or when every opponent
+		// is already in play.
+		if(GameManager.gameState == GameState.Start && player && GameResetSystem.cars.Count < 5 && !CheckPlanesInTheRange() && PlayerManageSystem.HasOpponentOutOfPlay())
 		{
 			StartCoroutine(InstantiateCar2());
 		}
@@ -115,22 +116,18 @@ public class CarCreater : MonoBehaviour
 					
 					PlayerInfo playerInfo;
 					playerInfo = PlayerManageSystem.GetRandomPlayerInfo();
-					// Null once every opponent is in play: no car this time.
-					if(playerInfo != null)
-					{
-						GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
+					GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
 					
-						newCar.GetComponent<Car>().Initialize(
-							true,
-							playerInfo.id,
-							playerInfo.name,
-							playerInfo.score,
-							100,
-							playerInfo.aiFeature
-						);
+					newCar.GetComponent<Car>().Initialize(
+						true,
+						playerInfo.id,
+						playerInfo.name,
+						playerInfo.score,
+						100,
+						playerInfo.aiFeature
+					);
 					
-						newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
-					}
+					newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
 				}
 			}
 			// This branch always reschedules; the other uses a shorter retry when the point is out
@@ -150,21 +147,17 @@ public class CarCreater : MonoBehaviour
 					
 					PlayerInfo playerInfo;
 					playerInfo = PlayerManageSystem.GetRandomPlayerInfo();
-					// Null once every opponent is in play: no car this time.
-					if(playerInfo != null)
-					{
-						GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
+					GameObject newCar = Instantiate(cars[playerInfo.usingPlaneIndex], position, Quaternion.identity) as GameObject;
 					
-						newCar.GetComponent<Car>().Initialize(
-							true,
-							playerInfo.id,
-							playerInfo.name,
-							playerInfo.score,
-							100,
-							playerInfo.aiFeature
-						);
-						newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
-					}
+					newCar.GetComponent<Car>().Initialize(
+						true,
+						playerInfo.id,
+						playerInfo.name,
+						playerInfo.score,
+						100,
+						playerInfo.aiFeature
+					);
+					newCar.transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
 				}
 				
 				Invoke("InstantiateCar", Random.Range(2.5f, 5));

@@ -175,10 +175,15 @@ public class PlayerManageSystem : MonoBehaviour
 
 	//--------
 
+	public static bool HasOpponentOutOfPlay()
+	{
+		return playerInfos.Exists( p => p.id != myID && !p.isInstantiate );
+	}
+
 	public static PlayerInfo GetRandomPlayerInfo()  //隨機取一個玩家訊息
 	{
 		// Retries by recursion until it finds an AI that is not spawned; null when none is left.
-		if ( !playerInfos.Exists( p => p.id != myID && !p.isInstantiate ) ) 
+		if ( !HasOpponentOutOfPlay() ) 
 		{
 			return null;
 		}
@@ -308,7 +313,7 @@ public class PlayerManageSystem : MonoBehaviour
 		//AI虛擬殺死一個玩家並取得經驗值
 		//遊戲經過越多 獲得的經驗值越多
 		// Only an AI that is not spawned can score, so with none left nobody does.
-		while ( playerInfos.Exists( p => p.id != myID && !p.isInstantiate ) ) 
+		while ( HasOpponentOutOfPlay() ) 
 		{
 			int index = Random.Range( 0, playerInfos.Count );
 			int addScore = 0;

@@ -275,56 +275,56 @@ public class Flag : MonoBehaviour
         float rot2 = Vector2.Angle(new Vector2(Screen.width, Screen.height), new Vector2(Screen.width, -Screen.height));
         float half_rot1 = rot1 * 0.5f;
         float half_rot2 = rot2 * 0.5f;
-        float a = 0;
+        float edgeOffset = 0;
 
-        Vector3 temVector3 = Vector3.zero;
+        Vector3 borderPoint = Vector3.zero;
 
         // Exact sector bounds such as 90, 180 and half_rot1 match no branch and put the marker at
         // the bottom-left corner (0,0).
         if (nowAngle >= 0 && nowAngle < half_rot1)
         {
-            a = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (nowAngle));
-            temVector3 = new Vector3(Screen.width * 0.5f - a, Screen.height, 0);
+            edgeOffset = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (nowAngle));
+            borderPoint = new Vector3(Screen.width * 0.5f - edgeOffset, Screen.height, 0);
         }
         else if (nowAngle > half_rot1 && nowAngle < 90)
         {
-            a = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (90 - (nowAngle)));
-            temVector3 = new Vector3(0, Screen.height * 0.5f + (a), 0);
+            edgeOffset = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (90 - (nowAngle)));
+            borderPoint = new Vector3(0, Screen.height * 0.5f + (edgeOffset), 0);
         }
         else if (nowAngle > 90 && nowAngle < 90 + half_rot2)
         {
-            a = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (nowAngle - 90));
-            temVector3 = new Vector3(0, Screen.height * 0.5f - (a), 0);
+            edgeOffset = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (nowAngle - 90));
+            borderPoint = new Vector3(0, Screen.height * 0.5f - (edgeOffset), 0);
         }
         else if (nowAngle > 90 + half_rot2 && nowAngle < 180)
         {
-            a = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (180 - (nowAngle)));
-            temVector3 = new Vector3(Screen.width * 0.5f - a, 0, 0);
+            edgeOffset = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (180 - (nowAngle)));
+            borderPoint = new Vector3(Screen.width * 0.5f - edgeOffset, 0, 0);
         }
         else if (nowAngle > 180 && nowAngle < 180 + half_rot1)
         {
-            a = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (nowAngle - 180));
-            temVector3 = new Vector3(Screen.width * 0.5f + a, 0, 0);
+            edgeOffset = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (nowAngle - 180));
+            borderPoint = new Vector3(Screen.width * 0.5f + edgeOffset, 0, 0);
         }
         else if (nowAngle > 180 + half_rot1 && nowAngle < 270)
         {
-            a = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (Mathf.Abs(nowAngle - 270)));
-            temVector3 = new Vector3(Screen.width, Screen.height * 0.5f - (a), 0);
+            edgeOffset = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (Mathf.Abs(nowAngle - 270)));
+            borderPoint = new Vector3(Screen.width, Screen.height * 0.5f - (edgeOffset), 0);
         }
         else if (nowAngle > 270 && nowAngle < 270 + half_rot2)
         {
-            a = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (Mathf.Abs(nowAngle - 270)));
-            temVector3 = new Vector3(Screen.width, Screen.height * 0.5f + (a), 0);
+            edgeOffset = Screen.width * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (Mathf.Abs(nowAngle - 270)));
+            borderPoint = new Vector3(Screen.width, Screen.height * 0.5f + (edgeOffset), 0);
         }
         else if (nowAngle > 270 + half_rot2 && nowAngle < 360)
         {
-            a = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (360 - (nowAngle)));
-            temVector3 = new Vector3(Screen.width * 0.5f + a, Screen.height, 0);
+            edgeOffset = Screen.height * 0.5f * Mathf.Tan((Mathf.Deg2Rad) * (360 - (nowAngle)));
+            borderPoint = new Vector3(Screen.width * 0.5f + edgeOffset, Screen.height, 0);
         }
 
         // Turns the screen point into an NGUI world position.
-        Vector3 wordpos = nguiCamera.ScreenToWorldPoint(temVector3);
-        flagUITransform.position = wordpos;
+        Vector3 worldPos = nguiCamera.ScreenToWorldPoint(borderPoint);
+        flagUITransform.position = worldPos;
     }
 
     public void RecycleFlagUI()
@@ -342,11 +342,11 @@ public class Flag : MonoBehaviour
     /// </summary>
     public Vector3 WorldToUI(Vector3 point)
     {
-        Vector3 temPos = gameCamera.WorldToScreenPoint(point);
-        Vector3 wordpos = nguiCamera.ScreenToWorldPoint(temPos);
-        wordpos.z = 0;
+        Vector3 screenPos = gameCamera.WorldToScreenPoint(point);
+        Vector3 worldPos = nguiCamera.ScreenToWorldPoint(screenPos);
+        worldPos.z = 0;
 
-        return wordpos;
+        return worldPos;
     }
 
     #region 一些特殊的计算

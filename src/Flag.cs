@@ -323,8 +323,7 @@ public class Flag : MonoBehaviour
         }
 
         // Turns the screen point into an NGUI world position.
-        Vector3 worldPos = nguiCamera.ScreenToWorldPoint(borderPoint);
-        flagUITransform.position = worldPos;
+        flagUITransform.position = nguiCamera.ScreenToWorldPoint(borderPoint);
     }
 
     public void RecycleFlagUI()

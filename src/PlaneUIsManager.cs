@@ -5,9 +5,9 @@ public class PlaneUIsManager : MonoBehaviour {
 	/// Reuses a pooled UI and parents it here; scale is reset because reparenting can change it.
 	/// </summary>
 	public PlaneUIs InstantiatePlayerUIs(){
-		PlaneUIs obj = GamePool.planeUIsPool.Spawn().GetComponent<PlaneUIs>();
-		obj.transform.parent = transform;
-		obj.transform.localScale = Vector3.one;
-		return obj;
+		PlaneUIs planeUIs = GamePool.planeUIsPool.Spawn().GetComponent<PlaneUIs>();
+		planeUIs.transform.parent = transform;
+		planeUIs.transform.localScale = Vector3.one;
+		return planeUIs;
 	}
 }

@@ -194,17 +194,17 @@ public class BroadcastSystem : MonoBehaviour
 	{
 		if (messageList.Count > 0)
 		{
-			int i = 0;
+			int row = 0;
 
 			// The newest message sits at y 0 and each older one 40 units higher, e.g. three
 			// messages at 80, 40, 0.
-			for (int ii = messageList.Count - 1; ii >= 0; ii--)
+			for (int i = messageList.Count - 1; i >= 0; i--)
 			{
-				Transform t = messageList[ii] as Transform;
+				Transform t = messageList[i] as Transform;
 
-				t.localPosition = new Vector3(0, i * 40, 0);
+				t.localPosition = new Vector3(0, row * 40, 0);
 
-				i ++;
+				row ++;
 			}
 		}
 	}

@@ -79,7 +79,7 @@ public class LDrag : MonoBehaviour
     //计算滑动方向参数
     bool touchMoving;
     bool nowSlideDirection;
-    int mulriple;
+    int sampleCount;
 
     Vector3 startSlideTouchPosition;
 	Vector3 nowSlideTouchPosition;
@@ -291,7 +291,7 @@ public class LDrag : MonoBehaviour
 	{
 		
         nowSlideDirection = false;
-        mulriple = 3;
+        sampleCount = 3;
         // Equal positions keep the false direction set above, so a zero-length step counts as
         // moving toward larger x.
         if (oldPos - newPosition < 0) { nowSlideDirection = false; }
@@ -306,14 +306,14 @@ public class LDrag : MonoBehaviour
             //根据滑动历史参数计算出每次拖力的差值
             if (ooldPosition.x == 0)
 			{
-				mulriple -= 1;
+				sampleCount -= 1;
 			}
 			if (oldPosition.x == 0)
 			{
-				mulriple -= 1;
+				sampleCount -= 1;
 			}
 
-			slideTensionL = ((ooldPosition.x + oldPosition.x + oldPos) / mulriple - newPosition) * slideMultiplier;
+			slideTensionL = ((ooldPosition.x + oldPosition.x + oldPos) / sampleCount - newPosition) * slideMultiplier;
 		}
 	}
 
@@ -520,7 +520,7 @@ public class LDrag : MonoBehaviour
 	void TensionY(float oldPos, float newPosition)
 	{
         nowSlideDirection = false;
-        mulriple = 3;
+        sampleCount = 3;
         if (oldPos - newPosition < 0) { nowSlideDirection = false; }
         else if (oldPos - newPosition > 0) { nowSlideDirection = true; }
         if (nowSlideDirection != slideDirection)
@@ -533,13 +533,13 @@ public class LDrag : MonoBehaviour
             //根据滑动历史参数计算出每次拖力的差值
             if (ooldPosition.y == 0)
 			{
-				mulriple -= 1;
+				sampleCount -= 1;
 			}
 			if (oldPosition.y == 0)
 			{
-				mulriple -= 1;
+				sampleCount -= 1;
 			}
-			slideTensionL = ((ooldPosition.y + oldPosition.y + oldPos) / mulriple - newPosition) * slideMultiplier;
+			slideTensionL = ((ooldPosition.y + oldPosition.y + oldPos) / sampleCount - newPosition) * slideMultiplier;
 		}
 	}
 
@@ -755,7 +755,7 @@ public class LDrag : MonoBehaviour
     /// <summary>
     /// 将水平拖卷效果，用鼠标点击效果演算的实现过程
     /// </summary>
-	private void MouseDraw_Horizontal()
+	private void MouseDrag_Horizontal()
     {
 		//开始处理数据
 		if (Input.GetMouseButtonDown (0))
@@ -840,7 +840,7 @@ public class LDrag : MonoBehaviour
     /// <summary>
     /// 将垂直拖卷效果，用鼠标点击效果演算的实现过程
     /// </summary>
-	private void MouseDraw_Vertical()
+	private void MouseDrag_Vertical()
     {
 		//记录开始处理数据
 		if (Input.GetMouseButtonDown (0))

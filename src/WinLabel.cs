@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 public class WinLabel : MonoBehaviour {
 
@@ -10,8 +9,6 @@ public class WinLabel : MonoBehaviour {
 	private string[] text;
 	[SerializeField]
 	private AudioClip sound;
-
-	static Dictionary<string,int> hi;
 
 	public void Active(){
 		// Any other language keeps the text array set in the Inspector.

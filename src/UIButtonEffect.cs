@@ -41,7 +41,7 @@ public class UIButtonEffect : MonoBehaviour {
     [SerializeField]
     string uiSprite_OnTheButton_Off_TextureName;
 
-    Vector3 uiSprite_OnTheButton_originLocalPositionPosition;
+    Vector3 uiSprite_OnTheButton_originLocalPosition;
 
     bool wasInitialize;
 
@@ -66,7 +66,7 @@ public class UIButtonEffect : MonoBehaviour {
 
             // Rest position is captured once, so every later move is an offset from it rather than
             // from the current spot, and repeated presses never drift.
-            uiSprite_OnTheButton_originLocalPositionPosition = uiSprite_OnTheButton.localPosition;
+            uiSprite_OnTheButton_originLocalPosition = uiSprite_OnTheButton.localPosition;
         }
     }
 
@@ -89,9 +89,9 @@ public class UIButtonEffect : MonoBehaviour {
 
         //ON的顯示
         uiSprite_OnTheButton.localPosition = new Vector3(
-            uiSprite_OnTheButton_originLocalPositionPosition.x
-            , uiSprite_OnTheButton_originLocalPositionPosition.y + releaseY
-            , uiSprite_OnTheButton_originLocalPositionPosition.z
+            uiSprite_OnTheButton_originLocalPosition.x
+            , uiSprite_OnTheButton_originLocalPosition.y + releaseY
+            , uiSprite_OnTheButton_originLocalPosition.z
             );
         uiSprite_OnTheButton.GetComponent<UISprite>().spriteName = uiSprite_OnTheButton_On_TextureName;
     }
@@ -113,9 +113,9 @@ public class UIButtonEffect : MonoBehaviour {
 
         //OFF的顯示
         uiSprite_OnTheButton.localPosition = new Vector3(
-            uiSprite_OnTheButton_originLocalPositionPosition.x
-            , uiSprite_OnTheButton_originLocalPositionPosition.y
-            , uiSprite_OnTheButton_originLocalPositionPosition.z
+            uiSprite_OnTheButton_originLocalPosition.x
+            , uiSprite_OnTheButton_originLocalPosition.y
+            , uiSprite_OnTheButton_originLocalPosition.z
             );
         uiSprite_OnTheButton.GetComponent<UISprite>().spriteName = uiSprite_OnTheButton_Off_TextureName;
     }
@@ -169,9 +169,9 @@ public class UIButtonEffect : MonoBehaviour {
         StopEffect();
 
         uiSprite_OnTheButton.localPosition = new Vector3(
-            uiSprite_OnTheButton_originLocalPositionPosition.x
-            , uiSprite_OnTheButton_originLocalPositionPosition.y + pressY
-            , uiSprite_OnTheButton_originLocalPositionPosition.z
+            uiSprite_OnTheButton_originLocalPosition.x
+            , uiSprite_OnTheButton_originLocalPosition.y + pressY
+            , uiSprite_OnTheButton_originLocalPosition.z
             );
         uiSprite.spriteName = spriteName_press;
     }
@@ -183,9 +183,9 @@ public class UIButtonEffect : MonoBehaviour {
         PlayEffect();
 
         uiSprite_OnTheButton.localPosition = new Vector3(
-            uiSprite_OnTheButton_originLocalPositionPosition.x
-            , uiSprite_OnTheButton_originLocalPositionPosition.y + releaseY
-            , uiSprite_OnTheButton_originLocalPositionPosition.z
+            uiSprite_OnTheButton_originLocalPosition.x
+            , uiSprite_OnTheButton_originLocalPosition.y + releaseY
+            , uiSprite_OnTheButton_originLocalPosition.z
             );
     }
 

@@ -37,9 +37,9 @@ public class AreaDamage : MonoBehaviour
 	{
 		if (markHitCars.Count > 0)
 		{
-			for (int y2 = 0; y2 < markHitCars.Count; y2++)
+			for (int i = 0; i < markHitCars.Count; i++)
 			{
-				Car markCar = markHitCars[y2] as Car;
+				Car markCar = markHitCars[i] as Car;
 
 				if (markCar == car)
 				{

@@ -217,8 +217,8 @@ public class Car : MonoBehaviour
 	{
 		rigidbody.AddExplosionForce(30f * rigidbody.mass, transform.position, 1f, 1f, ForceMode.Impulse);
 		GamePool.explosionPool.Spawn(transform.position,new Vector3(270,0,0)).GetComponent<ParticleControl>().Active();
-		GameObject obj = Instantiate(ignitionPoint_Prefab, ignitionPoint.position, Quaternion.identity) as GameObject;
-		obj.transform.parent = ignitionPoint;
+		GameObject ignitionPointObj = Instantiate(ignitionPoint_Prefab, ignitionPoint.position, Quaternion.identity) as GameObject;
+		ignitionPointObj.transform.parent = ignitionPoint;
 		carAudio.PlayExplosion();
 	}
 
@@ -330,10 +330,10 @@ public class Car : MonoBehaviour
 
 	void SendBroadcast(GameBroadcastEventType gameBroadcastEventType,string who)
 	{
-		GameObject obj = GameObject.FindWithTag("BroadcastSystem");
-		if(obj)
+		GameObject broadcastSystemObj = GameObject.FindWithTag("BroadcastSystem");
+		if(broadcastSystemObj)
 		{
-			obj.GetComponent<BroadcastSystem>().AddNewBroadcastMessage(gameBroadcastEventType, who);
+			broadcastSystemObj.GetComponent<BroadcastSystem>().AddNewBroadcastMessage(gameBroadcastEventType, who);
 		}
 	}
 	
@@ -504,8 +504,8 @@ public class Car : MonoBehaviour
 		if(isAI&&UnityEngine.Random.Range(0,2)==0)
 		{
 			Vector3 pos = new Vector3(transform.position.x,transform.position.y+1.5f,transform.position.z);
-			GameObject obj = GameObject.FindWithTag("WeaponsAndItemsDepot").GetComponent<WeaponsAndItemsDepot>().GetRandomWeaponsAndItems();
-			obj.transform.position = pos;
+			GameObject item = GameObject.FindWithTag("WeaponsAndItemsDepot").GetComponent<WeaponsAndItemsDepot>().GetRandomWeaponsAndItems();
+			item.transform.position = pos;
 		}
 	}
 

@@ -108,11 +108,11 @@ public class FunnelSystem : MonoBehaviour
 		// Angle between facing and travel direction, 0 to 180; the cross product sign turns it
 		// into 0 to 360.
 		float startAngle = Vector3.Angle(myTransform.forward, myRigidbody.velocity.normalized);
-		Vector3 v3 = Vector3.Cross(myTransform.forward, myRigidbody.velocity.normalized);
+		Vector3 cross = Vector3.Cross(myTransform.forward, myRigidbody.velocity.normalized);
 
 
 		// Negative y means velocity is to the left of forward, e.g. 30 degrees left becomes 330.
-		if (v3.y < 0)
+		if (cross.y < 0)
 		{
 			startAngle = 360 - startAngle;
 		}

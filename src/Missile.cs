@@ -56,8 +56,8 @@ public class Missile : MonoBehaviour
         {
             CancelInvoke("MissileDestroy");
             beDestroy = true;
-            GameObject go = Instantiate(areaDamage, transform.position, areaDamage.transform.rotation) as GameObject;
-            go.GetComponent<AreaDamage>().Active(damage, this.id);
+            GameObject newAreaDamage = Instantiate(areaDamage, transform.position, areaDamage.transform.rotation) as GameObject;
+            newAreaDamage.GetComponent<AreaDamage>().Active(damage, this.id);
 
             // The smoke is detached before the missile returns to the pool so the trail fades in
             // place.

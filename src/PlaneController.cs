@@ -97,10 +97,10 @@ public class PlaneController : MonoBehaviour
 		
 		// The y of the cross product gives the turn side: positive means the target lies to the
 		// right, and the model banks to -60.
-		float newFuture=Vector3.Cross(xzCurrentDirection,targetDirection).y;
+		float turnSide=Vector3.Cross(xzCurrentDirection,targetDirection).y;
 		
-		if(newFuture>0.4f)			targetEulerAngles.z=Mathf.LerpAngle(targetEulerAngles.z,-60f,Time.fixedDeltaTime*10f);
-		else if(newFuture<-0.4f) 	targetEulerAngles.z=Mathf.LerpAngle(targetEulerAngles.z,60f,Time.fixedDeltaTime*10f);
+		if(turnSide>0.4f)			targetEulerAngles.z=Mathf.LerpAngle(targetEulerAngles.z,-60f,Time.fixedDeltaTime*10f);
+		else if(turnSide<-0.4f) 	targetEulerAngles.z=Mathf.LerpAngle(targetEulerAngles.z,60f,Time.fixedDeltaTime*10f);
 		else 						targetEulerAngles.z=Mathf.LerpAngle(targetEulerAngles.z,0 ,Time.fixedDeltaTime*5);
 		
 		planeModel.localEulerAngles=targetEulerAngles;
@@ -113,7 +113,7 @@ public class PlaneController : MonoBehaviour
 		float angularVelocity = 0.1f*Mathf.Clamp(currentAngle, 0f, 10f) * 360;
 
 		// Uses Time.deltaTime inside FixedUpdate, where Unity returns the fixed step.
-		myTransform.Rotate(Vector3.up*newFuture, Time.deltaTime * angularVelocity, Space.Self);
+		myTransform.Rotate(Vector3.up*turnSide, Time.deltaTime * angularVelocity, Space.Self);
 	}
 
 	/// <summary>

@@ -68,8 +68,8 @@ public class PlayerCreater : MonoBehaviour {
 
 		// UsingCarIndex indexes straight into car_Prefabs. A stored index outside the array length
 		// throws here.
-		GameObject obj = Instantiate(car_Prefabs[PlayerInformation.UsingCarIndex], createPoint, Quaternion.identity) as GameObject;
-		nowCar = obj.GetComponent<Car>();
+		GameObject carObj = Instantiate(car_Prefabs[PlayerInformation.UsingCarIndex], createPoint, Quaternion.identity) as GameObject;
+		nowCar = carObj.GetComponent<Car>();
 		// Player cars are created as non-AI, using the local player's ID and name. The values 0,
 		// 100 and Normal are the fixed starting arguments for Initialize.
 		nowCar.Initialize(false/*isAI*/, PlayerManageSystem.myID, 

@@ -294,16 +294,16 @@ public class PlayerManageSystem : MonoBehaviour
 
 	public static void SimulateAIKillCalculate()  //AI虛擬殺死其他玩家
 	{
-		int bounsExpCount1 = 0;  
-		int bounsExpCount2 = 0;
+		int minKillBonus = 0;  
+		int maxKillBonus = 0;
 		for ( int i=0; i<playerInfos.Count; i++ )
 		{
 			if ( playerInfos[i].id != myID ) //如果不是自己
 			{
 				//玩家的總得分越高 殺死的數量會越高
-				bounsExpCount1 = Mathf.FloorToInt( playerInfos[i].totalScore/300 );  //單個玩家回合遊戲過程中總得到的分數
-				bounsExpCount2 = Mathf.FloorToInt( playerInfos[i].totalScore/100 );  //單個玩家回合遊戲過程中總得到的分數
-				playerInfos[i].kill += Random.Range( 0+bounsExpCount1, 4+bounsExpCount2 );
+				minKillBonus = Mathf.FloorToInt( playerInfos[i].totalScore/300 );  //單個玩家回合遊戲過程中總得到的分數
+				maxKillBonus = Mathf.FloorToInt( playerInfos[i].totalScore/100 );  //單個玩家回合遊戲過程中總得到的分數
+				playerInfos[i].kill += Random.Range( 0+minKillBonus, 4+maxKillBonus );
 			}
 		}
 	}

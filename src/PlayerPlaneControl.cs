@@ -42,9 +42,9 @@ public class PlayerPlaneControl : MonoBehaviour {
 		// The joystick is looked up by tag each frame until it exists; until then only fire and
 		// turbo are processed.
 		if(!joystick){
-			GameObject obj = GameObject.FindWithTag("Joystick");
-			if(obj){
-				joystick = obj.GetComponent<Joystick>();
+			GameObject joystickObj = GameObject.FindWithTag("Joystick");
+			if(joystickObj){
+				joystick = joystickObj.GetComponent<Joystick>();
 			}
 		}else{
 			MobileControl();
@@ -114,9 +114,9 @@ public class PlayerPlaneControl : MonoBehaviour {
 				}
 			}else if(Input.touches[i].phase == TouchPhase.Moved){
 				if(Input.touches[i].fingerId == touchingJoystickID){
-					Vector3 vec2 = nguiCamera.ScreenToWorldPoint(Input.touches[i].position);
+					Vector3 touchWorldPosition = nguiCamera.ScreenToWorldPoint(Input.touches[i].position);
 
-					joystick.SetPosition(vec2);
+					joystick.SetPosition(touchWorldPosition);
 					// The 0.05 dead zone is checked before clamping, so a small jitter after
 					// touch-down does not change heading.
 					if((joystick.joystick_Texture2.position - joystick.joystick_Texture1.position).magnitude > 0.05F){
@@ -167,19 +167,19 @@ public class PlayerPlaneControl : MonoBehaviour {
 		}
 
 		if(Input.GetKey(KeyCode.LeftArrow)){
-			Vector3 vec = Vector3.zero;
+			Vector3 turnedDirection = Vector3.zero;
 			// Rotates moveDirection in the XZ plane by 6 rad/s; e.g. at 60 fps each frame turns by
 			// 0.1 rad (about 5.7 degrees).
-			vec.x = moveDirection.x*Mathf.Cos(6*Time.deltaTime) - moveDirection.z*Mathf.Sin(6*Time.deltaTime);
-			vec.z = moveDirection.x*Mathf.Sin(6*Time.deltaTime) + moveDirection.z*Mathf.Cos(6*Time.deltaTime);
-			moveDirection = vec;
+			turnedDirection.x = moveDirection.x*Mathf.Cos(6*Time.deltaTime) - moveDirection.z*Mathf.Sin(6*Time.deltaTime);
+			turnedDirection.z = moveDirection.x*Mathf.Sin(6*Time.deltaTime) + moveDirection.z*Mathf.Cos(6*Time.deltaTime);
+			moveDirection = turnedDirection;
 
 		}
 		if(Input.GetKey(KeyCode.RightArrow)){
-			Vector3 vec = Vector3.zero;
-			vec.x = moveDirection.x*Mathf.Cos(-6*Time.deltaTime) - moveDirection.z*Mathf.Sin(-6*Time.deltaTime);
-			vec.z = moveDirection.x*Mathf.Sin(-6*Time.deltaTime) + moveDirection.z*Mathf.Cos(-6*Time.deltaTime);
-			moveDirection = vec;
+			Vector3 turnedDirection = Vector3.zero;
+			turnedDirection.x = moveDirection.x*Mathf.Cos(-6*Time.deltaTime) - moveDirection.z*Mathf.Sin(-6*Time.deltaTime);
+			turnedDirection.z = moveDirection.x*Mathf.Sin(-6*Time.deltaTime) + moveDirection.z*Mathf.Cos(-6*Time.deltaTime);
+			moveDirection = turnedDirection;
 		}
 
 		if(touchingJoystickID != 99){

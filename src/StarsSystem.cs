@@ -28,13 +28,13 @@ public class StarsSystem : MonoBehaviour
 
     public void GetScore(int score)
     {
-        bool x = false;
+        bool isStarGained = false;
         // At most one star is gained per call. Any score beyond the threshold is lost because
         // GetStar sets nowScore to 0.
         this.nowScore += score;
-        x = CalculateStar();
+        isStarGained = CalculateStar();
 
-        if (x)
+        if (isStarGained)
         {
             GetStar();
         }

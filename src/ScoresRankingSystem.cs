@@ -25,13 +25,13 @@ public class ScoresRankingSystem : MonoBehaviour
 {
     public static RankingInfo[] rankingInfos;
 
-    private static int lastFristID;
+    private static int lastFirstID;
 
     public static void Initialized(List<PlayerInfo> playerInfos)
     {
         rankingInfos = new RankingInfo[playerInfos.Count];
         // No id is -1, so the first leader of each match is crowned.
-        lastFristID = -1;
+        lastFirstID = -1;
         for(int i = 0 ; i < rankingInfos.Length ; i ++)
         {
             rankingInfos[i] = new RankingInfo(playerInfos[i].id, playerInfos[i].name, playerInfos[i].score, playerInfos[i].usingPlaneIndex);
@@ -48,18 +48,18 @@ public class ScoresRankingSystem : MonoBehaviour
     public static void SubmitScore(int id, string name, int score, int usingPlaneIndex)
     {
         Sorting(id, name, score, usingPlaneIndex);
-        WhoIsFrist();
+        WhoIsFirst();
     }
 
-    private static void WhoIsFrist()
+    private static void WhoIsFirst()
     {
-        if (rankingInfos[0].id != lastFristID)
+        if (rankingInfos[0].id != lastFirstID)
         {
             PutOnCrown(rankingInfos[0].id);
-            // The crown is put on before the old one is taken off; when lastFristID matches no
+            // The crown is put on before the old one is taken off; when lastFirstID matches no
             // car, TakeOffCrown finds nothing and returns.
-            TakeOffCrown(lastFristID);
-            lastFristID = rankingInfos[0].id;
+            TakeOffCrown(lastFirstID);
+            lastFirstID = rankingInfos[0].id;
         }
 
     }
@@ -98,17 +98,17 @@ public class ScoresRankingSystem : MonoBehaviour
 
 
     /// <summary>
-    /// Finds the player's current slot (tempRank) and the first slot whose score is lower
+    /// Finds the player's current slot (oldRank) and the first slot whose score is lower
     /// (newRank), then shifts entries to reinsert. Example: scores [50,30,10], id at slot 2 submits
     /// 40, giving newRank 1 and [50,40,30].
     /// </summary>
     private static void Sorting(int id, string name, int score, int usingPlaneIndex)
     {
-        bool isSame = false;
-        bool isNewIn = false;
+        bool isRankFound = false;
+        bool isListed = false;
 
         int i = 0;
-        int tempRank = 0;
+        int oldRank = 0;
         int newRank = 0;
         // A score of 0 sends the player to the last slot instead of being inserted by rank.
         bool scoreIsZero = false;
@@ -118,38 +118,38 @@ public class ScoresRankingSystem : MonoBehaviour
 
         for (i = 0; i < rankingInfos.Length; i++)
         {
-            if(!isNewIn)
+            if(!isListed)
                 if (rankingInfos[i].id == id)
                 {
-                    isNewIn = true;
-                    tempRank = i;
+                    isListed = true;
+                    oldRank = i;
                 }
 
-            if (!isSame)
+            if (!isRankFound)
                 if (score > rankingInfos[i].score)
                 {
                     newRank = i;
-                    isSame = true;
+                    isRankFound = true;
                 }
 
 
-            if (isNewIn && isSame)
+            if (isListed && isRankFound)
                 break;
         }
 
         // With no lower score, a listed player keeps its slot and a new id stays off the board.
-        if (!isSame)
-            newRank = isNewIn ? tempRank : rankingInfos.Length;
+        if (!isRankFound)
+            newRank = isListed ? oldRank : rankingInfos.Length;
 
         //In
-        if (isNewIn)
+        if (isListed)
         {
             //Change scores
             if (!scoreIsZero)
             {
-                // Shifts the entries between newRank and tempRank down by one. This assumes
-                // newRank <= tempRank, so the score only goes up.
-                for (i = tempRank; i >= newRank; i--)
+                // Shifts the entries between newRank and oldRank down by one. This assumes
+                // newRank <= oldRank, so the score only goes up.
+                for (i = oldRank; i >= newRank; i--)
                 {
                     if (i == newRank)
                         rankingInfos[i]= new RankingInfo(id, name, score, usingPlaneIndex);
@@ -159,7 +159,7 @@ public class ScoresRankingSystem : MonoBehaviour
             }
             else
             {
-                for (i = tempRank; i < rankingInfos.Length; i++)
+                for (i = oldRank; i < rankingInfos.Length; i++)
                 {
                     if (i != rankingInfos.Length - 1)
                     {
@@ -173,7 +173,7 @@ public class ScoresRankingSystem : MonoBehaviour
             }
         }
         //New
-        else if (!isNewIn)
+        else if (!isListed)
         {
             
             Debug.Log("no same");

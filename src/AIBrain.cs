@@ -198,10 +198,10 @@ public class AIBrain : MonoBehaviour
 	}
 
 	//是否准备关闭涡轮
-	private IEnumerator WantToStopTurbo(float dalay)//延迟关闭推力
+	private IEnumerator WantToStopTurbo(float delay)//延迟关闭推力
 	{
 		isWantToUseTurbo=false;
-		yield return new WaitForSeconds(dalay);
+		yield return new WaitForSeconds(delay);
 		if(!isWantToUseTurbo)
 		{
 			StopTurbo();

@@ -46,7 +46,7 @@ public class FireControlSystem : MonoBehaviour
 
     [SerializeField]
     private Transform aimPoint;
-    private Transform targetEnmey;
+    private Transform targetEnemy;
 
     private ArrayList enemyList = new ArrayList();
     #endregion
@@ -217,7 +217,7 @@ public class FireControlSystem : MonoBehaviour
     /// </summary>
     private void FindNearestEnemy()
     {
-        if (targetEnmey == null)
+        if (targetEnemy == null)
         {
             float sqrMinDis = 9999999f;
             int carIndex = -1;
@@ -225,7 +225,7 @@ public class FireControlSystem : MonoBehaviour
             bool isTargetActive = false;
 
             float sqrDis = 0f;
-            float eularAngle = 0f;
+            float angle = 0f;
 
             for (int i = 0; i < GameResetSystem.cars.Count; i++)
             {
@@ -234,8 +234,8 @@ public class FireControlSystem : MonoBehaviour
                     sqrDis = (GameResetSystem.cars[i].transform.position - car.transform.position).sqrMagnitude;
                     if (sqrDis <= 52900f)
                     {
-                        eularAngle = Vector3.Angle(GameResetSystem.cars[i].transform.position - car.transform.position, car.transform.forward);
-                        if (eularAngle <= 30f)
+                        angle = Vector3.Angle(GameResetSystem.cars[i].transform.position - car.transform.position, car.transform.forward);
+                        if (angle <= 30f)
                         {
                             isTargetActive = true;
                             // The first car that qualifies seeds the minimum, so the 9999999 start
@@ -257,7 +257,7 @@ public class FireControlSystem : MonoBehaviour
 
             if (isTargetActive)
             {
-                targetEnmey = GameResetSystem.cars[carIndex].transform;
+                targetEnemy = GameResetSystem.cars[carIndex].transform;
             }
         }
     }
@@ -268,18 +268,18 @@ public class FireControlSystem : MonoBehaviour
     /// </summary>
     private void CheckTarget()
     {
-        if (targetEnmey != null)
+        if (targetEnemy != null)
         {
-            if (Vector3.Angle(targetEnmey.position - car.transform.position, car.transform.forward) > 30f)
+            if (Vector3.Angle(targetEnemy.position - car.transform.position, car.transform.forward) > 30f)
             {
-                targetEnmey = null;
+                targetEnemy = null;
                 return;
             }
             else
             {
-                if ((targetEnmey.position - car.transform.position).sqrMagnitude > 52900f)
+                if ((targetEnemy.position - car.transform.position).sqrMagnitude > 52900f)
                 {
-                    targetEnmey = null;
+                    targetEnemy = null;
                     return;
                 }
             }
@@ -295,7 +295,7 @@ public class FireControlSystem : MonoBehaviour
             {
                 // The second argument tells the weapon whether an aim-assist target is currently
                 // locked.
-                weapon.Fire(aimPoint, targetEnmey == null ? false : true);
+                weapon.Fire(aimPoint, targetEnemy == null ? false : true);
             }
         }
     }

@@ -202,8 +202,8 @@ public class Wheel : MonoBehaviour
 	private void WheelSkid(float currentVelocity, float currentSteerAngle)
 	{
 		bool steerMode = currentSteerAngle != 0 ? true : false;
-		bool overLimt = Mathf.Abs(currentVelocity) > 50 ? true : false;
-		if(overLimt)
+		bool overLimit = Mathf.Abs(currentVelocity) > 50 ? true : false;
+		if(overLimit)
 		{
 			if(steerMode)
 			{

@@ -21,7 +21,7 @@ public class GameObjectPool : MonoBehaviour
 		gameObjects = new GameObject[maxInitializationCount];
 		while(index < initializationCount)
 		{
-			tempObj = Instantiate(objPrefab) as GameObject;
+			tempObj = Instantiate(objPrefab);
 			gameObjects[index++] = tempObj;
 			tempObj.SetActive(false);
 		}
@@ -33,7 +33,7 @@ public class GameObjectPool : MonoBehaviour
 		// pool through Recycle.
 		if(index == 0)
 		{
-			tempObj = Instantiate(objPrefab) as GameObject;
+			tempObj = Instantiate(objPrefab);
 			return tempObj;
 		}
 
@@ -42,7 +42,7 @@ public class GameObjectPool : MonoBehaviour
 		// replacement is created.
 		if(tempObj == null)
 		{
-			tempObj = Instantiate(objPrefab) as GameObject;
+			tempObj = Instantiate(objPrefab);
 		}
 		tempObj.SetActive(true);
 		// Clears the slot so the pool holds no reference to an object that is in use.
@@ -55,7 +55,7 @@ public class GameObjectPool : MonoBehaviour
 	{
 		if(index == 0)
 		{
-			tempObj = Instantiate(objPrefab) as GameObject;
+			tempObj = Instantiate(objPrefab);
 			
 			// The object is deactivated before moving so that its enable logic runs at the target
 			// position and rotation.
@@ -70,7 +70,7 @@ public class GameObjectPool : MonoBehaviour
 		tempObj = gameObjects[--index];
 		if(tempObj == null)
 		{
-			tempObj = Instantiate(objPrefab) as GameObject;
+			tempObj = Instantiate(objPrefab);
 		}
 		
 		tempObj.transform.position = position;
@@ -85,7 +85,7 @@ public class GameObjectPool : MonoBehaviour
 	{
 		if(index == 0)
 		{
-			tempObj = Instantiate(objPrefab) as GameObject;
+			tempObj = Instantiate(objPrefab);
 			
 			tempObj.SetActive(false);
 			tempObj.transform.position = position;
@@ -98,7 +98,7 @@ public class GameObjectPool : MonoBehaviour
 		tempObj = gameObjects[--index];
 		if(tempObj == null)
 		{
-			tempObj = Instantiate(objPrefab) as GameObject;
+			tempObj = Instantiate(objPrefab);
 		}
 		
 		tempObj.transform.position = position;

@@ -183,7 +183,7 @@ public class PlayerPlaneControl : MonoBehaviour {
 		}
 
 		if(touchingJoystickID != 99){
-			Vector3 offset = (Vector3)Input.mousePosition - new Vector3(originTouchJoystickPosition.x, originTouchJoystickPosition.y, 0);
+			Vector3 offset = Input.mousePosition - new Vector3(originTouchJoystickPosition.x, originTouchJoystickPosition.y, 0);
 			moveDirection.x = offset.x;
 			moveDirection.z = offset.y;
 			moveDirection = moveDirection.normalized;

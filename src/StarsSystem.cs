@@ -154,7 +154,7 @@ public class StarsSystem : MonoBehaviour
     {
         // Three stars make one tier. Example: 1-3 stars give tier 1 and 18 stars give tier 6; 0
         // stars fall to the default. Tiers above 15 are capped.
-        int levelInt = Mathf.FloorToInt((float)(nowStars - 1) / 3f) + 1; // 當星星個數 / 3 , 再去 ceiling  , +1 若 18 = 6 。
+        int levelInt = Mathf.FloorToInt((nowStars - 1) / 3f) + 1; // 當星星個數 / 3 , 再去 ceiling  , +1 若 18 = 6 。
         //15以上 星星的數量沒有存在意義了
         if(levelInt > 15)
         {

@@ -180,7 +180,7 @@ public class Bullet : MonoBehaviour
 		{
 			// Only the texture for level lv is shown, as index lv-1; a level outside the array
 			// shows none.
-			GameObjectActive(bulletTextures[i], lv - 1 == i ? true : false);
+			GameObjectActive(bulletTextures[i], lv - 1 == i);
 			bulletTextures[i].layer = layer;
 		}
 	}

@@ -295,7 +295,7 @@ public class FireControlSystem : MonoBehaviour
             {
                 // The second argument tells the weapon whether an aim-assist target is currently
                 // locked.
-                weapon.Fire(aimPoint, targetEnemy == null ? false : true);
+                weapon.Fire(aimPoint, targetEnemy != null);
             }
         }
     }

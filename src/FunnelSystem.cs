@@ -117,8 +117,7 @@ public class FunnelSystem : MonoBehaviour
 			startAngle = 360 - startAngle;
 		}
 
-		float s = startAngle;
-		funnelPoints_Offset.localEulerAngles = new Vector3(0f, s , 0f);
+		funnelPoints_Offset.localEulerAngles = new Vector3(0f, startAngle , 0f);
 	}
 
 	private void Draw()

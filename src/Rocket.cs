@@ -116,7 +116,7 @@ public class Rocket : MonoBehaviour
         {
             // Only the texture for level lv is shown: lv 2 turns on index 1 and hides the rest. An
             // lv outside 1..Length hides them all.
-            GameObjectActive(bulletTextures[i], lv - 1 == i ? true : false);
+            GameObjectActive(bulletTextures[i], lv - 1 == i);
             bulletTextures[i].layer = layer;
         }
     }

@@ -133,7 +133,7 @@ public class SimpleCarController : MonoBehaviour {
                 }
                 else
                 {
-                    isBraking = true; ;
+                    isBraking = true;
                 }
             }
             else

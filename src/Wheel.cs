@@ -201,8 +201,8 @@ public class Wheel : MonoBehaviour
 	/// </summary>
 	private void WheelSkid(float currentVelocity, float currentSteerAngle)
 	{
-		bool steerMode = currentSteerAngle != 0 ? true : false;
-		bool overLimit = Mathf.Abs(currentVelocity) > 50 ? true : false;
+		bool steerMode = currentSteerAngle != 0;
+		bool overLimit = Mathf.Abs(currentVelocity) > 50;
 		if(overLimit)
 		{
 			if(steerMode)

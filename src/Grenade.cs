@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Projectile that flashes while in flight, then spawns area damage on hitting a car of another id
@@ -37,11 +36,6 @@ public class Grenade : MonoBehaviour {
 	Texture2D whiteTexture1;
 
 	int textureNum = 0;
-
-	/// <summary>
-	/// Not read or written anywhere in this class.
-	/// </summary>
-	static Dictionary<string, int> hb;
 
 	public void Active (int id, int damage) {
 		this.id = id;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System.Timers;
 
 /// <summary>
@@ -25,8 +24,6 @@ public class Rocket : MonoBehaviour
     
     [SerializeField]
     private GameObject[] bulletTextures;
-
-    private static Dictionary<string, int> hh;
 
     public void Active(int id,int damage, int moveSpeed, int lv, int layer)
     {

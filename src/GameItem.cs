@@ -82,9 +82,9 @@ public class GameItem : MonoBehaviour
 					break;
 
 				case "Absorbers":		//如果碰到主角的吸收範圍
-					Car car1 = other.attachedRigidbody.GetComponent<Car>();
+					Car absorbingCar = other.attachedRigidbody.GetComponent<Car>();
 					//吃到的是經驗道具 並且 該輛車還沒有死
-					if(!car1.beDestroy){
+					if(!absorbingCar.beDestroy){
 						//假如是ExpLightPoint那就會奔向主角
 						if(!isMoving && gameItemType == GameItemType.ExpLightPoint){
 							isMoving = true;

@@ -245,20 +245,20 @@ public class StarsSystem : MonoBehaviour
             return nowStars;
         }
 
-        int i = nowStars % 3;
+        int starsInLevel = nowStars % 3;
         //留數 0 代表 這階段的3星
         if (nowStars != 0)
         {
-            if (i == 0)
+            if (starsInLevel == 0)
             {
-                i = 3;
+                starsInLevel = 3;
             }
         }
         else
         {
-            i = 0;
+            starsInLevel = 0;
         }
 
-        return i;
+        return starsInLevel;
     }
 }

@@ -261,31 +261,31 @@ public class PlayerManageSystem : MonoBehaviour
 	public static void AIGetExp( float passTime ) //AI遊戲自動增加分數
 	{
 		int randExpCount = 0;  //相差間格時間的經驗值
-		int bounsExpCount = 0; //並且後會增加更多的獎勵
+		int bonusExpCount = 0; //並且後會增加更多的獎勵
 		for ( int i=0; i<playerInfos.Count; i++ )
 		{
 			if ( playerInfos[i].id != myID && !playerInfos[i].isInstantiate ) //如果不是自己或則沒有活著
 			{
 				// Integer division: every 50 exp adds 1 to both ends of the random range, e.g. exp
 				// 120 gives bonus 2.
-				bounsExpCount = Mathf.FloorToInt( playerInfos[i].exp/50 );
+				bonusExpCount = Mathf.FloorToInt( playerInfos[i].exp/50 );
 				// Earlier list entries earn faster, e.g. with 8 players indices 0-1 roll 1-9
 				// before bonus, and the last two roll 1-3.
 				if ( i<playerInfos.Count*0.25f ) 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,10+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,10+bonusExpCount);
 				}
 				else if  ( i<playerInfos.Count*0.5f ) 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,8+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,8+bonusExpCount);
 				}
 				else if ( i<playerInfos.Count*0.75f ) 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,6+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,6+bonusExpCount);
 				}
 				else 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,4+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,4+bonusExpCount);
 				}
 				PlayerGetExp( playerInfos[i], randExpCount );
 			}

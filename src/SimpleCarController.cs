@@ -28,7 +28,7 @@ public class SimpleCarController : MonoBehaviour {
     [SerializeField] Vector3 centerOfMass = new Vector3(0, 0, 0.5f);
     float currentSteerSpeed;
     float minSteerAngleDifference;
-    float steerAngleRadio;
+    float steerAngleRatio;
     float currentMaxAngle;
     float curvedSpeedFactor;
     bool reversing;
@@ -155,8 +155,8 @@ public class SimpleCarController : MonoBehaviour {
         // Steering lock shrinks linearly from 28 degrees down to maxSteerAngle as speed rises;
         // with maxSteerAngle 18 the range is 10, reached at about 11.11 speed.
         minSteerAngleDifference = 28 - maxSteerAngle;
-        steerAngleRadio = minSteerAngleDifference / 11.11f;
-        float decAngle = steerAngleRadio * CurrentSpeed;
+        steerAngleRatio = minSteerAngleDifference / 11.11f;
+        float decAngle = steerAngleRatio * CurrentSpeed;
 
         decAngle = decAngle > minSteerAngleDifference ? minSteerAngleDifference : decAngle < 0 ? 0 : decAngle;
 

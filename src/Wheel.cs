@@ -257,13 +257,13 @@ public class Wheel : MonoBehaviour
 				if(isGrounded)
 				{
 					ShowWheelTrail();
-					PlayBreakSound();
+					PlayBrakeSound();
 					return;
 				}
 			}
 		}
 		BreakWheelTrail();
-		StopBreakSound();
+		StopBrakeSound();
 	}
 	
 	private void ShowWheelTrail()
@@ -290,7 +290,7 @@ public class Wheel : MonoBehaviour
 		}
 	}
 	
-	private void PlayBreakSound()
+	private void PlayBrakeSound()
 	{
 		if(brakeSound && !brake_AudioSource)
 		{
@@ -298,7 +298,7 @@ public class Wheel : MonoBehaviour
 		}
 	}
 	
-	private void StopBreakSound()
+	private void StopBrakeSound()
 	{
 		if(brake_AudioSource)
 		{
@@ -312,6 +312,6 @@ public class Wheel : MonoBehaviour
 	public void BeDestroy()
 	{
 		BreakWheelTrail();
-		StopBreakSound();
+		StopBrakeSound();
 	}
 }

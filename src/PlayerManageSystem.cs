@@ -261,31 +261,31 @@ public class PlayerManageSystem : MonoBehaviour
 	public static void AIGetExp( float passTime ) //AI遊戲自動增加分數
 	{
 		int randExpCount = 0;  //相差間格時間的經驗值
-		int bounsExpCount = 0; //並且後會增加更多的獎勵
+		int bonusExpCount = 0; //並且後會增加更多的獎勵
 		for ( int i=0; i<playerInfos.Count; i++ )
 		{
 			if ( playerInfos[i].id != myID && !playerInfos[i].isInstantiate ) //如果不是自己或則沒有活著
 			{
 				// Integer division: every 50 exp adds 1 to both ends of the random range, e.g. exp
 				// 120 gives bonus 2.
-				bounsExpCount = Mathf.FloorToInt( playerInfos[i].exp/50 );
+				bonusExpCount = Mathf.FloorToInt( playerInfos[i].exp/50 );
 				// Earlier list entries earn faster, e.g. with 8 players indices 0-1 roll 1-9
 				// before bonus, and the last two roll 1-3.
 				if ( i<playerInfos.Count*0.25f ) 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,10+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,10+bonusExpCount);
 				}
 				else if  ( i<playerInfos.Count*0.5f ) 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,8+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,8+bonusExpCount);
 				}
 				else if ( i<playerInfos.Count*0.75f ) 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,6+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,6+bonusExpCount);
 				}
 				else 
 				{
-					randExpCount = Random.Range(1+bounsExpCount,4+bounsExpCount);
+					randExpCount = Random.Range(1+bonusExpCount,4+bonusExpCount);
 				}
 				PlayerGetExp( playerInfos[i], randExpCount );
 			}
@@ -294,16 +294,16 @@ public class PlayerManageSystem : MonoBehaviour
 
 	public static void SimulateAIKillCalculate()  //AI虛擬殺死其他玩家
 	{
-		int bounsExpCount1 = 0;  
-		int bounsExpCount2 = 0;
+		int minKillBonus = 0;  
+		int maxKillBonus = 0;
 		for ( int i=0; i<playerInfos.Count; i++ )
 		{
 			if ( playerInfos[i].id != myID ) //如果不是自己
 			{
 				//玩家的總得分越高 殺死的數量會越高
-				bounsExpCount1 = Mathf.FloorToInt( playerInfos[i].totalScore/300 );  //單個玩家回合遊戲過程中總得到的分數
-				bounsExpCount2 = Mathf.FloorToInt( playerInfos[i].totalScore/100 );  //單個玩家回合遊戲過程中總得到的分數
-				playerInfos[i].kill += Random.Range( 0+bounsExpCount1, 4+bounsExpCount2 );
+				minKillBonus = Mathf.FloorToInt( playerInfos[i].totalScore/300 );  //單個玩家回合遊戲過程中總得到的分數
+				maxKillBonus = Mathf.FloorToInt( playerInfos[i].totalScore/100 );  //單個玩家回合遊戲過程中總得到的分數
+				playerInfos[i].kill += Random.Range( 0+minKillBonus, 4+maxKillBonus );
 			}
 		}
 	}

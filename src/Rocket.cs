@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System.Timers;
 
 /// <summary>
@@ -25,8 +24,6 @@ public class Rocket : MonoBehaviour
     
     [SerializeField]
     private GameObject[] bulletTextures;
-
-    private static Dictionary<string, int> hh;
 
     public void Active(int id,int damage, int moveSpeed, int lv, int layer)
     {
@@ -116,7 +113,7 @@ public class Rocket : MonoBehaviour
         {
             // Only the texture for level lv is shown: lv 2 turns on index 1 and hides the rest. An
             // lv outside 1..Length hides them all.
-            GameObjectActive(bulletTextures[i], lv - 1 == i ? true : false);
+            GameObjectActive(bulletTextures[i], lv - 1 == i);
             bulletTextures[i].layer = layer;
         }
     }

@@ -28,13 +28,13 @@ public class StarsSystem : MonoBehaviour
 
     public void GetScore(int score)
     {
-        bool x = false;
+        bool isStarGained = false;
         // At most one star is gained per call. Any score beyond the threshold is lost because
         // GetStar sets nowScore to 0.
         this.nowScore += score;
-        x = CalculateStar();
+        isStarGained = CalculateStar();
 
-        if (x)
+        if (isStarGained)
         {
             GetStar();
         }
@@ -154,7 +154,7 @@ public class StarsSystem : MonoBehaviour
     {
         // Three stars make one tier. Example: 1-3 stars give tier 1 and 18 stars give tier 6; 0
         // stars fall to the default. Tiers above 15 are capped.
-        int levelInt = Mathf.FloorToInt((float)(nowStars - 1) / 3f) + 1; // 當星星個數 / 3 , 再去 ceiling  , +1 若 18 = 6 。
+        int levelInt = Mathf.FloorToInt((nowStars - 1) / 3f) + 1; // 當星星個數 / 3 , 再去 ceiling  , +1 若 18 = 6 。
         //15以上 星星的數量沒有存在意義了
         if(levelInt > 15)
         {
@@ -245,20 +245,20 @@ public class StarsSystem : MonoBehaviour
             return nowStars;
         }
 
-        int i = nowStars % 3;
+        int starsInLevel = nowStars % 3;
         //留數 0 代表 這階段的3星
         if (nowStars != 0)
         {
-            if (i == 0)
+            if (starsInLevel == 0)
             {
-                i = 3;
+                starsInLevel = 3;
             }
         }
         else
         {
-            i = 0;
+            starsInLevel = 0;
         }
 
-        return i;
+        return starsInLevel;
     }
 }

@@ -201,9 +201,9 @@ public class Wheel : MonoBehaviour
 	/// </summary>
 	private void WheelSkid(float currentVelocity, float currentSteerAngle)
 	{
-		bool steerMode = currentSteerAngle != 0 ? true : false;
-		bool overLimt = Mathf.Abs(currentVelocity) > 50 ? true : false;
-		if(overLimt)
+		bool steerMode = currentSteerAngle != 0;
+		bool overLimit = Mathf.Abs(currentVelocity) > 50;
+		if(overLimit)
 		{
 			if(steerMode)
 			{
@@ -257,13 +257,13 @@ public class Wheel : MonoBehaviour
 				if(isGrounded)
 				{
 					ShowWheelTrail();
-					PlayBreakSound();
+					PlayBrakeSound();
 					return;
 				}
 			}
 		}
 		BreakWheelTrail();
-		StopBreakSound();
+		StopBrakeSound();
 	}
 	
 	private void ShowWheelTrail()
@@ -290,7 +290,7 @@ public class Wheel : MonoBehaviour
 		}
 	}
 	
-	private void PlayBreakSound()
+	private void PlayBrakeSound()
 	{
 		if(brakeSound && !brake_AudioSource)
 		{
@@ -298,7 +298,7 @@ public class Wheel : MonoBehaviour
 		}
 	}
 	
-	private void StopBreakSound()
+	private void StopBrakeSound()
 	{
 		if(brake_AudioSource)
 		{
@@ -312,6 +312,6 @@ public class Wheel : MonoBehaviour
 	public void BeDestroy()
 	{
 		BreakWheelTrail();
-		StopBreakSound();
+		StopBrakeSound();
 	}
 }

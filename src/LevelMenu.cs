@@ -117,7 +117,7 @@ public class LevelMenu : MonoBehaviour
             lessThan43Stars_UI.SetActive(true);
             moreThan43Stars_UI.SetActive(false);
 
-            // Same level: show the old level's earned stars so Animation1 can add only the new
+            // Same level: show the old level's earned stars so PlaySameLevelAnimation can add only the new
             // ones.
             if (oldLevelName == nowLevelName)
             {	
@@ -160,7 +160,7 @@ public class LevelMenu : MonoBehaviour
             lessThan43Stars_UI.SetActive(false);
             moreThan43Stars_UI.SetActive(true);
 
-            // When stars were gained the count is hidden here and revealed by Animation1;
+            // When stars were gained the count is hidden here and revealed by PlaySameLevelAnimation;
             // otherwise the old count stays.
             if (nowStars > oldStars)
             {
@@ -182,11 +182,11 @@ public class LevelMenu : MonoBehaviour
     {
         if (oldLevelName == nowLevelName)
         {
-            StartCoroutine(Animation1());
+            StartCoroutine(PlaySameLevelAnimation());
         }
         else
         {
-            StartCoroutine(Animation2());
+            StartCoroutine(PlayLevelUpAnimation());
         }
     }
 
@@ -194,7 +194,7 @@ public class LevelMenu : MonoBehaviour
     /// Same-level animation: each star not yet shown pops in 0.25 s apart, so already shown stars
     /// are skipped.
     /// </summary>
-    private IEnumerator Animation1()
+    private IEnumerator PlaySameLevelAnimation()
     {
         yield return new WaitForSeconds(0.25f);
 
@@ -226,7 +226,7 @@ public class LevelMenu : MonoBehaviour
     /// Level-up animation: the new level icon, then its name, then its stars or star count, each
     /// step 0.25 s apart.
     /// </summary>
-    private IEnumerator Animation2()
+    private IEnumerator PlayLevelUpAnimation()
     {
         if (nowStars < 43)
         {

@@ -66,7 +66,6 @@ public class PlayerInformation : MonoBehaviour
 
 			return int.Parse(usingCarIndexStr);
 		} set {
-			string a = DataEncryption.Encryption(value, "UsingCarIndex");
 			PlayerPrefs.SetString("UsingCarIndex", DataEncryption.Encryption(value, "UsingCarIndex"));
 			PlayerPrefs.Save();
 		}
@@ -82,7 +81,6 @@ public class PlayerInformation : MonoBehaviour
 
 			return int.Parse(theBestScoreStr);
 		} set {
-			string str = DataEncryption.Encryption(value, "TheBestScore");
 			PlayerPrefs.SetString("TheBestScore", DataEncryption.Encryption(value, "TheBestScore"));
 			PlayerPrefs.Save();
 		}
@@ -113,7 +111,6 @@ public class PlayerInformation : MonoBehaviour
 			
 			return int.Parse(todayBestScoreStr);
 		} set {
-			string str = DataEncryption.Encryption(value, "TodayBestScore");
 			PlayerPrefs.SetString("TodayBestScore", DataEncryption.Encryption(value, "TodayBestScore"));
 			PlayerPrefs.Save();
 		}
@@ -142,7 +139,6 @@ public class PlayerInformation : MonoBehaviour
 			
 			return int.Parse(surviveQuantityStr);
 		} set {
-			string str = DataEncryption.Encryption(value, "SurviveQuantity");
 			PlayerPrefs.SetString("SurviveQuantity", DataEncryption.Encryption(value, "SurviveQuantity"));
 			PlayerPrefs.Save();
 		}
@@ -156,7 +152,6 @@ public class PlayerInformation : MonoBehaviour
 
 			return int.Parse(theBestKillsARoundStr);
 		} set {
-			string str = DataEncryption.Encryption(value, "TheBestKillsARound");
 			PlayerPrefs.SetString("TheBestKillsARound", DataEncryption.Encryption(value, "TheBestKillsARound"));
 			PlayerPrefs.Save();
 		}
@@ -170,7 +165,6 @@ public class PlayerInformation : MonoBehaviour
 			
 			return int.Parse(totalKillsCountStr);
 		} set {
-			string str = DataEncryption.Encryption(value, "TotalKillsCount");
 			PlayerPrefs.SetString("TotalKillsCount", DataEncryption.Encryption(value, "TotalKillsCount"));
 			PlayerPrefs.Save();
 		}

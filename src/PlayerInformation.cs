@@ -39,9 +39,9 @@ public class PlayerInformation : MonoBehaviour
 				return ownPlanesStr;
 			}
 			else if(ownPlanesStr.Length < 7){
-				int lackStr = 7 - ownPlanesStr.Length;
+				int lackCount = 7 - ownPlanesStr.Length;
 				string addStr = string.Empty;
-				for(int index = 0; index < lackStr; index++){
+				for(int index = 0; index < lackCount; index++){
 					addStr += "0";
 				}
 				ownPlanesStr += addStr;

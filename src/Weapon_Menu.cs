@@ -248,8 +248,8 @@ public class Weapon_Menu : MonoBehaviour {
 		bullet.Active(id,damage,110,lv,8,0.75f);
 	}
 	private void SpawnBullet_D(int index,int lv){
-		Rocket Rocket=GamePool.bullet_D_Pool.Spawn(firePoints[index].position,firePoints[index].eulerAngles).GetComponent<Rocket>();
-	Rocket.Active(id,damage,80,lv,8);
+		Rocket rocket=GamePool.bullet_D_Pool.Spawn(firePoints[index].position,firePoints[index].eulerAngles).GetComponent<Rocket>();
+	rocket.Active(id,damage,80,lv,8);
 }
 
 

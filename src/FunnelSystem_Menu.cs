@@ -119,16 +119,15 @@ public class FunnelSystem_Menu : MonoBehaviour
 	private void FunnelPoints_Offset()
 	{
 		float startAngle = Vector3.Angle(myTransform.forward, myRigidbody.velocity.normalized);
-		Vector3 v3 = Vector3.Cross(myTransform.forward, myRigidbody.velocity.normalized);
+		Vector3 cross = Vector3.Cross(myTransform.forward, myRigidbody.velocity.normalized);
 
 
-		if (v3.y < 0)
+		if (cross.y < 0)
 		{
 			startAngle = 360 - startAngle;
 		}
 
-		float s = startAngle;
-		funnelPoints_Offset.localEulerAngles = new Vector3(0f, s , 0f);
+		funnelPoints_Offset.localEulerAngles = new Vector3(0f, startAngle , 0f);
 	}
 
 	private void Draw()

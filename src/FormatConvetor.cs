@@ -12,19 +12,19 @@ public class FormatConvetor : MonoBehaviour
     {
         var text = t.ToString("f2");
 
-        var s3 = text.Remove(0, text.Length - 2);
+        var hundredthsText = text.Remove(0, text.Length - 2);
 
-        var s2 = text.Remove(text.Length - 3);
+        var secondsText = text.Remove(text.Length - 3);
 
         // int.Parse fails if the culture writes a comma decimal separator.
-        var sec = int.Parse(s2);
+        var sec = int.Parse(secondsText);
         var minutes = sec / 60;
         sec %= 60;
 
-        s2 = sec.ToString();
-        if (s2.Length == 1) s2 = "0" + s2;
+        secondsText = sec.ToString();
+        if (secondsText.Length == 1) secondsText = "0" + secondsText;
 
-        return minutes + ":" + s2 + "." + s3;
+        return minutes + ":" + secondsText + "." + hundredthsText;
     }
 
     public static string TimeFormatTo_mm_ss(float t)
@@ -32,19 +32,19 @@ public class FormatConvetor : MonoBehaviour
         var text = t.ToString("f2");
 
         // Rounding to two decimals comes first, so 59.999 becomes 60.00 and shows as 1:00.
-        var s2 = text.Remove(text.Length - 3);
+        var secondsText = text.Remove(text.Length - 3);
 
-        var sec = int.Parse(s2);
+        var sec = int.Parse(secondsText);
 
         var minutes = sec / 60;
 
         sec %= 60;
 
-        s2 = sec.ToString();
+        secondsText = sec.ToString();
 
-        if (s2.Length == 1) s2 = "0" + s2;
+        if (secondsText.Length == 1) secondsText = "0" + secondsText;
 
-        return minutes + ":" + s2;
+        return minutes + ":" + secondsText;
     }
 
 
@@ -75,7 +75,7 @@ public class FormatConvetor : MonoBehaviour
 
     #region 货币格式
     private static string str;
-    private static string[] strings;
+    private static string[] digitGroups;
     private static int figureInsertCommaIndex;       //计算货币需要加的数量
 
     /// <summary>
@@ -86,16 +86,16 @@ public class FormatConvetor : MonoBehaviour
     {
         figureInsertCommaIndex = 0;
         str = num.ToString();
-        var divisionResult = Mathf.FloorToInt(str.Length / 3);
+        var commaCount = Mathf.FloorToInt(str.Length / 3);
 
         if (str.Length <= 3)
             return str;
 
         // The slot count is the number of commas: 6 digits fill 1 slot and 7 digits fill 2.
         if (str.Length % 3 == 0)
-            divisionResult--;
+            commaCount--;
 
-        strings = new string[divisionResult];
+        digitGroups = new string[commaCount];
 
         RecheckStringLength();
 
@@ -108,16 +108,16 @@ public class FormatConvetor : MonoBehaviour
         // A negative sign counts as a digit here, so -123 is shown as -,123.
         if (str.Length >= 4)
         {
-            strings[figureInsertCommaIndex] = str.Substring(str.Length - 3);
+            digitGroups[figureInsertCommaIndex] = str.Substring(str.Length - 3);
             str = str.Remove(str.Length - 3);
             figureInsertCommaIndex++;
             RecheckStringLength();
         }
         else
         {
-            for (int i = 0; i < strings.Length; i++)
+            for (int i = 0; i < digitGroups.Length; i++)
             {
-                str = str + "," + strings[strings.Length - i - 1];
+                str = str + "," + digitGroups[digitGroups.Length - i - 1];
             }
         }
     }

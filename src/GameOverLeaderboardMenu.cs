@@ -112,7 +112,7 @@ public class GameOverLeaderboardMenu : MonoBehaviour
 	{
 		for (int i = 0; i < rankingInfos.Length; i ++)
 		{
-			GameObject tempObj = Instantiate(gameOverLeaderboardPlayerInfo_Prefab) as GameObject;
+			GameObject tempObj = Instantiate(gameOverLeaderboardPlayerInfo_Prefab);
 			tempObj.transform.parent = instantiatePoint;
 			tempObj.transform.localPosition = new Vector3(0f, -18f+i*-64, 0f);
 			tempObj.transform.localScale = new Vector3(1.17f, 1.17f, 1.17f);

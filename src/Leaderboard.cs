@@ -164,32 +164,32 @@ public class Leaderboard : MonoBehaviour
 		for(int i = 0; i < playerInfos.Length - 1; i++)
 		{
 			string[] playerInfo = playerInfos[i].Split("|"[0]);
-			GameObject tmpPlayer_GO = Instantiate(leaderboardPlayerInfo_Prefab) as GameObject;
+			GameObject tmpPlayer_GO = Instantiate(leaderboardPlayerInfo_Prefab);
 			tmpPlayer_GO.transform.parent = instantiatePoint;
 			tmpPlayer_GO.transform.localPosition = new Vector3(0, i * -64  , 0);
 			tmpPlayer_GO.transform.localScale = new Vector3(1.18152f, 1.18152f, 1.18152f);
 
 			// The row whose ID matches the player is highlighted, and its 1-based position becomes
 			// playerNum.
-			if(PlayerInformation.GetPlayerNetworkID() == playerInfo[0].ToString())
+			if(PlayerInformation.GetPlayerNetworkID() == playerInfo[0])
             {
                 switch (leaderboardNum)
                 {
                     case 0:
                         tmpPlayer_GO.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i + 1).ToString(),
-                                                                                               playerInfo[1].ToString(),
-                                                                                               playerInfo[3].ToString(),
-                                                                                               int.Parse(playerInfo[2].ToString()),
-                                                                                               int.Parse(playerInfo[4].ToString()),
+                                                                                               playerInfo[1],
+                                                                                               playerInfo[3],
+                                                                                               int.Parse(playerInfo[2]),
+                                                                                               int.Parse(playerInfo[4]),
                                                                                                int.Parse(playerInfo[5]), true);
                         break;
 
                     case 1:
                         tmpPlayer_GO.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i + 1).ToString(),
-                                                                                               playerInfo[1].ToString(),
-                                                                                               playerInfo[3].ToString(),
-                                                                                               int.Parse(playerInfo[2].ToString()),
-                                                                                               int.Parse(playerInfo[4].ToString()),
+                                                                                               playerInfo[1],
+                                                                                               playerInfo[3],
+                                                                                               int.Parse(playerInfo[2]),
+                                                                                               int.Parse(playerInfo[4]),
                                                                                                int.Parse(playerInfo[5]), true);
                         break;
 
@@ -206,19 +206,19 @@ public class Leaderboard : MonoBehaviour
                 {
                     case 0:
                         tmpPlayer_GO.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i + 1).ToString(),
-                                                                                               playerInfo[1].ToString(),
-                                                                                               playerInfo[3].ToString(),
-                                                                                               int.Parse(playerInfo[2].ToString()),
-                                                                                               int.Parse(playerInfo[4].ToString()),
+                                                                                               playerInfo[1],
+                                                                                               playerInfo[3],
+                                                                                               int.Parse(playerInfo[2]),
+                                                                                               int.Parse(playerInfo[4]),
                                                                                                int.Parse(playerInfo[5]), false);
                         break;
 
                     case 1:
                         tmpPlayer_GO.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i + 1).ToString(),
-                                                                                               playerInfo[1].ToString(),
-                                                                                               playerInfo[3].ToString(),
-                                                                                               int.Parse(playerInfo[2].ToString()),
-                                                                                               int.Parse(playerInfo[4].ToString()),
+                                                                                               playerInfo[1],
+                                                                                               playerInfo[3],
+                                                                                               int.Parse(playerInfo[2]),
+                                                                                               int.Parse(playerInfo[4]),
                                                                                                int.Parse(playerInfo[5]), false);
                         break;
 

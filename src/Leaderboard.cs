@@ -103,11 +103,11 @@ public class Leaderboard : MonoBehaviour
                 break;
         }
 	}
-	public void GetPlayerInfoFromNetworkSucceed(string playerInfoss)
+	public void GetPlayerInfoFromNetworkSucceed(string receiveString)
 	{
 		// Rows are separated by '/'; the text is taken to end with a trailing '/', so the last
 		// piece is skipped when rows are built.
-		string[] playerInfos = playerInfoss.Split("/"[0]);
+		string[] playerInfos = receiveString.Split("/"[0]);
 
             // Starts the 30-second cooldown; cancelling first means only the latest success
             // counts.

@@ -112,22 +112,22 @@ public class GameOverLeaderboardMenu : MonoBehaviour
 	{
 		for (int i = 0; i < rankingInfos.Length; i ++)
 		{
-			GameObject tempObj = Instantiate(gameOverLeaderboardPlayerInfo_Prefab);
-			tempObj.transform.parent = instantiatePoint;
-			tempObj.transform.localPosition = new Vector3(0f, -18f+i*-64, 0f);
-			tempObj.transform.localScale = new Vector3(1.17f, 1.17f, 1.17f);
+			GameObject row_GO = Instantiate(gameOverLeaderboardPlayerInfo_Prefab);
+			row_GO.transform.parent = instantiatePoint;
+			row_GO.transform.localPosition = new Vector3(0f, -18f+i*-64, 0f);
+			row_GO.transform.localScale = new Vector3(1.17f, 1.17f, 1.17f);
 
 			PlayerInfo playerInfo = PlayerManageSystem.GetPlayerInfo(rankingInfos[i].id);
 			// The local player's row also fills the separate pinned row and uses the locally
 			// stored star count rather than the one in the player info.
 			if(!PlayerManageSystem.IsMyID(playerInfo.id))
 			{
-				tempObj.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i+1).ToString(), playerInfo.name, playerInfo.country, playerInfo.stars, playerInfo.kill, playerInfo.score, playerInfo.totalScore, playerInfo.usingPlaneIndex, false);
+				row_GO.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i+1).ToString(), playerInfo.name, playerInfo.country, playerInfo.stars, playerInfo.kill, playerInfo.score, playerInfo.totalScore, playerInfo.usingPlaneIndex, false);
 			}
 			else
 			{
 				myGameOverLeaderboardPlayerInfo.Initialized((i+1).ToString(), playerInfo.name, playerInfo.country, PlayerInformation.MyStars, playerInfo.kill, playerInfo.score, playerInfo.totalScore, playerInfo.usingPlaneIndex, true);
-				tempObj.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i+1).ToString(), playerInfo.name, playerInfo.country, PlayerInformation.MyStars, playerInfo.kill, playerInfo.score, playerInfo.totalScore, playerInfo.usingPlaneIndex, true);
+				row_GO.GetComponent<GameOverLeaderboardPlayerInfo>().Initialized((i+1).ToString(), playerInfo.name, playerInfo.country, PlayerInformation.MyStars, playerInfo.kill, playerInfo.score, playerInfo.totalScore, playerInfo.usingPlaneIndex, true);
 			}
 		}
 	}

@@ -49,13 +49,13 @@ public class GameGiftMenu : MonoBehaviour
 		getMoneyCount_TweenScale.ResetToBeginning();
 		getMoneyCount_TweenScale.Play();
 
-		foreach(TweenPosition i in smallMoney_TweenPositions){
-			i.gameObject.SetActive(true);
+		foreach(TweenPosition smallMoney in smallMoney_TweenPositions){
+			smallMoney.gameObject.SetActive(true);
 			// Coins fly to random points within plus or minus 380 by 270 UI units.
-			i.to = new Vector3(Random.Range(-380 , 381) ,Random.Range(-270 , 271) ,0f);
+			smallMoney.to = new Vector3(Random.Range(-380 , 381) ,Random.Range(-270 , 271) ,0f);
 
-			i.ResetToBeginning();
-			i.Play();
+			smallMoney.ResetToBeginning();
+			smallMoney.Play();
 		}
 
 		// Money is credited at once; the counter animation only shows it.
@@ -71,9 +71,9 @@ public class GameGiftMenu : MonoBehaviour
 
 	private void ResetSmallMoneys()
 	{
-		foreach(TweenPosition i in smallMoney_TweenPositions){
-			i.transform.localPosition = Vector3.zero;
-			i.gameObject.SetActive(false);
+		foreach(TweenPosition smallMoney in smallMoney_TweenPositions){
+			smallMoney.transform.localPosition = Vector3.zero;
+			smallMoney.gameObject.SetActive(false);
 		}
 	}
 

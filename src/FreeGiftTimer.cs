@@ -35,7 +35,7 @@ public class FreeGiftTimer : MonoBehaviour
     /// </summary>
     public int leftSecond;
 
-    private float time;
+    private float lastTickTime;
 
     private void Start()
     {
@@ -112,10 +112,10 @@ public class FreeGiftTimer : MonoBehaviour
         if (startTimeBackwards)
         {
             // Ticks once per real second, which ignores Time.timeScale; the first tick happens at
-            // once because time starts at 0.
-            if (Time.realtimeSinceStartup - time >= 1f)
+            // once because lastTickTime starts at 0.
+            if (Time.realtimeSinceStartup - lastTickTime >= 1f)
             {
-                time = Time.realtimeSinceStartup;
+                lastTickTime = Time.realtimeSinceStartup;
 
                 // Decrements keep going below zero.
                 leftSecond--;

@@ -9,7 +9,7 @@ public class Tutorial : MonoBehaviour
 
     private GameTutorial gameTutorial;
 
-    private float time;
+    private float shownTime;
 
     private bool once;
 
@@ -20,7 +20,7 @@ public class Tutorial : MonoBehaviour
         gameObject.SetActive(true);
         once = false;
         // Real time is used so the delay still runs when Time.timeScale is 0.
-        time = Time.realtimeSinceStartup;
+        shownTime = Time.realtimeSinceStartup;
     }
 
     public void CloseTutorial()
@@ -43,7 +43,7 @@ public class Tutorial : MonoBehaviour
     void Update()
     {
         if (!once)
-            if (Time.realtimeSinceStartup - time > 1)
+            if (Time.realtimeSinceStartup - shownTime > 1)
             {
                 once = true;
                 ActiveEndButton();

@@ -21,8 +21,8 @@ public class CloudSystem : MonoBehaviour {
 	//Perset
 	public void PersetCloud()
 	{
-		int fucking = UnityEngine.Random.Range(1, 4);
-		for(int i = 0; i < fucking; i++)
+		int count = UnityEngine.Random.Range(1, 4);
+		for(int i = 0; i < count; i++)
 		{
 			PersetInstantiateCloud();		
 		}

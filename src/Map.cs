@@ -161,11 +161,11 @@ public class Map : MonoBehaviour
     /// </summary>
     void CheckDistance()
     {
-        float time1 = 1f;
+        float minDelay = 1f;
 
-        float time2 = 2.1f;
+        float maxDelay = 2.1f;
 
-        int i1 = 1;
+        int steps = 1;
 
         float distance = 0f;
 
@@ -194,11 +194,11 @@ public class Map : MonoBehaviour
             }
         }
 
-        // Farther sections check less often: at 2500 units i1 is 3, so the next check falls in 1
+        // Farther sections check less often: at 2500 units steps is 3, so the next check falls in 1
         // to 5.01 s; inside 1000 it is 1 to 1.01 s.
-        i1 = Mathf.CeilToInt((distance / 1000f));
-        time2 = (i1 - 1) * 2 + 1.01f;
-        Invoke("CheckDistance", Random.Range(time1, time2));
+        steps = Mathf.CeilToInt((distance / 1000f));
+        maxDelay = (steps - 1) * 2 + 1.01f;
+        Invoke("CheckDistance", Random.Range(minDelay, maxDelay));
     }
 
     void InstantiateObjs(bool instantiateOneByOne, bool showNow)

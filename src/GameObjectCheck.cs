@@ -20,9 +20,9 @@ public class GameObjectCheck : MonoBehaviour {
 	}
 	
 	public void CheckDistance() {
-		float nextTime = 1f;
-		float nowTime = 2.1f;
-		int x = 1;
+		float minDelay = 1f;
+		float maxDelay = 2.1f;
+		int steps = 1;
 		
 		float distance = 0f;
 		if (gameCamera.player != null) {
@@ -42,15 +42,15 @@ public class GameObjectCheck : MonoBehaviour {
 		}
 
 
-		// For example, a distance of 1500 gives x = 3, and the next check comes between 2.51 s and
+		// For example, a distance of 1500 gives steps = 3, and the next check comes between 2.51 s and
 		// 4.01 s. Within 600 the interval is 1 to 1.01 s.
-		x = Mathf.CeilToInt(distance / 600f);
+		steps = Mathf.CeilToInt(distance / 600f);
 		
-		nowTime = (x - 1) * 1.5f + 1.01f;
-		nextTime = nowTime - 1.5f;
-		nextTime = nextTime < 1f ? 1f : nextTime;
+		maxDelay = (steps - 1) * 1.5f + 1.01f;
+		minDelay = maxDelay - 1.5f;
+		minDelay = minDelay < 1f ? 1f : minDelay;
 		
-		Invoke("CheckDistance", Random.Range(nextTime, nowTime));
+		Invoke("CheckDistance", Random.Range(minDelay, maxDelay));
    }
    
 	public void Show() {

@@ -137,10 +137,10 @@ public class GameCamera : MonoBehaviour
     private void CalculateSpeed()
 	{
 		//FPS
-		float distance = 1f/Time.deltaTime;
+		float fps = 1f/Time.deltaTime;
 
 		//公尺每秒
-		float meterPerSecond = (oldPosition - player.position).magnitude * distance;
+		float meterPerSecond = (oldPosition - player.position).magnitude * fps;
 
 		//換算成公里每小時
 		kmh = (int)(meterPerSecond * 3.6f);

@@ -54,13 +54,13 @@ public class Helicopter : MonoBehaviour {
 	void UpDown () {
 		// PerlinNoise returns roughly 0..1, so the height moves between flyHeight and flyHeight +
 		// heightScale.
-		float speed = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0);
+		float height = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0);
 		
 		if (reverse)
-			speed = heightScale - speed;
+			height = heightScale - height;
 		
 		Vector3 pos = transform.position;
-		pos.y = flyHeight + speed;
+		pos.y = flyHeight + height;
 		transform.position = pos;
 	}
 

@@ -100,14 +100,14 @@ public class Helicopter : MonoBehaviour {
 	}
 
 	public void SimulationAnimation () {
-		Vector3 rotateDirection2 = Vector3.Cross (model.forward, target.position - model.position).normalized;
-		Vector3 angles2 = Vector3.zero;
-		// angles2 starts at zero on every call, so the lerp never builds on the previous frame's
+		Vector3 rotateDirection = Vector3.Cross (model.forward, target.position - model.position).normalized;
+		Vector3 angles = Vector3.zero;
+		// angles starts at zero on every call, so the lerp never builds on the previous frame's
 		// tilt.
-		angles2.x = Mathf.LerpAngle (angles2.x, Mathf.Clamp(currentSpeed, -30, 30), Time.deltaTime * 25);
-		angles2.z = Mathf.LerpAngle (angles2.z, rotateDirection2.y * Mathf.Clamp(-currentSpeed, -30, 30), Time.deltaTime * 25);
+		angles.x = Mathf.LerpAngle (angles.x, Mathf.Clamp(currentSpeed, -30, 30), Time.deltaTime * 25);
+		angles.z = Mathf.LerpAngle (angles.z, rotateDirection.y * Mathf.Clamp(-currentSpeed, -30, 30), Time.deltaTime * 25);
 		
-		model.localEulerAngles = angles2;
+		model.localEulerAngles = angles;
 	}
 
 	void FixedUpdate () {

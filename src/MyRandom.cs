@@ -7,22 +7,22 @@ public class MyRandom : MonoBehaviour
 	{
 		Vector3 randomPoint = Vector3.zero;
 		randomPoint.y = 0;
-		int random=Random.Range (0, 2);
-		int value=0;
-		if(random==0)
+		int axis=Random.Range (0, 2);
+		int side=0;
+		if(axis==0)
 		{
-			value=Random.Range (0, 2);
+			side=Random.Range (0, 2);
 			// The float Range includes its upper end, so ±max is reachable. Example: min 10, max 20
 			// gives x in 10..20 or -20..-10.
-			randomPoint.x+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide);
+			randomPoint.x+=side==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide);
 			// One axis is pushed into the band between the two squares and the other spans the
 			// whole outer square, so the point lands in the ring between them.
 			randomPoint.z+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide);
 		}else
 		{
 			randomPoint.x+=Random.Range (-maxHalfOfCubeSide, maxHalfOfCubeSide);
-			value=Random.Range (0, 2);
-			randomPoint.z+=value==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide);
+			side=Random.Range (0, 2);
+			randomPoint.z+=side==0? Random.Range (minHalfOfCubeSide, maxHalfOfCubeSide):Random.Range (-minHalfOfCubeSide, -maxHalfOfCubeSide);
 		}
 
 		return randomPoint;

@@ -54,25 +54,25 @@ public class PlantAndStoneCreater : MonoBehaviour {
 		// or more frames.
 		while(transforms.Count < 100){
 			bool canInstantiate = true;
-			bool succee = false;
+			bool succeeded = false;
 
-			Vector3 v3 = position;
+			Vector3 point = position;
 			// Random.Range with ints is max-exclusive, giving offsets from -325 to 325.
-			v3.x += Random.Range(-325, 326);
-			v3.z += Random.Range(-325, 326);
+			point.x += Random.Range(-325, 326);
+			point.z += Random.Range(-325, 326);
 			for(int i = 0;i < transforms.Count;i++){
 				// sqrDistance = 20*20
-				if((transforms[i].position - v3).sqrMagnitude < 400){
+				if((transforms[i].position - point).sqrMagnitude < 400){
 					canInstantiate = false;
 					break;
 				}
 			}
 			if(canInstantiate){
 				// 确定植物的Y
-				v3.y = 100;
+				point.y = 100;
 				// Casting down from y=100 for 110 units finds ground between y=100 and y=-10; the
 				// hit tag picks the biome.
-				if(Physics.Raycast(v3, Vector3.down, out hit, 110, layer)){
+				if(Physics.Raycast(point, Vector3.down, out hit, 110, layer)){
 					int randomNum = 0;
 					GameObject go;
 					switch(hit.collider.tag){
@@ -92,7 +92,7 @@ public class PlantAndStoneCreater : MonoBehaviour {
 						RandomAngle(go);
 						
 						transforms.Add(go.transform);
-						succee = true;
+						succeeded = true;
 						break;
 					case "Desert":
 						randomNum = Random.Range(1, 101);
@@ -109,9 +109,9 @@ public class PlantAndStoneCreater : MonoBehaviour {
 						RandomAngle(go);
 						
 						transforms.Add(go.transform);
-						succee = true;
+						succeeded = true;
 						break;
-					// Mountain spawns do not set succee, so they count toward the failure limit
+					// Mountain spawns do not set succeeded, so they count toward the failure limit
 					// though they add an object.
 					case "Mountain":
 						{
@@ -130,7 +130,7 @@ public class PlantAndStoneCreater : MonoBehaviour {
 							RandomAngle(go);
 							
 							transforms.Add(go.transform);
-							succee = true;
+							succeeded = true;
 						}
 						break;
 					}
@@ -138,7 +138,7 @@ public class PlantAndStoneCreater : MonoBehaviour {
 			}
 
 			// After 100 failed attempts the preset stops even if fewer than 100 objects exist.
-			if(!succee){
+			if(!succeeded){
 				nowFailureLoopCount ++;
 				if(nowFailureLoopCount == maxFailureLoopCount){
 					break;
@@ -179,18 +179,18 @@ public class PlantAndStoneCreater : MonoBehaviour {
 				
 				// New objects appear 328 to 350 units from the player, just inside the 380-unit
 				// removal radius, so they are not removed at once.
-				Vector3 v3 = MyRandom.BetweenTwoSpheresRandomPoint2D(328, 350) + gameCamera.player.position;
-				bool can = true;
+				Vector3 point = MyRandom.BetweenTwoSpheresRandomPoint2D(328, 350) + gameCamera.player.position;
+				bool canInstantiate = true;
 				for(int i = 0;i < transforms.Count;i++){
 					// sqrDistance = 20*20
-					if((transforms[i].position - v3).sqrMagnitude < 400){
-						can = false;
+					if((transforms[i].position - point).sqrMagnitude < 400){
+						canInstantiate = false;
 					}
 				}
-				if(can){
+				if(canInstantiate){
 					// 确定植物的Y
-					v3.y = 100;
-					if(Physics.Raycast(v3, Vector3.down, out hit, 110, layer)){
+					point.y = 100;
+					if(Physics.Raycast(point, Vector3.down, out hit, 110, layer)){
 						int randomNum = 0;
 						switch(hit.collider.tag){
 						case "Lawn":

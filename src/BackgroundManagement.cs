@@ -76,13 +76,13 @@ public class BackgroundManagement : MonoBehaviour
 			if (GameResetSystem.cars[i].id != PlayerManageSystem.myID)
 			{
 				// insideUnitCircle is mapped onto the XZ plane so the offset is horizontal.
-				Vector3 v3  = Random.insideUnitCircle;
+				Vector3 offset  = Random.insideUnitCircle;
 
-				v3.z = v3.y;
-				v3.y = 0;
+				offset.z = offset.y;
+				offset.y = 0;
 
 				// Up to 50 units per second away, e.g. 10 seconds can move a car up to 500 units.
-				GameResetSystem.cars[i].transform.position = GameResetSystem.cars[i].transform.position + v3 * 50 * passTime;
+				GameResetSystem.cars[i].transform.position = GameResetSystem.cars[i].transform.position + offset * 50 * passTime;
 				GameResetSystem.cars[i].transform.eulerAngles = new Vector3(0, Random.Range(0, 360), 0);
 			}
 			//自己,持续移动,每次增加一些经验
@@ -105,9 +105,9 @@ public class BackgroundManagement : MonoBehaviour
 		int hurtPoint = 0;
 
 		// Integer division happens first, so 25 seconds gives 2 chances of one damage point each.
-		int offset = Mathf.FloorToInt((float)(passTime / 10));
+		int chances = Mathf.FloorToInt((float)(passTime / 10));
 
-		for (int i = 0; i < offset; i++)
+		for (int i = 0; i < chances; i++)
 		{
 			if (Random.Range(0, 2) == 1)
 			{

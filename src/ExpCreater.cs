@@ -101,15 +101,15 @@ public class ExpCreater : MonoBehaviour {
 			
 			if(!IsOutRange(instantiatePoint))
 			{
-				GameObject items = GamePool.expLightPointPool.Spawn();
+				GameObject item = GamePool.expLightPointPool.Spawn();
 				
 				if(!gameCamera)
 				{
 					gameCamera = GameObject.FindWithTag("GameCamera").GetComponent<GameCamera>();
 				}
-				items.GetComponent<ExpLightPoint>().Initialized(instantiatePointGO, isCheckIn);
+				item.GetComponent<ExpLightPoint>().Initialized(instantiatePointGO, isCheckIn);
 				instantiatePoint.y = 200f;
-				items.transform.position = instantiatePoint;
+				item.transform.position = instantiatePoint;
 			}
 			--count;
 		}
@@ -147,15 +147,15 @@ public class ExpCreater : MonoBehaviour {
 			
 			if(!IsOutRange(instantiatePoint))
 			{
-				GameObject items = GamePool.expLightPointPool.Spawn();
+				GameObject item = GamePool.expLightPointPool.Spawn();
 				
 				if(!gameCamera)
 				{
 					gameCamera = GameObject.FindWithTag("GameCamera").GetComponent<GameCamera>();
 				}
-				items.GetComponent<ExpLightPoint>().Initialized(gameCamera.transform, isCheckIn);
+				item.GetComponent<ExpLightPoint>().Initialized(gameCamera.transform, isCheckIn);
 				instantiatePoint.y = 200f;
-				items.transform.position = instantiatePoint;
+				item.transform.position = instantiatePoint;
 			}
 			--count;
 		}

@@ -64,12 +64,12 @@ public class HeartCreater : MonoBehaviour {
 		}
 
 		if (!IsOutRange (instantiatePoint)) {
-			GameObject items = weaponsAndItemsDepot.GetHeart ();
-			items.GetComponent<GameItem>().Initialized ();
+			GameObject item = weaponsAndItemsDepot.GetHeart ();
+			item.GetComponent<GameItem>().Initialized ();
 			Vector3 position = instantiatePoint;
 			// Pickups are placed at height 200, whatever the ground height.
 			position.y = 200;
-			items.transform.position = position;
+			item.transform.position = position;
 		}
 
 		Invoke ("InstantiateItem", 15);
@@ -90,11 +90,11 @@ public class HeartCreater : MonoBehaviour {
 			}
 
 			if (!IsOutRange (instantiatePoint)) {
-				GameObject items = weaponsAndItemsDepot.GetHeart ();
-				items.GetComponent<GameItem>().Initialized ();
+				GameObject item = weaponsAndItemsDepot.GetHeart ();
+				item.GetComponent<GameItem>().Initialized ();
 				Vector3 position = instantiatePoint;
 				position.y = 200;
-				items.transform.position = position;
+				item.transform.position = position;
 			}
 			count--;
 		}

@@ -44,8 +44,8 @@ public class Plant : MonoBehaviour {
 			// particle and destroy it after 2 s.
 			GamePool.treeParticlePool.Spawn(transform.position, new Vector3(-90,0,0)).GetComponent<ParticleControl>().Active();
 		}else{
-			GameObject obj = (GameObject)Instantiate(particle, transform.position, Quaternion.Euler(particle.transform.eulerAngles));
-			Destroy(obj, 2);
+			GameObject newParticle = (GameObject)Instantiate(particle, transform.position, Quaternion.Euler(particle.transform.eulerAngles));
+			Destroy(newParticle, 2);
 		}
 		AudioManager.PlayAudioClip_OneShotAsChild(crashSound, transform, 20, 0.75f, 1);
 		// The object comes back 30 s after being broken.

@@ -35,9 +35,7 @@ public class MyRandom : MonoBehaviour
 		Vector3 direction =new Vector3(Random.Range(-1, 1.1f), 0, Random.Range(-1, 1.1f));
 
 		// Float Range includes its upper end, so the distance runs from min to max.
-		Vector3 randomPoint=direction.normalized*Random.Range(minSphereRadius, maxSphereRadius);
-
-		return randomPoint;
+		return direction.normalized*Random.Range(minSphereRadius, maxSphereRadius);
 	}
 
 	/// <summary>
@@ -49,8 +47,6 @@ public class MyRandom : MonoBehaviour
 	{
 		Vector3 direction =new Vector3(Random.Range(-1, 1.1f), 0, Random.Range(-1, 1.1f));
 
-		Vector3 randomPoint=direction.normalized*radius;
-		
-		return randomPoint;
+		return direction.normalized*radius;
 	}
 }

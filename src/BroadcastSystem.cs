@@ -136,7 +136,7 @@ public class BroadcastSystem : MonoBehaviour
 	//生成一个新的UI
 	Transform InstanitateBroadcastMessage(string message)
 	{
-		UILabel uiLabel         = Instantiate(broadcastMessage_Prefab) as UILabel;
+		UILabel uiLabel         = Instantiate(broadcastMessage_Prefab);
 		
 		uiLabel.text            = message;
 

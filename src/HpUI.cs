@@ -40,7 +40,7 @@ public class HpUI : MonoBehaviour {
 	}
 
 	GameObject InstantiateHpUI () {
-		GameObject go = Instantiate (hpUI_Prefab) as GameObject;
+		GameObject go = Instantiate (hpUI_Prefab);
 
 		go.transform.parent = transform;
 		go.transform.localScale = Vector3.one;

@@ -243,7 +243,7 @@ public class Map : MonoBehaviour
         {
             for (int i = 0; i < priorityInstantiateList.Count; i++)
             {
-                GameObject go = Instantiate(priorityInstantiateList[i].prefab) as GameObject;
+                GameObject go = Instantiate(priorityInstantiateList[i].prefab);
                 go.transform.parent = priorityInstantiateList[i].parent.transform;
                 go.transform.localPosition = priorityInstantiateList[i].localPosition;
                 go.transform.localEulerAngles = priorityInstantiateList[i].localEulerAngle;
@@ -299,7 +299,7 @@ public class Map : MonoBehaviour
                             {
                                 if (i == instantiateList.Count - 1)
                                 {
-                                    GameObject go = Instantiate(instantiateList[minDistanceIndex].prefab) as GameObject;
+                                    GameObject go = Instantiate(instantiateList[minDistanceIndex].prefab);
                                     go.transform.parent = instantiateList[minDistanceIndex].parent.transform;
                                     go.transform.localPosition = instantiateList[minDistanceIndex].localPosition;
                                     go.transform.localEulerAngles = instantiateList[minDistanceIndex].localEulerAngle;
@@ -333,7 +333,7 @@ public class Map : MonoBehaviour
             {
                 for (int i = 0; i < instantiateList.Count; i++)
                 {
-                    GameObject go = Instantiate(instantiateList[i].prefab) as GameObject;
+                    GameObject go = Instantiate(instantiateList[i].prefab);
                     go.transform.parent = instantiateList[i].parent.transform;
                     go.transform.localPosition = instantiateList[i].localPosition;
                     go.transform.localEulerAngles = instantiateList[i].localEulerAngle;
@@ -361,7 +361,7 @@ public class Map : MonoBehaviour
         {
             for (int i = 0; i < priorityInstantiateList.Count; i++)
             {
-                GameObject go = Instantiate(priorityInstantiateList[i].prefab) as GameObject;
+                GameObject go = Instantiate(priorityInstantiateList[i].prefab);
                 go.transform.parent = priorityInstantiateList[i].parent.transform;
                 go.transform.localPosition = priorityInstantiateList[i].localPosition;
                 go.transform.localEulerAngles = priorityInstantiateList[i].localEulerAngle;
@@ -409,7 +409,7 @@ public class Map : MonoBehaviour
                             {
                                 if (i == instantiateList.Count - 1)
                                 {
-                                    GameObject go = Instantiate(instantiateList[minDistanceIndex].prefab) as GameObject;
+                                    GameObject go = Instantiate(instantiateList[minDistanceIndex].prefab);
                                     go.transform.parent = instantiateList[minDistanceIndex].parent.transform;
                                     go.transform.localPosition = instantiateList[minDistanceIndex].localPosition;
                                     go.transform.localEulerAngles = instantiateList[minDistanceIndex].localEulerAngle;
@@ -432,7 +432,7 @@ public class Map : MonoBehaviour
             {
                 for (int i = 0; i < instantiateList.Count; i++)
                 {
-                    GameObject go = Instantiate(instantiateList[i].prefab) as GameObject;
+                    GameObject go = Instantiate(instantiateList[i].prefab);
                     go.transform.parent = instantiateList[i].parent.transform;
                     go.transform.localPosition = instantiateList[i].localPosition;
                     go.transform.localEulerAngles = instantiateList[i].localEulerAngle;

@@ -59,7 +59,7 @@ public class WeaponUI : MonoBehaviour {
     }
 
     GameObject InstantiateAmmoUI() {
-        GameObject go = Instantiate(ammoUI_Prefab) as GameObject;
+        GameObject go = Instantiate(ammoUI_Prefab);
         // Parenting keeps the world transform, so local scale and rotation are reset afterwards.
         go.transform.parent = transform;
         go.transform.localScale = Vector3.one * 0.024f;

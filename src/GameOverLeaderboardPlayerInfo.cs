@@ -36,7 +36,7 @@ public class GameOverLeaderboardPlayerInfo : MonoBehaviour
 		// stars within the current level.
 		level_UISprite.spriteName = StarsSystem.GetLevelSpriteName(stars);
 		starsCount_UILabel.text = StarsSystem.CalculateNowLevelStars(stars).ToString();
-		plane_UISprite.spriteName = SetPlaneUI(usingPlaneIndex);
+		plane_UISprite.spriteName = GetPlaneSpriteName(usingPlaneIndex);
 		if(isMine)
 		{
 			// Colour values are divided by 255 because Color takes 0 to 1 per channel. The local
@@ -57,7 +57,7 @@ public class GameOverLeaderboardPlayerInfo : MonoBehaviour
 		score_UILabel.text = score.ToString();
 		level_UISprite.spriteName = StarsSystem.GetLevelSpriteName(stars);
 		starsCount_UILabel.text = StarsSystem.CalculateNowLevelStars(stars).ToString();
-		plane_UISprite.spriteName = SetPlaneUI(usingPlaneIndex);
+		plane_UISprite.spriteName = GetPlaneSpriteName(usingPlaneIndex);
 		if(isMine)
 		{
 			bg_UISprite.color = new Color(255F/255F, 255F/255F, 56F/255F);
@@ -89,7 +89,7 @@ public class GameOverLeaderboardPlayerInfo : MonoBehaviour
 	/// Indexes 0 to 6 map to Plane01 to Plane07. Any other value falls back to the first plane's
 	/// sprite.
 	/// </summary>
-	private string SetPlaneUI(int usingPlaneIndex)
+	private string GetPlaneSpriteName(int usingPlaneIndex)
 	{
 		switch(usingPlaneIndex)
 		{

@@ -27,7 +27,7 @@ public class RealTimeLeaderboardUI : MonoBehaviour
 	{
 		name_uiLabel.text = name.ToString();
 		score_uiLabel.text = score.ToString();
-		plane_UISprite.spriteName = SetPlaneUI( usingPlaneIndex );
+		plane_UISprite.spriteName = GetPlaneSpriteName( usingPlaneIndex );
 	}
 	
 	public void Reset()
@@ -61,7 +61,7 @@ public class RealTimeLeaderboardUI : MonoBehaviour
 	/// <summary>
 	/// Indices outside 0 to 6 fall back to the first plane sprite.
 	/// </summary>
-	private string SetPlaneUI( int usingPlaneIndex )
+	private string GetPlaneSpriteName( int usingPlaneIndex )
 	{
 		switch ( usingPlaneIndex ) 
 		{

@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class CarChangeColor : MonoBehaviour 
 {
-	[SerializeField]private CarColorInfo[] carColorInfos;//carColorInfos속성 CarColorInfo[]
+	[SerializeField]private CarColorInfo[] carColorInfos;
 	public CarColor usingColor;
-	private int colorIndex;	//colorIndex속성 int
+	private int colorIndex;
 
 	private void Start() 
 	{

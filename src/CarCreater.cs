@@ -7,15 +7,15 @@ using GameSystem;
 /// </summary>
 public class CarCreater : MonoBehaviour 
 {
-	private Transform player;//player속성 Transform
-	[SerializeField]private GameObject[] cars;	//cars속성 GameObject[]
-	private RaycastHit rayHit;//rayHit속성 RaycastHit
-	[SerializeField]private LayerMask layer;//layer속성 LayerMask
-	private Vector3 instantiatePoint; //instantiatePoint속성 Vector3
-	private Vector3 playerLastPosition;//playerLastPosition속성 Vector3
+	private Transform player;
+	[SerializeField]private GameObject[] cars;
+	private RaycastHit rayHit;
+	[SerializeField]private LayerMask layer;
+	private Vector3 instantiatePoint;
+	private Vector3 playerLastPosition;
 	[SerializeField]private Vector2 instantiateRangeX = new Vector2(100, 2900);
 	[SerializeField]private Vector2 instantiateRangeZ = new Vector2(100, 2900);
-	[SerializeField]private Transform instantiatePointGO;	//instantiatePointGO속성 Transform
+	[SerializeField]private Transform instantiatePointGO;
 	private bool isFrist = true;
 	
 	public void Active()

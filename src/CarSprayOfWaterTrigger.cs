@@ -6,13 +6,13 @@ using GameSystem;
 /// </summary>
 public class CarSprayOfWaterTrigger : MonoBehaviour
 {
-	[SerializeField]private GameObject sprayOfWater_Prefab;	//sprayOfWater_Prefab속성 GameObject
-	[SerializeField]private AudioClip audioClip2;//audioClip2속성 AudioClip
-	private int enterCount;//enterCount속성 int
-	private Transform sprayOfWater;//sprayOfWater속성 Transform
-	private Transform myTransform;//myTransform속성 Transform
+	[SerializeField]private GameObject sprayOfWater_Prefab;
+	[SerializeField]private AudioClip audioClip2;
+	private int enterCount;
+	private Transform sprayOfWater;
+	private Transform myTransform;
 	private bool isPlaying = false;
-	private AudioController audioController;//audioController속성 AudioController
+	private AudioController audioController;
 	
 	private void Awake()
 	{

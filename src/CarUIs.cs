@@ -7,7 +7,7 @@ using UnityEngine;
 public class CarUIs : MonoBehaviour 
 {
 	private PlaneUIs carUIs;
-	private Transform myTransform;	//myTransform속성 Transform
+	private Transform myTransform;
 	private Transform gameCamera;
 	
 	public void Instantiate(string name, int maxHp, int nowHp, int maxAmmoCount, int lv, int exp, bool isAI)

@@ -13,32 +13,32 @@ public class Wheel : MonoBehaviour
 	private const int OnLawn = 1;
 	private const int OnDesert = 2;
 
-	public WheelCollider wheelCollider;	//wheelCollider속성 WheelCollider
-	public Transform wheelModel;	//wheelModel속성 Transform
-	public AudioClip brakeSound;	//brakeSound속성 AudioClip
-	private AudioSource brake_AudioSource;//brake_AudioSource속성 AudioSource
-	[SerializeField]private GameObject wheelTrail_Prefab;//wheelTrail_Prefab속성 GameObject
-	private GameObject wheelTrail;	//wheelTrail속성 GameObject
+	public WheelCollider wheelCollider;
+	public Transform wheelModel;
+	public AudioClip brakeSound;
+	private AudioSource brake_AudioSource;
+	[SerializeField]private GameObject wheelTrail_Prefab;
+	private GameObject wheelTrail;
 	
 	
 	private bool visible = true;
-	private bool isSkid;	//isSkid속성 bool
-	private Transform myTransform;//myTransform속성 Transform
-	private Camera mainCam;//mainCam속성 Camera
-	private SimpleCarController simpleCarController;//simpleCarController속성 SimpleCarController
-	private Rigidbody myRigidbody;	//myRigidbody속성 Rigidbody
-	public bool isGrounded;	//isGrounded속성 bool
-	[SerializeField]private GameObject desertTrail_Prefab;	//desertTrail_Prefab속성 GameObject
-	[SerializeField]private GameObject lawnTrail_Prefab;	//lawnTrail_Prefab속성 GameObject
-	[SerializeField]private GameObject nowTrail;	//nowTrail속성 GameObject
+	private bool isSkid;
+	private Transform myTransform;
+	private Camera mainCam;
+	private SimpleCarController simpleCarController;
+	private Rigidbody myRigidbody;
+	public bool isGrounded;
+	[SerializeField]private GameObject desertTrail_Prefab;
+	[SerializeField]private GameObject lawnTrail_Prefab;
+	[SerializeField]private GameObject nowTrail;
 	private int OnWhat = OnSky;
 	private int OnWhat_Old = OnSky;
-	private bool isBrake;	//isBrake속성 bool
-	private float rayLength;//rayLength속성 float
-	private RaycastHit hit;//hit속성 RaycastHit
-	private float suspensionDistance;	//suspensionDistance속성 float
-	private WheelHit wHit;//wHit속성 WheelHit
-	private float skidActiveTime;	//skidActiveTime속성 float
+	private bool isBrake;
+	private float rayLength;
+	private RaycastHit hit;
+	private float suspensionDistance;
+	private WheelHit wHit;
+	private float skidActiveTime;
 	/// <summary>
 	/// Rebuilt in Awake, so a later screen resize is not picked up.
 	/// </summary>

@@ -105,7 +105,7 @@ public class BackgroundManagement : MonoBehaviour
 		int hurtPoint = 0;
 
 		// Integer division happens first, so 25 seconds gives 2 chances of one damage point each.
-		int chances = Mathf.FloorToInt((float)(passTime / 10));
+		int chances = Mathf.FloorToInt(passTime / 10);
 
 		for (int i = 0; i < chances; i++)
 		{

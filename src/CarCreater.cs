@@ -16,7 +16,7 @@ public class CarCreater : MonoBehaviour
 	[SerializeField]private Vector2 instantiateRangeX = new Vector2(100, 2900);
 	[SerializeField]private Vector2 instantiateRangeZ = new Vector2(100, 2900);
 	[SerializeField]private Transform instantiatePointGO;
-	private bool isFrist = true;
+	private bool isFirst = true;
 	
 	public void Active()
 	{
@@ -36,7 +36,7 @@ public class CarCreater : MonoBehaviour
 		StopAllCoroutines();
 		// Restores the one-second retry, but nothing shown sets it back to false, so retries stay
 		// at one second.
-		isFrist = true;
+		isFirst = true;
 	}
 	
 	private void SetInstantiatePointGOPosition()
@@ -70,7 +70,7 @@ public class CarCreater : MonoBehaviour
 		}
 		else
 		{
-			if(isFrist)Invoke("InstantiateCar", 1);
+			if(isFirst)Invoke("InstantiateCar", 1);
 			else Invoke("InstantiateCar", Random.Range(2.5f, 5.0f));
 		}
 	}

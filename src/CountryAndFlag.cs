@@ -9,10 +9,10 @@ public class CountryAndFlag : MonoBehaviour
 	[SerializeField]
 	private UILocalize localize;
 	
-	public void SetCountryAndFlag(string counrtyName)
+	public void SetCountryAndFlag(string countryName)
 	{
-		flag_UISprite.spriteName = counrtyName;
-		localize.key = counrtyName;
+		flag_UISprite.spriteName = countryName;
+		localize.key = countryName;
 		localize.enabled = false;
 		localize.enabled = true;
 	}

@@ -52,14 +52,14 @@ public class FormatConvetor : MonoBehaviour
     /// <summary>
     /// 将秒转化为HH:mm:ss格式
     /// </summary>
-    /// <param name="sceond"></param>
+    /// <param name="second"></param>
     /// <returns></returns>
-    public static string TimeFormatTo_hh_mm_ss(int sceond)
+    public static string TimeFormatTo_hh_mm_ss(int second)
     {
         // Hours are not wrapped or padded; 3725 gives 1:02:05.
-        int h = Mathf.FloorToInt((float)(sceond) / 60 / 60);
-        int m = Mathf.FloorToInt((float)(sceond) / 60) % 60;
-        int s = sceond % 60;
+        int h = Mathf.FloorToInt((float)(second) / 60 / 60);
+        int m = Mathf.FloorToInt((float)(second) / 60) % 60;
+        int s = second % 60;
 
         string h_s = h.ToString();
         string m_s = m.ToString();

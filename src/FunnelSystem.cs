@@ -26,7 +26,7 @@ public class FunnelSystem : MonoBehaviour
 	public Transform funnelPoints_Offset;
 
 	private float targetAngle = 0f;
-	private float lastAngel = 0f;
+	private float lastAngle = 0f;
 
 	private float maxSpeed = 75f;
 	private float acceleration = 150f;

@@ -29,7 +29,7 @@ public class FunnelSystem_Menu : MonoBehaviour
 	private int myTransformEulerAnglessCount = 0;
 
 	private float targetAngle = 0f;
-	private float lastAngel = 0f;
+	private float lastAngle = 0f;
 
 	private float maxSpeed = 75f;
 	private float acceleration = 150f;

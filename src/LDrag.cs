@@ -70,7 +70,7 @@ public class LDrag : MonoBehaviour
     //滑动的方向，发生滑动后由正转负或由负转正，此值应该被重置为0
     bool slideDirection;
     //负责记录旧坐标值和缓存坐标
-    Vector3 oldPosition, ooldPosition;
+    Vector3 oldPosition, olderPosition;
     [SerializeField]
 	public float min;
     [SerializeField]
@@ -231,7 +231,7 @@ public class LDrag : MonoBehaviour
                         //计算方向，由于方向的计算直接影响到动作的运动方向，这里不能简单处理，需要时时计算方向
                         TensionX(nowSlideTouchPosition.x, hit.point.x);   
                         //记录参数
-                        ooldPosition = oldPosition;
+                        olderPosition = oldPosition;
                         // Shifts the last three positions into the history TensionX averages; the
                         // shift must follow the TensionX call that reads them.
                         oldPosition = nowSlideTouchPosition;
@@ -275,7 +275,7 @@ public class LDrag : MonoBehaviour
 
 					//释放缓存时的位置坐标
 					oldPosition = Vector3.zero;
-					ooldPosition = Vector3.zero;
+					olderPosition = Vector3.zero;
 				}
             }
 		}
@@ -304,7 +304,7 @@ public class LDrag : MonoBehaviour
 		else
 		{
             //根据滑动历史参数计算出每次拖力的差值
-            if (ooldPosition.x == 0)
+            if (olderPosition.x == 0)
 			{
 				sampleCount -= 1;
 			}
@@ -313,7 +313,7 @@ public class LDrag : MonoBehaviour
 				sampleCount -= 1;
 			}
 
-			slideTensionL = ((ooldPosition.x + oldPosition.x + oldPos) / sampleCount - newPosition) * slideMultiplier;
+			slideTensionL = ((olderPosition.x + oldPosition.x + oldPos) / sampleCount - newPosition) * slideMultiplier;
 		}
 	}
 
@@ -469,7 +469,7 @@ public class LDrag : MonoBehaviour
 						TensionY(nowSlideTouchPosition.y, hit.point.y);
 						
 						//记录参数
-						ooldPosition = oldPosition;
+						olderPosition = oldPosition;
 						oldPosition = nowSlideTouchPosition;
 						nowSlideTouchPosition = hit.point;
 					}
@@ -507,7 +507,7 @@ public class LDrag : MonoBehaviour
 
 					//释放缓存时的位置坐标
 					oldPosition = Vector3.zero;
-					ooldPosition = Vector3.zero;
+					olderPosition = Vector3.zero;
 				}
             }
 		}
@@ -531,7 +531,7 @@ public class LDrag : MonoBehaviour
 		else
 		{
             //根据滑动历史参数计算出每次拖力的差值
-            if (ooldPosition.y == 0)
+            if (olderPosition.y == 0)
 			{
 				sampleCount -= 1;
 			}
@@ -539,7 +539,7 @@ public class LDrag : MonoBehaviour
 			{
 				sampleCount -= 1;
 			}
-			slideTensionL = ((ooldPosition.y + oldPosition.y + oldPos) / sampleCount - newPosition) * slideMultiplier;
+			slideTensionL = ((olderPosition.y + oldPosition.y + oldPos) / sampleCount - newPosition) * slideMultiplier;
 		}
 	}
 
@@ -799,7 +799,7 @@ public class LDrag : MonoBehaviour
 					//计算方向，由于方向的计算直接影响到动作的运动方向，这里不能简单处理，需要时时计算方向
 					TensionX(nowSlideTouchPosition.x, hit.point.x);   
 					//记录参数
-					ooldPosition = oldPosition;
+					olderPosition = oldPosition;
 					oldPosition = nowSlideTouchPosition;
 					nowSlideTouchPosition = hit.point;
 				}
@@ -833,7 +833,7 @@ public class LDrag : MonoBehaviour
 			
 			//释放缓存时的位置坐标
 			oldPosition = Vector3.zero;
-			ooldPosition = Vector3.zero;
+			olderPosition = Vector3.zero;
 		}
 	}
 
@@ -884,7 +884,7 @@ public class LDrag : MonoBehaviour
 					TensionY(nowSlideTouchPosition.y, hit.point.y);
 					
 					//记录参数
-					ooldPosition = oldPosition;
+					olderPosition = oldPosition;
 					oldPosition = nowSlideTouchPosition;
 					nowSlideTouchPosition = hit.point;
 				}
@@ -920,7 +920,7 @@ public class LDrag : MonoBehaviour
 			
 			//释放缓存时的位置坐标
 			oldPosition = Vector3.zero;
-			ooldPosition = Vector3.zero;
+			olderPosition = Vector3.zero;
 		}
 	}
 #endregion

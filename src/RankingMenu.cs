@@ -39,7 +39,7 @@ public class RankingMenu : MonoBehaviour
 
 	//--------
 
-	private bool isNewSocre;
+	private bool isNewScore;
 
 	private int getMoney;
 	private int scoreRewards;
@@ -75,18 +75,18 @@ public class RankingMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Decides the "new" badge; it must be called before OpenMenu, which reads isNewSocre.
+	/// Decides the "new" badge; it must be called before OpenMenu, which reads isNewScore.
 	/// </summary>
 	public void SetScore( int newScore, int oldScore )
 	{
 		if ( newScore > oldScore ) 
 		{
-			isNewSocre = true;
+			isNewScore = true;
 			newScoreUI.SetActive(true);
 		}
 		else 
 		{
-			isNewSocre = false;
+			isNewScore = false;
 			newScoreUI.SetActive(false);
 		}
 		score_UILabel.text = newScore.ToString();
@@ -107,7 +107,7 @@ public class RankingMenu : MonoBehaviour
 	private void PlayAnimation()
 	{
 		StartCoroutine( PlayTweenComboAnimation( score_tweenCombo, 0 ) );
-		if ( isNewSocre ) 
+		if ( isNewScore ) 
 		{
 			StartCoroutine( PlayTweenComboAnimation( new_tweenCombo, 0.25f ) );
 		}

@@ -33,16 +33,16 @@ public class TimeTools
 
 
     /// <summary>
-    /// 此方法會取得 兩個時間點之間有幾秒鐘差異 如果使用這個函數前 targetDateTime 一定比 thsLastDateTime 還大 否則回傳會是負值
+    /// 此方法會取得 兩個時間點之間有幾秒鐘差異 如果使用這個函數前 targetDateTime 一定比 theLastDateTime 還大 否則回傳會是負值
     /// </summary>
     /// <param name="targetDateTime">比較 秒數差異的時間</param>
-    /// <param name="thsLastDateTime">欲計算瞎毅度的時間</param>
+    /// <param name="theLastDateTime">欲計算瞎毅度的時間</param>
     /// <returns></returns>
-    public static int GetTheLastDateTimeToTargetDateTimePassedSecond(DateTime targetDateTime, DateTime thsLastDateTime)
+    public static int GetTheLastDateTimeToTargetDateTimePassedSecond(DateTime targetDateTime, DateTime theLastDateTime)
     {
-        // Truncates toward zero and is negative when thsLastDateTime is later; a span of 1.9 s
+        // Truncates toward zero and is negative when theLastDateTime is later; a span of 1.9 s
         // gives 1.
-        return (int)(targetDateTime - thsLastDateTime).TotalSeconds;
+        return (int)(targetDateTime - theLastDateTime).TotalSeconds;
     }
 
     

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -90,12 +89,12 @@ namespace Game.Tests
             Run run = Store();
             LDrag drag = run.Get<LDrag>();
             Transform showcase = run.Scene.Obj("MenuScene/CarsShowcase").transform;
-            typeof(LDrag).GetField("dragDirection", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(drag, DragDirection.Vertical);
+            Host.Scene.Set(drag, "dragDirection", DragDirection.Vertical);
             run.Do("touch 0 began 640 400", "touch 0 moved 640 350", "touch 0 moved 640 300", "touch 0 ended 640 300", "wait 1");
             Assert.Contains("PlaneInfo2/hp_UILabel = 30", run.Screen);
             Assert.Equal(-1, showcase.localPosition.y, 2);
 
-            typeof(LDrag).GetField("dragEffect", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(drag, DragEffect.InertiaAndSpringAndCenter);
+            Host.Scene.Set(drag, "dragEffect", DragEffect.InertiaAndSpringAndCenter);
             run.Do("touch 0 began 640 300", "touch 0 moved 640 330", "touch 0 moved 640 360", "touch 0 ended 640 360", "wait 3");
             Assert.True(Vector3.Distance(new Vector3(0, -1, 0), showcase.localPosition) < 0.01f);
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -119,7 +118,7 @@ namespace Game.Tests
             Assert.Contains("BroadcastMessage(Clone) = A survivor drowned", run.Screen);
 
             // Where its own range (to 2900) has no point for a drop, the exp creater gives up on it.
-            typeof(ExpCreater).GetField("instantiateRangeZ", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(run.Get<ExpCreater>(), new Vector2(100, 2900));
+            Host.Scene.Set(run.Get<ExpCreater>(), "instantiateRangeZ", new Vector2(100, 2900));
             System.Predicate<Car> scored = c => c && c.isAI && !c.beDestroy && PlayerManageSystem.GetPlayerInfo(c.id).score > 0;
             while (GameResetSystem.cars.Find(scored) == null) run.Do("wait 0.5");
             opponent = GameResetSystem.cars.Find(scored);
